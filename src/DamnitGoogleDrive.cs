@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DamnitGoogleDrive : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

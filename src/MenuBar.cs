@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuBar : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using Mono.Data.Sqlite;
+
+
+public class RevMobTest : MonoBehaviour
+{
+	
+}

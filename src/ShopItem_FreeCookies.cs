@@ -1,0 +1,36 @@
+/*
+ * Shows a Heyzap rewarded video through the HeyzapCallbacks object when one is ready. Otherwise it
+ * tells the player and requests another video.
+ */
+using UnityEngine;
+
+public class ShopItem_FreeCookies : MonoBehaviour
+{
+	public ShopItem_FreeCookies()
+	{
+	}
+	
+	private void Start()
+	{
+	}
+	
+	private void Update()
+	{
+	}
+    
+	private void WatchRewardedVideo()
+	{
+		bool videoUnavailable = !HZIncentivizedAd.isAvailable("default");
+		if (videoUnavailable)
+		{
+			AndroidMessage.Create("Not Available", "Video not available, try again later!");
+			// Starts a fetch so that a later tap may find a video ready.
+			HZIncentivizedAd.fetch("default");
+		}
+		else
+		{
+			GameObject hzSDKObj = GameObject.Find("HeyzapCallbacks");
+			hzSDKObj.SendMessage("GetMore_ShowAd", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
