@@ -1,0 +1,63 @@
+// The start: does the engine's part and no more. It sets the data folders, registers a builder per
+// scene name, loads the first scene and runs frames; tap, wait and show stand in for the touch screen.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class GameHost
+{
+	public const float FrameTime = 1f / 30f;
+
+	/// <summary>A fresh start with the save data in dataPath: the splash scene, then a second of frames.</summary>
+	public static void Boot(string dataPath)
+	{
+		Engine.Reset();
+		Directory.CreateDirectory(dataPath);
+		Application.persistentDataPath = dataPath;
+		Scenes.Register();
+		Application.LoadLevel("SplashScene");
+		Wait(1f);
+	}
+
+	public static void Step() { Engine.Step(FrameTime); }
+
+	public static void Wait(float seconds)
+	{
+		for (float t = 0f; t < seconds - 0.0001f; t += FrameTime) Step();
+	}
+
+	/// <summary>Pointer down, then up, on the object's screen point, through the game's InputManager.</summary>
+	public static void Tap(GameObject target)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
+		Input.SetMouse(point, true);
+		Step();
+		Input.SetMouse(point, false);
+		Step();
+	}
+
+	public static bool Tap(string path)
+	{
+		GameObject target = GameObject.Find(path);
+		if (!target)
+		{
+			Debug.Log("No active object " + path);
+			return false;
+		}
+		Tap(target);
+		return true;
+	}
+
+	/// <summary>The active objects that hold text, with their text.</summary>
+	public static List<string> Show()
+	{
+		return Object.FindObjectsOfType(typeof(tk2dTextMesh)).Cast<tk2dTextMesh>()
+			.Select(t => PathOf(t.transform) + ": " + t.text).ToList();
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}
