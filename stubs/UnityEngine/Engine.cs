@@ -51,6 +51,7 @@ namespace UnityEngine
 				if (!mb.started && Live(mb)) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in Live())
 				if (mb.started && Live(mb)) Call(mb, "Update");
+			GUI.NextEvent();
 			foreach (MonoBehaviour mb in Live())
 				if (Live(mb)) Call(mb, "OnGUI");
 			EndFrame();

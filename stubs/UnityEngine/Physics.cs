@@ -26,7 +26,7 @@ namespace UnityEngine
 		internal override void WorldBox(out Vector3 min, out Vector3 max)
 		{
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-			max = -min;
+			max = min * -1f;
 			for (int i = 0; i < 8; i++)
 			{
 				Vector3 corner = center + new Vector3((i & 1) == 0 ? -size.x : size.x, (i & 2) == 0 ? -size.y : size.y, (i & 4) == 0 ? -size.z : size.z) * 0.5f;
@@ -50,14 +50,6 @@ namespace UnityEngine
 			min = c - Vector3.one * r;
 			max = c + Vector3.one * r;
 		}
-	}
-
-	public struct RaycastHit
-	{
-		public Collider collider;
-		public Vector3 point;
-		public float distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics
