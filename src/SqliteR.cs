@@ -118,20 +118,21 @@ public class SqliteR {
 		db = null;
 	}
 	
-	public void ExecuteNonQuery (string query) {
-		Query2 (query, false);
+	public void ExecuteNonQuery (string query, params object[] args) {
+		Query2 (query, false, args);
 	}
 	
-	public DataTable ExecuteQuery (string query) {
-		return Query2(query, true);
+	public DataTable ExecuteQuery (string query, params object[] args) {
+		return Query2(query, true, args);
 	}
 
-    DataTable Query2(string query, bool isReadQuery = false) {
+    DataTable Query2(string query, bool isReadQuery = false, params object[] args) {
 		if (db == null) {
 			OpenDatabase ();
 		}
 		IDbCommand dbcmd = db.CreateCommand();
 		dbcmd.CommandText = query;
+		for (int i = 0; i < args.Length; i++) dbcmd.Parameters.Add(new SqliteParameter("@" + i, args[i]));	// values bind to @0, @1, ...
 		SqliteDataReader reader = null;
 		try {
 			reader = (SqliteDataReader) dbcmd.ExecuteReader();

@@ -1,0 +1,6 @@
+public enum Difficulty
+{
+	easy = 0,
+	normal,
+	hard,
+};
