@@ -26,7 +26,8 @@ public static class SoundManager
 		sfxEnabled = !IsSFXEnabled();
 	}
 
-	//	soundTable, when given, holds clips of which one is picked at random in place of clip.
+	//	soundTable and pitchTable, when given, hold clips and pitches of which one is picked at
+	//	random in place of clip and pitch; the pitch never goes below minPitch.
 	public static void PlayOneShot(AudioClip clip, float volume = 1.0f, float pitch = 1.0f, float[] pitchTable = null, AudioClip[] soundTable = null, float minPitch = 0.0f)
 	{
 		if (!IsSFXEnabled())
@@ -41,6 +42,9 @@ public static class SoundManager
 			Object.DontDestroyOnLoad(soundObject);
 			source = soundObject.AddComponent<AudioSource>();
 		}
+		if (pitchTable != null && pitchTable.Length > 0)
+			pitch = pitchTable[Random.Range(0, pitchTable.Length)];
+		source.pitch = Mathf.Max(pitch, minPitch);
 		source.PlayOneShot(clip, volume);
 	}
 }
