@@ -26,7 +26,15 @@ namespace UnityEngine
 		internal static void Reset() { deltaTime = time = 0f; timeScale = 1f; }
 	}
 
-	public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
+	public static class WWW
+	{
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
+	}
 
 	public static class Screen
 	{

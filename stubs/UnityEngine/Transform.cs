@@ -64,7 +64,16 @@ namespace UnityEngine
 			get { return parentValue != null ? Vector3.Scale(parentValue.lossyScale, localScale) : localScale; }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 right
+		{
+			get { return rotation * Vector3.right; }
+			set
+			{
+				Vector3 axis = Vector3.Cross(Vector3.right, value);
+				if (axis.magnitude > 1e-6f) rotation = Quaternion.AngleAxis(Vector3.Angle(Vector3.right, value), axis.normalized);
+				else rotation = value.x >= 0f ? Quaternion.identity : Quaternion.AngleAxis(180f, Vector3.up);
+			}
+		}
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
@@ -92,6 +101,12 @@ namespace UnityEngine
 		public void Rotate(Vector3 euler, Space space)
 		{
 			Quaternion q = Quaternion.Euler(euler);
+			if (space == Space.Self) localRotation = localRotation * q;
+			else rotation = q * rotation;
+		}
+		public void Rotate(Vector3 axis, float angle, Space space)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (space == Space.Self) localRotation = localRotation * q;
 			else rotation = q * rotation;
 		}
