@@ -1,6 +1,8 @@
 // The start: does the engine's part and no more. It sets the data folders, registers a builder per
 // scene name, loads the first scene and runs frames; tap, wait and show stand in for the touch screen.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,15 +11,31 @@ public static class GameHost
 {
 	public const float FrameTime = 1f / 30f;
 
-	/// <summary>A fresh start with the save data in dataPath: the splash scene, then a second of frames.</summary>
+	/// <summary>A fresh start (as a new process) with the save data in dataPath: the splash scene, then a second of frames.</summary>
 	public static void Boot(string dataPath)
 	{
 		Engine.Reset();
+		FreshStatics();
+		GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
+		AndroidPopUp.open.Clear();
 		Directory.CreateDirectory(dataPath);
 		Application.persistentDataPath = dataPath;
 		Scenes.Register();
 		Application.LoadLevel("SplashScene");
 		Wait(1f);
+	}
+
+	/// <summary>A new start begins with the game's static state fresh, as a new process would.</summary>
+	static void FreshStatics()
+	{
+		foreach (Type type in typeof(GlobalData).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters) continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!field.IsLiteral && !field.IsInitOnly)
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			type.TypeInitializer?.Invoke(null, null);
+		}
 	}
 
 	public static void Step() { Engine.Step(FrameTime); }
@@ -52,7 +70,7 @@ public static class GameHost
 	/// <summary>The active objects that hold text, with their text.</summary>
 	public static List<string> Show()
 	{
-		return Object.FindObjectsOfType(typeof(tk2dTextMesh)).Cast<tk2dTextMesh>()
+		return UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)).Cast<tk2dTextMesh>()
 			.Select(t => PathOf(t.transform) + ": " + t.text).ToList();
 	}
 

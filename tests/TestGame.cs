@@ -1,7 +1,9 @@
 // Shared start for the tests: a fresh save folder and the host's boot, one test at a time (the engine
 // stand-in is static).
 using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,10 +12,22 @@ public abstract class TestGame : IDisposable
 {
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "tdgame-tests", Guid.NewGuid().ToString("N"));
 
+	/// <summary>What the game logged since the test began.</summary>
+	protected readonly List<string> log = new List<string>();
+
+	protected TestGame()
+	{
+		Debug.output = log.Add;
+		Directory.CreateDirectory(dataPath);
+	}
+
 	protected void Boot() { GameHost.Boot(dataPath); }
+
+	protected static GameObject Find(string path) { return GameObject.Find(path); }
 
 	public virtual void Dispose()
 	{
+		Debug.output = Console.WriteLine;
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
 }

@@ -5,9 +5,8 @@ public static partial class Scenes
 {
 	static void Splash()
 	{
-		GameObject loader = Obj("SplashScreen_MainMenuLoader");
-		GameObject bar = Obj("ProgressBar", loader);
-		Add<SplashScreen_MainMenuLoader>(loader, l => l.progressBar = Add<tk2dUIProgressBar>(bar));
+		var bar = Add<tk2dUIProgressBar>(Obj("ProgressBar"));
+		Add<SplashScreen_MainMenuLoader>(Obj("SplashScreen_MainMenuLoader"), l => l.progressBar = bar);
 		Add<UnityAnalyticsIntegration>(Obj("UnityAnalytics"));
 		Add<CreepsGooglePlayManager>(Obj("CreepsGooglePlayManager"));
 	}

@@ -123,6 +123,7 @@ namespace UnityEngine
 		{
 			openedURLs.Clear();
 			quitRequested = false;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			loadedLevelName = "";
 		}
 	}
