@@ -52,7 +52,9 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			return found.ToArray();
+			var typed = (Object[])Array.CreateInstance(type, found.Count);	// typed, as "as T[]" casts need
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		// Instantiate: clones the whole hierarchy of the original, copies every field of every
