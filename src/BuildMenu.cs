@@ -81,7 +81,7 @@ public class BuildMenu : MonoBehaviour
 			int inRow = Mathf.Min(buttonsPerRow, towers.Count - k / buttonsPerRow * buttonsPerRow);
 			float x = (k % buttonsPerRow - (inRow - 1) * 0.5f) * buttonWH;
 			float y = side * (k / buttonsPerRow + 1) * buttonWH;
-			button.transform.position = new Vector3(Mathf.Clamp(transform.position.x + x, -1.4f, 1.4f), transform.position.y + y, transform.position.z);
+			button.transform.position = new Vector3(Mathf.Max(-1.4f, Mathf.Min(1.4f, transform.position.x + x)), transform.position.y + y, transform.position.z);
 			BuildMenuButton script = button.GetComponent<BuildMenuButton>();
 			script.towerType = towers[k];
 			script.myGameTile = tile;

@@ -118,7 +118,9 @@ public class Creep : MonoBehaviour
 		}
 		Vector3 target = gameManager.GetGameTilePos(nextTile_i, nextTile_j);
 		target.z = transform.position.z;
-		transform.position = Vector3.MoveTowards(transform.position, target, Mathf.Max(0.0f, speed - slowAmount) * Time2.deltaTime);
+		Vector3 toTarget = target - transform.position;
+		float step = Mathf.Max(0.0f, speed - slowAmount) * Time2.deltaTime;
+		transform.position = toTarget.magnitude <= step ? target : transform.position + toTarget * (step / toTarget.magnitude);
 		if(transform.position == target)
 		{
 			SetParentTile(nextTile_i, nextTile_j);

@@ -13,8 +13,8 @@ public class CreepHook : MonoBehaviour
 		float cellWH = gameManager.gameTileWH * gameManager.tileScale;
 		foreach(Creep creep in GetComponentsInChildren<Creep>())
 		{
-			int i = Mathf.Clamp(Mathf.RoundToInt((creep.transform.position.x - origin.x) / cellWH), 0, gameManager.mapW - 1);
-			int j = Mathf.Clamp(Mathf.RoundToInt((creep.transform.position.y - origin.y) / cellWH), 0, gameManager.mapH - 1);
+			int i = System.Math.Max(0, Mathf.Min(gameManager.mapW - 1, (int)System.Math.Round((creep.transform.position.x - origin.x) / cellWH)));
+			int j = System.Math.Max(0, Mathf.Min(gameManager.mapH - 1, (int)System.Math.Round((creep.transform.position.y - origin.y) / cellWH)));
 			creep.transform.parent = gameManager.creepsGroup.transform;
 			creep.transform.position = gameManager.GetGameTilePos(i, j);
 			creep.SetParentTile(i, j);

@@ -25,6 +25,26 @@ public class CreepsPath : MonoBehaviour
 		endX = this.x;
 		endY = this.y;
 		endDirection = this.LayRoad(ref endX, ref endY, GameTile.Direction.eInvalid, 0, GameTile.Direction.eInvalid);
+
+		// On the game's map the door opens onto the road and the bed stands on its last tile
+		GameManager gm = MapManager();
+		if(gm)
+		{
+			gm.SetSpawnTile(this.x, this.y, this.pathDirections.Count > 0 ? this.pathDirections[0] : GameTile.Direction.eInvalid);
+			gm.SetDestTile(endX, endY, endDirection);
+			this.myEndTile = (GameObject)Instantiate(gm.fancyBedPrefab);
+			this.myEndTile.transform.position = gm.GetGameTilePos(endX, endY) + new Vector3(0.0f, 0.0f, -0.2f);
+			this.myEndTile.transform.localScale = new Vector3(endDirection == GameTile.Direction.eWest ? -1.0f : 1.0f, 1.0f, 1.0f);
+			gm.myFancyBed = this.myEndTile.GetComponentInChildren<FancyBed>();
+			gm.myFancyBed.SetHealth(gm.bedHP);
+		}
+	}
+
+	// The game scene's manager; the level select's previews have none
+	protected static GameManager MapManager()
+	{
+		GameObject gmObj = GameObject.Find("_Managers/GameManager");
+		return gmObj ? gmObj.GetComponent<GameManager>() : null;
 	}
 
 	// Lays a piece on (i, j) and on each tile the directions from index 'first' on step to; the first
@@ -76,6 +96,20 @@ public class CreepsPath : MonoBehaviour
 		if(sprite)
 		{
 			sprite.SetSprite("road_" + sides);
+		}
+
+		// On the game's map the piece is its tile's road, open only on the sides it joins
+		GameManager gm = MapManager();
+		if(gm)
+		{
+			GameTile tile = gm.GetGameTile(i, j);
+			piece.transform.parent = tile.transform;
+			piece.transform.localPosition = new Vector3(0.0f, 0.0f, -0.01f);
+			tile.myRoadTile = piece;
+			tile.blockUp = sides.IndexOf('u') < 0;
+			tile.blockDown = sides.IndexOf('d') < 0;
+			tile.blockLeft = sides.IndexOf('l') < 0;
+			tile.blockRight = sides.IndexOf('r') < 0;
 		}
 	}
 }
