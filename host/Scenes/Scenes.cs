@@ -12,6 +12,8 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("SplashScene", Splash);
 		Engine.RegisterScene("MainMenuScene", MainMenu);
+		Engine.RegisterScene("GameCommonScene", GameCommon);
+		foreach (string name in GameSceneNames) Engine.RegisterScene(name, GameScene);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)

@@ -1,0 +1,69 @@
+// Issue 4's jobs: start a level, waves, build, shoot and kill, upgrade and sell, target an obstacle,
+// open-path level, speed, sparks.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GameTests : TestGame
+{
+	GameManager gm;
+
+	static LevelDef Def(bool openPath = false)
+	{
+		var def = new LevelDef { name = "Test", levelType = LEVEL_TYPE.LEVEL_TYPE_NORMAL, startingCoins = 500, numWaves = 2, mapWidth = 12, mapHeight = 8,
+			waveTypes = new[] { WAVETYPE.WAVETYPE_NORMAL }, enableBlaster = true, enableGlue = true, doorHP = 1000, doorX = 0, doorY = 3,
+			creepHealthMult = 1f, doodadArray = new DOODAD[16, 12], preplacedTowerArray = new TOWER_TYPE[16, 12], roadDirections = new GameTile.Direction[192],
+			pathSegments = Enumerable.Range(0, 10).Select(i => new PathSegment { roadDirections = new GameTile.Direction[192] }).ToArray() };
+		for (int i = 0; i < 11; i++) def.roadDirections[i] = GameTile.Direction.eRight;
+		def.numRoadTiles = openPath ? 0 : 12;
+		def.isOpenPathLevel = openPath;
+		def.openBedX = 11; def.openBedY = 3;
+		for (int x = 0; x < 12; x++) for (int y = 0; y < 8; y++) def.preplacedTowerArray[x, y] = TOWER_TYPE.TOWER_TYPE_NONE;
+		def.doodadArray[5, 5] = DOODAD.DOODAD_SMALL1;
+		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		return def;
+	}
+
+	void Start(LevelDef def)
+	{
+		Boot();
+		if (Resources.Load("ClassicLevels/classic_0.lev") == null)	// until the level data ships: waves without level files
+		{
+			try { var _ = GlobalData.levelDefs; } catch (System.NullReferenceException) { }
+			GlobalData.waveDefs = new CreepType[100][];
+			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
+				m.Invoke(null, null);
+		}
+		GlobalData.levelDefs[0] = def;
+		GlobalData._survivalLevelIDs = new[] { 0 };
+		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_NORMAL;
+		GlobalData._currentLevelIndex = 0;
+		GlobalData._alreadySeenNewbieTutorial = true;
+		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
+		Application.LoadLevel("GameCommonScene");
+		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
+		GameHost.Step();
+		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
+	}
+
+	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
+
+	void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
+
+	[Fact]
+	public void StartALevel()
+	{
+		Start(Def());
+		GameHost.Step();
+		NoErrors();
+		Assert.Equal("Wave 1/2", gm.waveText.text);
+		Assert.Equal("500", gm.coinText.text);
+		Assert.True(Tile(0, 3).myObstacle.GetComponent<Obstacle>().isTheDoor);
+		Assert.NotNull(Tile(6, 3).myRoadTile);
+		Assert.NotNull(Tile(5, 5).myObstacle);
+		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
+		Assert.Equal(11, Tile(0, 3).distFromDest);
+		Assert.Equal(-1, Tile(0, 4).distFromDest);
+		NoErrors();
+	}
+}
