@@ -1,0 +1,103 @@
+// Issue 6's jobs: pause, pause menu, resume, leaving the app, quit after a game, tutorials, stats.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ResumeTests : TestGame
+{
+	const string Common = "_GameCommonManager/";
+	GameManager gm;
+
+	static LevelDef Def(int levelID = 1)
+	{
+		var def = new LevelDef { levelID = levelID, levelType = LEVEL_TYPE.LEVEL_TYPE_SURVIVAL, startingCoins = 500, numWaves = 6, mapWidth = 12, mapHeight = 8,
+			waveTypes = new[] { WAVETYPE.WAVETYPE_NORMAL }, enableBlaster = true, doorHP = 1000, doorX = 0, doorY = 1, creepHealthMult = 1f,
+			doodadArray = new DOODAD[16, 12], preplacedTowerArray = new TOWER_TYPE[16, 12], roadDirections = new GameTile.Direction[192] };
+		for (int i = 0; i < 11; i++) def.roadDirections[i] = GameTile.Direction.eRight;
+		def.numRoadTiles = 12;
+		def.doodadArray[5, 5] = DOODAD.DOODAD_SMALL1;
+		return def;
+	}
+
+	/// <summary>A fresh start with def as level 0 (and waves even without level files).</summary>
+	void Boot(LevelDef def)
+	{
+		Boot();
+		if (Resources.Load("ClassicLevels/classic_0.lev") == null)
+		{
+			try { var _ = GlobalData.levelDefs; } catch (System.NullReferenceException) { }
+			GlobalData.waveDefs = new CreepType[100][];
+			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
+				m.Invoke(null, null);
+		}
+		GlobalData.levelDefs[0] = def;
+		GlobalData._survivalLevelIDs = new[] { 0, 1 };
+		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_SURVIVAL;
+	}
+
+	void Play(LevelDef def = null)
+	{
+		if (def != null) Boot(def);
+		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
+		Application.LoadLevel("GameCommonScene");
+		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
+		GameHost.Step();
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+	}
+
+	void Tap(string path) { Assert.True(GameHost.Tap(path), path); }
+
+	void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
+
+	[Fact]
+	public void PauseStopsGameTimeAndUnpauseRestoresTheSpeed()
+	{
+		Play(Def());
+		var loop = Scenes.Add<AudioSource>(Scenes.Obj("Loop"), a => a.loop = true);
+		Tap("HUD/X1Button");
+		Tap("HUD/PauseButton");
+		float timer = gm.startGameTimer;
+		GameHost.Wait(1f);
+		Assert.Equal("Paused", gm.scoreText.text);
+		Assert.Null(Find("HUD/PauseButton"));
+		Assert.Equal(0f, Time2.timeScale);
+		Assert.Equal(timer, gm.startGameTimer);
+		Assert.True(loop.mute);
+		Tap("HUD/PlayButton");
+		Assert.Equal("Score 0", gm.scoreText.text);
+		Assert.Null(Find("HUD/PlayButton"));
+		Assert.Equal(2f, Time2.timeScale);
+		Assert.False(loop.mute);
+		NoErrors();
+	}
+
+	[Fact]
+	public void PauseMenuQuitsSavingAndRestartsAfterAsking()
+	{
+		Play(Def());
+		Tap("HUD/MenuButton");
+		Assert.Equal(0f, Time2.timeScale);
+		Tap(Common + "PauseMenu/RestartButton");
+		Assert.Null(Find(Common + "PauseMenu"));
+		Tap(Common + "RestartConfirmation/NoButton");
+		Assert.Null(Find(Common + "RestartConfirmation"));
+		Tap(Common + "PauseMenu/RestartButton");
+		GameManager old = gm;
+		Tap(Common + "RestartConfirmation/YesButton");
+		GameHost.Step();
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		Assert.NotSame(old, gm);
+		Assert.Equal(1f, Time2.timeScale);
+		Assert.Null(Find(Common + "PauseMenu"));
+
+		gm.GetGameTile(3, 3).SendMessage("BuildTowerNormally", TowerType.Blaster);
+		Tap("HUD/MenuButton");
+		Tap(Common + "PauseMenu/QuitButton");
+		Assert.Equal("MainMenuScene", Application.loadedLevelName);
+		Assert.True(File.Exists(dataPath + "/gip_u.txt"));
+		Assert.True(Creeps1FileIO.GetIsGameInProgress());
+		Assert.Equal(1, Creeps1FileIO.GetTowersBuilt());
+		NoErrors();
+	}
+}
