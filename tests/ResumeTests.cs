@@ -20,7 +20,7 @@ public class ResumeTests : TestGame
 		return def;
 	}
 
-	/// <summary>A fresh start with def as level 0 (and waves even without level files).</summary>
+	/// <summary>A fresh start with def as the level to play (and waves even without level files).</summary>
 	void Boot(LevelDef def)
 	{
 		Boot();
@@ -31,8 +31,8 @@ public class ResumeTests : TestGame
 			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
 				m.Invoke(null, null);
 		}
-		GlobalData.levelDefs[0] = def;
-		GlobalData._survivalLevelIDs = new[] { 0, 1 };
+		GlobalData.levelDefs[def.levelID] = def;
+		GlobalData._survivalLevelIDs = new[] { def.levelID, 2 };
 		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_SURVIVAL;
 	}
 
@@ -42,7 +42,7 @@ public class ResumeTests : TestGame
 		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
 		Application.LoadLevel("GameCommonScene");
 		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
-		GameHost.Step();
+		GameHost.Wait(0.05f);
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
 
@@ -98,6 +98,42 @@ public class ResumeTests : TestGame
 		Assert.True(File.Exists(dataPath + "/gip_u.txt"));
 		Assert.True(Creeps1FileIO.GetIsGameInProgress());
 		Assert.Equal(1, Creeps1FileIO.GetTowersBuilt());
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResumeRestoresTheSavedGameAndWaitsPaused()
+	{
+		Play(Def());
+		GameTile tile = gm.GetGameTile(3, 3);
+		tile.SendMessage("BuildTowerNormally", TowerType.Blaster);
+		tile.UpgradeTower(true);
+		gm.AddToSparks(7);
+		GameHost.Wait(9f);
+		gm.myDoor.GetComponent<Obstacle>().health = 321f;
+		Tap("HUD/MenuButton");
+		var creeps = gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i)).OrderBy(c => c.ID).ToList();
+		float angle = tile.myTower.myTurret.transform.eulerAngles.z;
+		int doodads = GameObject.FindGameObjectsWithTag("Obstacle").Length;
+		var state = (gm.numCoins, gm.numSparks, gm.currentScore, gm.currentWave, gm.bedHP, gm.numCreepsLeftToSpawnThisWave);
+		Assert.NotEmpty(creeps);
+		Tap(Common + "PauseMenu/QuitButton");
+
+		Boot(Def());
+		Tap("_MotherBrain_MainMenu/ResumeButton");
+		Assert.Equal("LoadingScreenScene", Application.loadedLevelName);
+		GameHost.Wait(0.2f);
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		tile = gm.GetGameTile(3, 3);
+		Assert.Equal(state, (gm.numCoins, gm.numSparks, gm.currentScore, gm.currentWave, gm.bedHP, gm.numCreepsLeftToSpawnThisWave));
+		Assert.Equal(creeps, gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i)).OrderBy(c => c.ID).ToList());
+		Assert.Equal((TowerType.Blaster, 2), (tile.myTower.towerType, tile.myTower.towerLevel));
+		Assert.Equal(angle, tile.myTower.myTurret.transform.eulerAngles.z);
+		Assert.Equal(321f, gm.GetGameTile(0, 1).myObstacle.GetComponent<Obstacle>().health);
+		Assert.NotNull(gm.GetGameTile(5, 5).myObstacle);
+		Assert.Equal(doodads, GameObject.FindGameObjectsWithTag("Obstacle").Length);
+		Assert.Equal("Paused", gm.scoreText.text);
+		Assert.Equal(0f, Time2.timeScale);
 		NoErrors();
 	}
 }

@@ -101,6 +101,7 @@ public static partial class Scenes
 		gm.fancyBedPrefab = bed;
 		gm.theDoorPrefab = Doodad("Door", 0, 0, 0, o => o.isTheDoor = true);
 		Add<TheDoor>(gm.theDoorPrefab);
+		gm.theDoorPrefab.tag = "Untagged";	// the saved game keeps the door apart from the doodads
 
 		gm.SpiderPrefab = Engine.Prefab("GiantSpider");
 		Add<GiantSpider>(gm.SpiderPrefab);
