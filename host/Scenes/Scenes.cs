@@ -12,6 +12,8 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("SplashScene", Splash);
 		Engine.RegisterScene("MainMenuScene", MainMenu);
+		Engine.RegisterScene("LevelSelectScene", LevelSelect);
+		Engine.RegisterScene("LoadingScreenScene", Loading);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
