@@ -12,6 +12,7 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("SplashScene", Splash);
 		Engine.RegisterScene("MainMenuScene", MainMenu);
+		Engine.RegisterScene("HelpMenuScene", HelpMenu);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
