@@ -14,6 +14,7 @@ public static partial class Scenes
 		Engine.RegisterScene("MainMenuScene", MainMenu);
 		Engine.RegisterScene("LevelSelectScene", LevelSelect);
 		Engine.RegisterScene("LoadingScreenScene", Loading);
+		Engine.RegisterScene("HelpMenuScene", HelpMenu);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
