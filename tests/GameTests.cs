@@ -46,6 +46,8 @@ public class GameTests : TestGame
 		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
 
+	static T[] All<T>() { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+
 	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
 
 	void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
@@ -64,6 +66,55 @@ public class GameTests : TestGame
 		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
 		Assert.Equal(11, Tile(0, 3).distFromDest);
 		Assert.Equal(-1, Tile(0, 4).distFromDest);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CreepsWalkToTheBedUntilTheGameIsOver()
+	{
+		var def = Def();
+		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_NONE;
+		Start(def);
+		GameHost.Wait(6.1f);
+		Assert.Single(gm.activeCreeps);
+		Assert.Equal(Tile(0, 3).transform.position.y, gm.activeCreeps[0].transform.position.y);
+		GameHost.Wait(0.9f);
+		Assert.Equal(2, gm.activeCreeps.Count);
+		GameHost.Wait(30f);
+		Assert.True(gm.gameOver);
+		Assert.Equal(0, gm.bedHP);
+		Assert.Equal("0", gm.myFancyBed.myHPText.text);
+		Assert.Equal("Game Over!", GameObject.Find("_GameCommonManager/GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void BuildShootKillUpgradeAndSell()
+	{
+		Start(Def());
+		GameHost.Tap(Tile(4, 2).transform.Find("0_TileButton").gameObject);
+		GameHost.Wait(0.2f);
+		var glue = All<BuildMenuButton>().First(b => b.towerType == TowerType.Glue);
+		GameHost.Tap(glue.mySprite.gameObject);
+		Assert.Equal(TowerType.Glue, Tile(4, 2).myTower.towerType);
+		Assert.Equal("400", gm.coinText.text);
+		GameHost.Wait(8f);
+		Assert.True(gm.numCreepsKilled > 0, "no kill");
+		Assert.True(gm.currentScore > 0);
+		GameHost.Tap("HUD/PauseButton");
+		int coins = gm.numCoins;
+		GameHost.Tap(Tile(4, 2).transform.Find("0_TileButton").gameObject);
+		GameHost.Wait(0.2f);
+		GameHost.Tap(All<SellUpgradeMenuButton>().First(b => b.buttonType == TowerData.SellUpgradeButtonType.Upgrade).mySprite.gameObject);
+		Assert.Equal(2, Tile(4, 2).myTower.towerLevel);
+		Assert.Equal(coins - 100, gm.numCoins);
+		GameHost.Wait(0.3f);
+		GameHost.Tap(Tile(4, 2).transform.Find("0_TileButton").gameObject);
+		GameHost.Wait(0.2f);
+		GameHost.Tap(All<SellUpgradeMenuButton>().First(b => b.buttonType == TowerData.SellUpgradeButtonType.Sell).mySprite.gameObject);
+		Assert.Null(Tile(4, 2).myTowerObj);
+		Assert.Equal(coins - 50, gm.numCoins);
+		Assert.True(gm.soldSomething);
 		NoErrors();
 	}
 }

@@ -52,7 +52,10 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			return found.ToArray();
+			// An array of the asked type, so callers may cast it (as T[])
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		// Instantiate: clones the whole hierarchy of the original, copies every field of every
