@@ -24,8 +24,6 @@ public class GPaymentManager
 
 	public static bool _restoreAfterInitialized;
 
-	private static bool listening;
-
 	private static AndroidInAppPurchaseManager Store
 	{
 		get { return SA_Singleton<AndroidInAppPurchaseManager>.instance; }
@@ -33,12 +31,11 @@ public class GPaymentManager
 
 	public static void init()
 	{
-		if (!listening)
-		{
-			listening = true;
-			Store.addEventListener(AndroidInAppPurchaseManager.STORE_LOADED, OnStoreLoaded);
-			Store.addEventListener(AndroidInAppPurchaseManager.PRODUCT_PURCHASED, OnProductPurchased);
-		}
+		// The store outlives a new start of the game's statics, so it is listened to once however often init runs.
+		Store.removeEventListener(AndroidInAppPurchaseManager.STORE_LOADED, OnStoreLoaded);
+		Store.removeEventListener(AndroidInAppPurchaseManager.PRODUCT_PURCHASED, OnProductPurchased);
+		Store.addEventListener(AndroidInAppPurchaseManager.STORE_LOADED, OnStoreLoaded);
+		Store.addEventListener(AndroidInAppPurchaseManager.PRODUCT_PURCHASED, OnProductPurchased);
 		Store.loadStore();
 	}
 
