@@ -1,42 +1,46 @@
-// The level select scene's shop: "_Shop" (MotherBrain_Shop), hidden until opened, with its five tabs, their
-// scrollable areas and store item prefabs (ShopItem_*), and the HeyzapCallbacks object for rewarded videos.
+// The level select scene's shop: the five tabs of "_Shop" (MotherBrain_Shop), their scrollable areas and store
+// item prefabs (ShopItem_*); the shop button, the get-more dialog's video and shop buttons, and HeyzapCallbacks.
 using System;
 using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Called by the LevelSelectScene builder with the level select's object.</summary>
-	public static void ShopObjects(GameObject root)
+	/// <summary>The level select builder's hook: the shop's tabs and items, its buttons elsewhere in the scene, HeyzapCallbacks.</summary>
+	static partial void ShopObjects(GameObject go)
 	{
-		var levelSelect = root.GetComponent<MotherBrain_LevelSelect>();
-		GameObject go = Obj("_Shop", root);
-		var shop = levelSelect.motherBrain_Shop = Add<MotherBrain_Shop>(go, s => s.motherBrain_LevelSelect = levelSelect);
+		var shop = go.GetComponent<MotherBrain_Shop>();
+		MotherBrain_LevelSelect levelSelect = shop.motherBrain_LevelSelect;
+		GameObject shopButton = Button("ShopButton", levelSelect.levelPackMenuBar, null, "OnTap");
+		shopButton.GetComponent<rui_instantbutton3>().targetObject = shopButton;
+		Add<ShopButton>(shopButton, b => b.messageTarget = levelSelect.gameObject);
+		GameObject getMore = levelSelect.getMoreGoldSparksDialog;
+		Button("WatchVideoButton", getMore, getMore, "WatchIncentivizedVideo");
+		Button("ShopButton", getMore, getMore, "GoToSparkShop");
+
 		Button("CloseButton", go, go, "CloseShop");
 		shop.tabButton_Customize = ShopTab(go, "Customize", out shop.tabObject_Customize, out shop.scrollableArea_Customize);
 		shop.tabButton_Upgrades = ShopTab(go, "Upgrades", out shop.tabObject_Upgrades, out shop.scrollableArea_Upgrades);
 		shop.tabButton_Gems = ShopTab(go, "Cookies", out shop.tabObject_Gems, out shop.scrollableArea_Gems);
 		shop.tabButton_Pets = ShopTab(go, "Pets", out shop.tabObject_Pets, out shop.scrollableArea_Pets);
 		shop.tabButton_Hats = ShopTab(go, "Hats", out shop.tabObject_Hats, out shop.scrollableArea_Hats);
-		Button("RestoreButton", shop.tabObject_Upgrades, root, "OnRestore");
 
-		shop.storeItems_Customize = Enumerable.Range(1, 4).Select(i => Cosmetic<ShopItem_Customize>("Skin" + i, "BuySkin", "EquipSkin",
+		shop.storeItems_Customize = Enumerable.Range(1, 4).Select(i => Cosmetic<ShopItem_Customize>(((CustomTowerSkin)i).ToString(), "BuySkin", "EquipSkin",
 			c => { c.towerToSkin = TowerType.Blaster; c.customSkin = (CustomTowerSkin)i; c.costInGoldSparks = 500; })).ToArray();
-		shop.storeItems_Hats = Enumerable.Range(1, 6).Select(i => Cosmetic<ShopItem_Hats>("Hat" + i, "BuyHat", "EquipHat",
+		shop.storeItems_Hats = Enumerable.Range(1, 6).Select(i => Cosmetic<ShopItem_Hats>(((HatType)i).ToString(), "BuyHat", "EquipHat",
 			c => { c.hatType = (HatType)i; c.costInCookies = 300; })).ToArray();
-		shop.storeItems_Pets = Enumerable.Range(1, 9).Select(i => Cosmetic<ShopItem_Pets>("Pet" + i, "BuyPet", "EquipPet",
+		shop.storeItems_Pets = Enumerable.Range(1, 9).Select(i => Cosmetic<ShopItem_Pets>(((PetType)i).ToString(), "BuyPet", "EquipPet",
 			c => { c.petType = (PetType)i; c.costInCookies = 400; })).ToArray();
-		shop.storeItems_Upgrades_GooglePlay = Enumerable.Range(0, 3).Select(i => StoreItem<ShopItem_Upgrades>("Upgrade" + i, "BuyUpgrade",
+		shop.storeItems_Upgrades_GooglePlay = Enumerable.Range(0, 3).Select(i => StoreItem<ShopItem_Upgrades>(((PermUpgradeType)i).ToString(), "BuyUpgrade",
 			(c, item) => { c.upgradeType = (PermUpgradeType)i; c.upgradeSKUEnum = PurchaseSKU.CookieTripler + i; c.ForSaleGroup = item; c.costText = Text("Cost", item); })).ToArray();
 		shop.storeItems_Gems_GooglePlay = new[] { StoreItem<ShopItem_FreeCookies>("FreeCookies", "WatchRewardedVideo", null) }
-			.Concat(Enumerable.Range(0, 4).Select(i => StoreItem<ShopItem_Cookies>("CookiePack" + i, "BuyCookies", (c, item) =>
+			.Concat(Enumerable.Range(0, 4).Select(i => StoreItem<ShopItem_Cookies>("CookiePack" + (i + 1), "BuyCookies", (c, item) =>
 			{
 				c.cookiePackSKUEnum = PurchaseSKU.CookiePack1 + i;
 				c.cookiePackType = (CookiePack)i;
 				c.costText = Text("Cost", item);
 				c.buttonBlocker = Sprite("ButtonBlocker", item, false).gameObject;
 			}))).ToArray();
-		go.SetActive(false);
 
 		Add<HeyzapCallbacks>(Obj("HeyzapCallbacks"));
 	}
