@@ -14,6 +14,8 @@ public static partial class Scenes
 		Engine.RegisterScene("MainMenuScene", MainMenu);
 		Engine.RegisterScene("LevelSelectScene", LevelSelect);
 		Engine.RegisterScene("LoadingScreenScene", Loading);
+		Engine.RegisterScene("GameCommonScene", GameCommon);
+		foreach (string name in GameSceneNames) Engine.RegisterScene(name, GameScene);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
