@@ -169,4 +169,21 @@ public class ShopTests : TestGame
 		Assert.NotNull(Find(Shop + "Cookies"));
 		NoErrors();
 	}
+
+	[Fact]
+	public void TheEquippedSkinIsBuiltInPlay()
+	{
+		Boot();
+		Creeps1FileIO.SetSkinOwned(CustomTowerSkin.SeaBlaster, true);
+		Creeps1FileIO.SetSkinSelected(TowerType.Blaster, CustomTowerSkin.SeaBlaster);
+		Boot();
+		GlobalData.SetLevelPack(0);
+		GlobalData._alreadySeenNewbieTutorial = true;
+		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
+		Application.LoadLevel("LoadingScreenScene");
+		GameHost.Wait(1f);
+		GameTile tile = Find("_Managers/GameManager").GetComponent<GameManager>().GetGameTile(5, 0);
+		tile.SendMessage("BuildPrePlacedTower", TowerType.Blaster);
+		Assert.Equal("SeaBlaster1(Clone)", tile.myTower.name);
+	}
 }

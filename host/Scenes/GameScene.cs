@@ -306,7 +306,9 @@ public static partial class Scenes
 		td.towerPrefab_PotOGold1 = Turret(TowerType.PotOGold, 750);
 		td.towerPrefab_JackOBlaster1 = Turret(TowerType.JackOBlaster, 320);
 		td.towerPrefab_PunchingGlove1 = Turret(TowerType.PunchingGlove, 750);
-		td.towerSkinPrefab = new GameObject[0];
+		td.towerSkinPrefab = new GameObject[Enum.GetValues(typeof(CustomTowerSkin)).Length];	// a Blaster for each skin but None
+		for (int skin = 1; skin < td.towerSkinPrefab.Length; skin++)
+			(td.towerSkinPrefab[skin] = Turret(TowerType.Blaster, 180)).name = (CustomTowerSkin)skin + "1";
 		td.towerPrefab_Battery1 = Tower(TowerType.Battery, 1, 300, null, (tower, b) =>
 			Add<Battery>(tower, bat => { bat.power = bat.maxPower = 100f; Add<tk2dUIProgressBar>(tower); }));
 		td.towerPrefab_PiggyBank1 = Tower(TowerType.PiggyBank, 1, 550, null, (tower, b) =>
