@@ -25,17 +25,26 @@ public static class GameHost
 		Wait(1f);
 	}
 
-	/// <summary>A new start begins with the game's static state fresh, as a new process would.</summary>
-	static void FreshStatics()
+	// The game's static fields as a new process has them, taken when the host is first used, before
+	// any game code runs (a type initializer does not run again when invoked by reflection).
+	static readonly Dictionary<FieldInfo, object> firstStatics = new Dictionary<FieldInfo, object>();
+
+	static GameHost()
 	{
 		foreach (Type type in typeof(GlobalData).Assembly.GetTypes())
 		{
 			if (type.ContainsGenericParameters) continue;
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-			type.TypeInitializer?.Invoke(null, null);
+					firstStatics[field] = field.GetValue(null);
 		}
+	}
+
+	/// <summary>A new start begins with the game's static state fresh, as a new process would.</summary>
+	static void FreshStatics()
+	{
+		foreach (var first in firstStatics)
+			first.Key.SetValue(null, first.Value is Array a ? a.Clone() : first.Value);
 	}
 
 	public static void Step() { Engine.Step(FrameTime); }
