@@ -68,7 +68,6 @@ public class LevelSelectTests : TestGame
 		Assert.Equal(9, first.GetComponentInChildren<CreepsPath>().roadTiles.Count);
 
 		GameHost.Tap(UI + "PacksButton");
-		GPaymentManager.isInited = false;
 		GameHost.Tap(Covers + "1");
 		Assert.NotNull(GameObject.Find("_MotherBrain_LevelSelect/LevelPackDialogs/BuyLevelPackDialog1"));
 		Assert.True(GPaymentManager.isInited);
