@@ -19,7 +19,7 @@ public class GameTests : TestGame
 		def.isOpenPathLevel = openPath;
 		def.openBedX = 11; def.openBedY = 3;
 		for (int x = 0; x < 12; x++) for (int y = 0; y < 8; y++) def.preplacedTowerArray[x, y] = TOWER_TYPE.TOWER_TYPE_NONE;
-		def.doodadArray[5, 5] = DOODAD.DOODAD_SMALL1;
+		def.doodadArray[3, 5] = DOODAD.DOODAD_SMALL1;
 		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
 		return def;
 	}
@@ -43,10 +43,13 @@ public class GameTests : TestGame
 		Application.LoadLevel("GameCommonScene");
 		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
 		GameHost.Step();
+		GameHost.Step();
 		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
 
 	static T[] All<T>() { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+
+	void TapTile(int i, int j) { GameHost.Tap(Tile(i, j).transform.Find("0_TileButton").gameObject); GameHost.Wait(0.2f); }
 
 	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
 
@@ -56,13 +59,12 @@ public class GameTests : TestGame
 	public void StartALevel()
 	{
 		Start(Def());
-		GameHost.Step();
 		NoErrors();
 		Assert.Equal("Wave 1/2", gm.waveText.text);
 		Assert.Equal("500", gm.coinText.text);
 		Assert.True(Tile(0, 3).myObstacle.GetComponent<Obstacle>().isTheDoor);
 		Assert.NotNull(Tile(6, 3).myRoadTile);
-		Assert.NotNull(Tile(5, 5).myObstacle);
+		Assert.NotNull(Tile(3, 5).myObstacle);
 		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
 		Assert.Equal(11, Tile(0, 3).distFromDest);
 		Assert.Equal(-1, Tile(0, 4).distFromDest);
@@ -115,6 +117,70 @@ public class GameTests : TestGame
 		Assert.Null(Tile(4, 2).myTowerObj);
 		Assert.Equal(coins - 50, gm.numCoins);
 		Assert.True(gm.soldSomething);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TargetedObstacleIsShotAndPays()
+	{
+		Start(Def());
+		TapTile(3, 5);
+		GameObject doodad = Tile(3, 5).myObstacle;
+		Assert.Equal(doodad, gm.currentDoodadTarget);
+		Assert.True(gm.currentDoodadTargetArrow.gameObject.activeSelf);
+		GameHost.Wait(4f);
+		Assert.False(doodad);
+		Assert.Null(Tile(3, 5).myObstacle);
+		Assert.Equal(510, gm.numCoins);
+		Assert.Equal(100, gm.currentScore);
+		Assert.Equal(1, gm.numTerrainDestroyed);
+		NoErrors();
+	}
+
+	[Fact]
+	public void OpenPathGoesAroundTowersAndRefusesToBeClosed()
+	{
+		var def = Def(true);
+		def.startingCoins = 1000;
+		Start(def);
+		Assert.Equal(11, Tile(0, 3).distFromDest);
+		for (int j = 0; j < 7; j++)
+		{
+			TapTile(6, j);
+			GameHost.Tap(All<BuildMenuButton>().First(b => b.towerType == TowerType.Glue).mySprite.gameObject);
+			GameHost.Wait(0.2f);
+		}
+		Assert.Equal(6, Enumerable.Range(0, 7).Count(j => Tile(6, j).myTowerObj));
+		Assert.Null(Tile(6, 6).myTowerObj);
+		Assert.Equal(17, Tile(0, 3).distFromDest);
+		Assert.Equal(400, gm.numCoins);
+		NoErrors();
+	}
+
+	[Fact]
+	public void SpeedButtons()
+	{
+		Start(Def());
+		GameHost.Tap("HUD/X1Button");
+		Assert.Equal(2f, Time2.timeScale);
+		Assert.True(gm.x2Button.activeSelf && !gm.x1Button.activeSelf);
+		GameHost.Tap("HUD/X2Button");
+		Assert.Equal(1f, Time2.timeScale);
+		NoErrors();
+	}
+
+	[Fact]
+	public void DroppedSparkIsCollectedByATap()
+	{
+		Start(Def());
+		GameCommonManager gcm = gm.gcm;
+		GameObject spark = gcm.poolManager.PoolGet(gcm.sparkPrefab);
+		spark.transform.position = Tile(6, 6).transform.position;
+		spark.SendMessage("PoolPostInit");
+		GameHost.Tap(spark);
+		Assert.False(spark.activeSelf);
+		Assert.Equal("1", gm.sparkText.text);
+		Assert.Equal(1, gm.numSparksCollected);
 		NoErrors();
 	}
 }
