@@ -12,6 +12,9 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("SplashScene", Splash);
 		Engine.RegisterScene("MainMenuScene", MainMenu);
+		Engine.RegisterScene("LevelSelectScene", LevelSelect);
+		Engine.RegisterScene("LoadingScreenScene", Loading);
+		Engine.RegisterScene("HelpMenuScene", HelpMenu);
 		Engine.RegisterScene("GameCommonScene", GameCommon);
 		foreach (string name in GameSceneNames) Engine.RegisterScene(name, GameScene);
 	}
