@@ -27,13 +27,6 @@ public class GameTests : TestGame
 	void Start(LevelDef def)
 	{
 		Boot();
-		if (Resources.Load("ClassicLevels/classic_0.lev") == null)	// until the level data ships: waves without level files
-		{
-			try { var _ = GlobalData.levelDefs; } catch (System.NullReferenceException) { }
-			GlobalData.waveDefs = new CreepType[100][];
-			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
-				m.Invoke(null, null);
-		}
 		GlobalData.levelDefs[0] = def;
 		GlobalData._survivalLevelIDs = new[] { 0 };
 		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_NORMAL;
