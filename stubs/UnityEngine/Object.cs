@@ -52,7 +52,8 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			var typed = (Object[])Array.CreateInstance(type, found.Count);	// typed, as "as T[]" casts need
+			// An array of the asked type, so callers may cast it (as T[])
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
 			found.CopyTo(typed);
 			return typed;
 		}
