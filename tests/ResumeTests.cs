@@ -20,17 +20,10 @@ public class ResumeTests : TestGame
 		return def;
 	}
 
-	/// <summary>A fresh start with def as the level to play (and waves even without level files).</summary>
+	/// <summary>A fresh start with def as the survival level to play.</summary>
 	void Boot(LevelDef def)
 	{
 		Boot();
-		if (Resources.Load("ClassicLevels/classic_0.lev") == null)
-		{
-			try { var _ = GlobalData.levelDefs; } catch (System.NullReferenceException) { }
-			GlobalData.waveDefs = new CreepType[100][];
-			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
-				m.Invoke(null, null);
-		}
 		GlobalData.levelDefs[def.levelID] = def;
 		GlobalData._survivalLevelIDs = new[] { def.levelID, 2 };
 		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_SURVIVAL;
@@ -134,6 +127,46 @@ public class ResumeTests : TestGame
 		Assert.Equal(doodads, GameObject.FindGameObjectsWithTag("Obstacle").Length);
 		Assert.Equal("Paused", gm.scoreText.text);
 		Assert.Equal(0f, Time2.timeScale);
+		NoErrors();
+	}
+
+	[Fact]
+	public void LeavingTheAppSavesAndOpensThePauseMenuUnlessTheSummaryShows()
+	{
+		Play(Def());
+		Engine.ApplicationPause(true);
+		Assert.True(File.Exists(dataPath + "/gip_u.txt"));
+		Assert.True(Creeps1FileIO.GetIsGameInProgress());
+		Assert.NotNull(Find(Common + "PauseMenu"));
+		Assert.Equal(0f, Time2.timeScale);
+		NoErrors();
+	}
+
+	[Fact]
+	public void NewbieTutorialChainsItsPanels()
+	{
+		Play(Def(0));
+		string t = Common + "NewbieTutorial/Newbie";
+		GameHost.Step();
+		Assert.Equal(0f, Time2.timeScale);
+		Tap(t + "1/TapButton");
+		Assert.NotNull(gm.GetGameTile(3, 3).myBuildMenu);
+		Tap(t + "2/TapButton");
+		Assert.Equal(TowerType.Blaster, gm.GetGameTile(3, 3).myTower.towerType);
+		Assert.NotNull(Find(t + "3"));
+		GameHost.Wait(4.1f);
+		Assert.Equal(0f, Time2.timeScale);
+		Tap(t + "4/TapButton");
+		GameHost.Wait(4.1f);
+		Tap(t + "6/TapButton");
+		GameHost.Wait(5.1f);
+		Tap(t + "8/TapButton");
+		Assert.NotNull(gm.GetGameTile(3, 3).mySellUpgradeMenu);
+		Tap(t + "9/TapButton");
+		Assert.Equal(2, gm.GetGameTile(3, 3).myTower.towerLevel);
+		Assert.NotNull(Find(t + "10"));
+		GameHost.Wait(6.1f);
+		Assert.Null(Find(t + "10"));
 		NoErrors();
 	}
 }
