@@ -20,18 +20,22 @@ public class ResumeTests : TestGame
 		return def;
 	}
 
-	/// <summary>A fresh start with def as the survival level to play.</summary>
-	void Boot(LevelDef def)
+	LevelDef def;
+
+	/// <summary>A fresh start with def as a level.</summary>
+	void Boot(LevelDef level)
 	{
 		Boot();
-		GlobalData.levelDefs[def.levelID] = def;
-		GlobalData._survivalLevelIDs = new[] { def.levelID, 2 };
-		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_SURVIVAL;
+		GlobalData.levelDefs[level.levelID] = def = level;
 	}
 
-	void Play(LevelDef def = null)
+	/// <summary>Plays def (after a fresh start when level is given).</summary>
+	void Play(LevelDef level = null)
 	{
-		if (def != null) Boot(def);
+		if (level != null) Boot(level);
+		GlobalData._survivalLevelIDs = new[] { def.levelID, 2 };
+		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_NORMAL;	// the level IDs of the survival levels
+		GlobalData._currentLevelIndex = 0;
 		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
 		Application.LoadLevel("GameCommonScene");
 		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
@@ -167,6 +171,85 @@ public class ResumeTests : TestGame
 		Assert.NotNull(Find(t + "10"));
 		GameHost.Wait(6.1f);
 		Assert.Null(Find(t + "10"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void FeatureTutorialsShowOnceOnTheirFirstLevelAndNotOnHard()
+	{
+		LevelDef def = Def();
+		def.enablePiggyBank = true;
+		Play(def);
+		Assert.NotNull(Find(Common + "PiggyBankTutorial"));
+		Play();
+		Assert.Null(Find(Common + "PiggyBankTutorial"));
+		def.enableBattery = true;
+		GlobalData._currentGameDifficulty = Difficulty.hard;
+		Play();
+		Assert.Null(Find(Common + "BatteryTutorial"));
+		GlobalData._currentGameDifficulty = Difficulty.normal;
+		Play();
+		Assert.NotNull(Find(Common + "BatteryTutorial"));
+		NoErrors();
+	}
+
+	void Win()
+	{
+		gm.startGameTimer = 0f;
+		gm.waveTimer = 0f;
+		gm.currentWave = gm.totalNumWaves;
+		GameHost.Wait(2.5f);
+		Assert.Equal("Congratulations, You Win!", Find(Common + "GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
+		Tap(Common + "GameOverSummary/QuitButton");
+	}
+
+	[Fact]
+	public void QuitAfterAWinAsksForARatingAfterTheFifthOrShowsNews()
+	{
+		Boot(Def());
+		Creeps1FileIO.SetGamesWon(5);
+		Play();
+		Win();
+		Assert.Equal("Having fun?", AndroidPopUp.current.title);
+		AndroidPopUp.current.Answer(AndroidDialogResult.REMIND);
+		GameHost.Wait(0.1f);
+		Assert.Equal(2u, Creeps1FileIO.GetGamesWon());
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
+		Assert.False(Creeps1FileIO.GetIsGameInProgress());
+
+		Creeps1FileIO.SetGamesWon(6);
+		Random.InitState(Enumerable.Range(0, 99).First(seed => new System.Random(seed).Next(0, 10) <= 1));
+		Play();
+		Win();
+		Assert.Null(AndroidPopUp.current);
+		Assert.Null(Find(Common + "GameOverSummary"));
+		Tap(Common + "NewsPanel/QuitButton");
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
+		NoErrors();
+	}
+
+	[Fact]
+	public void StatsAreAddedWhenTheGameIsSavedOrEnds()
+	{
+		LevelDef def = Def();
+		def.numWaves = 4;
+		Play(def);
+		GameTile tile = gm.GetGameTile(3, 2);
+		tile.SendMessage("BuildTowerNormally", TowerType.Blaster);
+		tile.UpgradeTower(false);
+		gm.GetGameTile(6, 2).SendMessage("BuildTowerNormally", TowerType.Glue);
+		gm.GetGameTile(6, 2).SendMessage("SellTower");
+		gm.startGameTimer = 0f;
+		gm.waveTimer = 0f;
+		gm.currentWave = 3;
+		GameHost.Step();
+		Assert.True(File.Exists(dataPath + "/gip_u.txt"));
+		Assert.Equal((2, 1, 1), (Creeps1FileIO.GetTowersBuilt(), Creeps1FileIO.GetTowerUpgrades(), Creeps1FileIO.GetTowersSold()));
+		GameHost.Wait(40f);
+		int killed = gm.numCreepsKilled;
+		Assert.True(killed > 0);
+		Tap(Common + "GameOverSummary/QuitButton");
+		Assert.Equal(killed, Creeps1FileIO.GetCreepsKilled());
 		NoErrors();
 	}
 }

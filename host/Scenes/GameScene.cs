@@ -50,6 +50,7 @@ public static partial class Scenes
 		gm.currentCreepTargetArrow = Sprite("CreepTargetArrow", gmObj);
 		gm.currentDoodadTargetArrow = Sprite("DoodadTargetArrow", gmObj);
 		gm.editorDialog = Dialog("EditorDialog", gmObj, "Editor");
+		GameDialogs(gmObj);
 
 		gm.poofWhitePrefab = Plain("PoofWhite");
 		gm.explosionPrefab = Plain("Explosion");
