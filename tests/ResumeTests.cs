@@ -101,7 +101,13 @@ public class ResumeTests : TestGame
 	[Fact]
 	public void ResumeRestoresTheSavedGameAndWaitsPaused()
 	{
-		Play(Def());
+		Boot(Def());
+		Creeps1FileIO.SetIsGameInProgress(true);
+		Boot(def);
+		Tap("_MotherBrain_MainMenu/ResumeButton");
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
+
+		Play(def);
 		GameTile tile = gm.GetGameTile(3, 3);
 		tile.SendMessage("BuildTowerNormally", TowerType.Blaster);
 		tile.UpgradeTower(true);
@@ -109,11 +115,12 @@ public class ResumeTests : TestGame
 		GameHost.Wait(9f);
 		gm.myDoor.GetComponent<Obstacle>().health = 321f;
 		Tap("HUD/MenuButton");
-		var creeps = gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i)).OrderBy(c => c.ID).ToList();
+		var creeps = gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i, c.slowAmount)).OrderBy(c => c.ID).ToList();
 		float angle = tile.myTower.myTurret.transform.eulerAngles.z;
-		int doodads = GameObject.FindGameObjectsWithTag("Obstacle").Length;
+		int doodads = GameObject.FindGameObjectsWithTag("Obstacle").Length, shots = GameObject.FindGameObjectsWithTag("Projectile").Length;
 		var state = (gm.numCoins, gm.numSparks, gm.currentScore, gm.currentWave, gm.bedHP, gm.numCreepsLeftToSpawnThisWave);
 		Assert.NotEmpty(creeps);
+		Assert.True(shots > 0);
 		Tap(Common + "PauseMenu/QuitButton");
 
 		Boot(Def());
@@ -123,12 +130,12 @@ public class ResumeTests : TestGame
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
 		tile = gm.GetGameTile(3, 3);
 		Assert.Equal(state, (gm.numCoins, gm.numSparks, gm.currentScore, gm.currentWave, gm.bedHP, gm.numCreepsLeftToSpawnThisWave));
-		Assert.Equal(creeps, gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i)).OrderBy(c => c.ID).ToList());
+		Assert.Equal(creeps, gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i, c.slowAmount)).OrderBy(c => c.ID).ToList());
 		Assert.Equal((TowerType.Blaster, 2), (tile.myTower.towerType, tile.myTower.towerLevel));
 		Assert.Equal(angle, tile.myTower.myTurret.transform.eulerAngles.z);
 		Assert.Equal(321f, gm.GetGameTile(0, 1).myObstacle.GetComponent<Obstacle>().health);
 		Assert.NotNull(gm.GetGameTile(5, 5).myObstacle);
-		Assert.Equal(doodads, GameObject.FindGameObjectsWithTag("Obstacle").Length);
+		Assert.Equal((doodads, shots), (GameObject.FindGameObjectsWithTag("Obstacle").Length, GameObject.FindGameObjectsWithTag("Projectile").Length));
 		Assert.Equal("Paused", gm.scoreText.text);
 		Assert.Equal(0f, Time2.timeScale);
 		NoErrors();
@@ -143,6 +150,10 @@ public class ResumeTests : TestGame
 		Assert.True(Creeps1FileIO.GetIsGameInProgress());
 		Assert.NotNull(Find(Common + "PauseMenu"));
 		Assert.Equal(0f, Time2.timeScale);
+		Tap(Common + "PauseMenu/ResumeButton");
+		Win();
+		Engine.ApplicationPause(true);
+		Assert.Null(Find(Common + "PauseMenu"));
 		NoErrors();
 	}
 
@@ -200,7 +211,6 @@ public class ResumeTests : TestGame
 		gm.currentWave = gm.totalNumWaves;
 		GameHost.Wait(2.5f);
 		Assert.Equal("Congratulations, You Win!", Find(Common + "GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
-		Tap(Common + "GameOverSummary/QuitButton");
 	}
 
 	[Fact]
@@ -210,6 +220,7 @@ public class ResumeTests : TestGame
 		Creeps1FileIO.SetGamesWon(5);
 		Play();
 		Win();
+		Tap(Common + "GameOverSummary/QuitButton");
 		Assert.Equal("Having fun?", AndroidPopUp.current.title);
 		AndroidPopUp.current.Answer(AndroidDialogResult.REMIND);
 		GameHost.Wait(0.1f);
@@ -221,6 +232,7 @@ public class ResumeTests : TestGame
 		Random.InitState(Enumerable.Range(0, 99).First(seed => new System.Random(seed).Next(0, 10) <= 1));
 		Play();
 		Win();
+		Tap(Common + "GameOverSummary/QuitButton");
 		Assert.Null(AndroidPopUp.current);
 		Assert.Null(Find(Common + "GameOverSummary"));
 		Tap(Common + "NewsPanel/QuitButton");
