@@ -14,6 +14,7 @@ public static partial class Scenes
 		Engine.RegisterScene("MainMenuScene", MainMenu);
 		Engine.RegisterScene("GameCommonScene", GameCommon);
 		foreach (string name in GameSceneNames) Engine.RegisterScene(name, GameScene);
+		Engine.RegisterScene("GameScene_XX_LevelEditor", Editor);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
