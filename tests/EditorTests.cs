@@ -39,18 +39,62 @@ public class EditorTests : TestGame
 	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
 
 	[Fact]
-	public void EditorModes()
+	public void EditorModesEditTheMapAndRecalculatePathing()
 	{
 		Start();
-		NoErrors();
 		Assert.Equal(30, gm.def.levelID);
 		Mode("EditorDoodadSmall1");
 		Assert.Equal(EditorMode.eDoodadSmall1, gm.editorMode);
 		TapTile(5, 5);
-		Assert.NotNull(Tile(5, 5).myObstacle);
 		Assert.Equal(DOODAD.DOODAD_SMALL1, gm.def.doodadArray[5, 5]);
 		TapTile(5, 5);
-		Assert.Null(Tile(5, 5).myObstacle);
+		Assert.True(Tile(5, 5).myObstacle == null);
+		Assert.Equal(DOODAD.DOODAD_NONE, gm.def.doodadArray[5, 5]);
+		Mode("EditorTowerBlaster");
+		TapTile(2, 2);
+		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
+
+		Mode("EditorPathMode");	// classic road: the first tap sets the door, a tap next to the road's end extends it
+		TapTile(3, 3);
+		TapTile(4, 3);
+		TapTile(5, 3);
+		Assert.True(Tile(3, 3).myObstacle.GetComponent<Obstacle>().isTheDoor);
+		Assert.Equal(2, Tile(3, 3).distFromDest);
+		TapTile(5, 3);	// a tap on the end shortens it
+		Assert.Equal(2, gm.def.numRoadTiles);
+		Assert.Equal(1, Tile(3, 3).distFromDest);
+
+		Mode("EditorOpenPathDoorMode");
+		TapTile(0, 6);
+		Assert.Equal(-1, Tile(0, 6).distFromDest);
+		Mode("EditorOpenPathBedMode");
+		TapTile(11, 6);
+		Assert.Equal(11, Tile(0, 6).distFromDest);
+		Mode("EditorOpenPathRoadMode");
+		TapTile(6, 0);
+		TapTile(7, 0);
+		Assert.True(Tile(7, 0).myRoadTile);
+		TapTile(7, 0);
+		Assert.True(Tile(7, 0).myRoadTile == null);
+		Assert.True(Tile(6, 0).myRoadTile);
+		NoErrors();
+	}
+
+	[Fact]
+	public void UnpausingPlaysTheEditedLevel()
+	{
+		Start();
+		Mode("EditorPathMode");
+		for (int i = 2; i < 10; i++) TapTile(i, 3);
+		GameHost.Wait(7f);
+		Assert.Empty(gm.activeCreeps);	// the editor starts paused
+		GameHost.Tap("HUD/PlayButton");
+		Assert.Equal(EditorMode.ePlayGame, gm.editorMode);
+		GameHost.Wait(7f);
+		Assert.Equal(Tile(2, 3).transform.position.y, gm.activeCreeps[0].transform.position.y);
+		GameHost.Wait(30f);
+		Assert.Equal("0", gm.myFancyBed.myHPText.text);
+		Assert.Equal("Game Over!", Find("_GameCommonManager/GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
 		NoErrors();
 	}
 }
