@@ -33,9 +33,19 @@ public static class GameHost
 			if (type.ContainsGenericParameters) continue;
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+					field.SetValue(null, FirstValue(field));
 			type.TypeInitializer?.Invoke(null, null);
 		}
+	}
+
+	// The invoked type initializer does not run again, so a value set by an initializer is kept from
+	// the first start (values and strings only: objects would carry one start's state to the next).
+	static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+	static object FirstValue(FieldInfo field)
+	{
+		if (!firstValues.ContainsKey(field))
+			firstValues[field] = field.FieldType.IsValueType || field.FieldType == typeof(string) ? field.GetValue(null) : null;
+		return firstValues[field];
 	}
 
 	public static void Step() { Engine.Step(FrameTime); }

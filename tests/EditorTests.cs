@@ -97,4 +97,44 @@ public class EditorTests : TestGame
 		Assert.Equal("Game Over!", Find("_GameCommonManager/GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
 		NoErrors();
 	}
+
+	[Fact]
+	public void SaveWritesTheTypedNameToTheDataFolder()
+	{
+		Start();
+		Mode("EditorDoodadLarge1");
+		TapTile(4, 4);
+		GameHost.Tap("HUD/EditorButton");
+		GUI.QueueText("castle.lev");
+		GameHost.Step();
+		GUI.QueueClick(new Vector2(240, 20));
+		GameHost.Step();
+		GlobalData.LoadLevelFile("castle.lev", 30);
+		Assert.Equal(DOODAD.DOODAD_BIG1, GlobalData.levelDefs[30].doodadArray[4, 4]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void LoadRestartsWithTheChosenFile()
+	{
+		Start();
+		LevelDef def = GlobalData.levelDefs[30];
+		GlobalData.SaveLevelFile("a.lev", def);
+		def.name = "Chosen";
+		def.doodadArray[1, 1] = DOODAD.DOODAD_SMALL2;
+		GlobalData.SaveLevelFile("b.lev", def);
+		Start();
+		GameHost.Tap("HUD/EditorButton");
+		int b = Directory.GetFiles(dataPath, "*.lev*").Select(Path.GetFileName).ToList().IndexOf("b.lev");
+		GUI.QueueClick(new Vector2(100, 60));	// opens the list
+		GameHost.Step();
+		GUI.QueueClick(new Vector2(100, 86 + 24 * b));
+		GameHost.Step();
+		GUI.QueueClick(new Vector2(240, 60));
+		GameHost.Wait(0.2f);
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		Assert.Equal("Chosen", gm.def.name);
+		Assert.True(Tile(1, 1).myObstacle);
+		NoErrors();
+	}
 }
