@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -33,19 +34,15 @@ public static class GameHost
 			if (type.ContainsGenericParameters) continue;
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, FirstValue(field));
-			type.TypeInitializer?.Invoke(null, null);
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			if (type.TypeInitializer == null) continue;
+			// Reflection's Invoke does not run a type initializer a second time; a call from IL does.
+			var rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+			ILGenerator il = rerun.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			rerun.Invoke(null, null);
 		}
-	}
-
-	// The invoked type initializer does not run again, so a value set by an initializer is kept from
-	// the first start (values and strings only: objects would carry one start's state to the next).
-	static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
-	static object FirstValue(FieldInfo field)
-	{
-		if (!firstValues.ContainsKey(field))
-			firstValues[field] = field.FieldType.IsValueType || field.FieldType == typeof(string) ? field.GetValue(null) : null;
-		return firstValues[field];
 	}
 
 	public static void Step() { Engine.Step(FrameTime); }
