@@ -11,13 +11,6 @@ public class EditorTests : TestGame
 	void Start()
 	{
 		Boot();
-		if (Resources.Load("ClassicLevels/classic_0.lev") == null)	// until the level data ships: waves without level files
-		{
-			try { var _ = GlobalData.levelDefs; } catch (System.NullReferenceException) { }
-			GlobalData.waveDefs = new CreepType[100][];
-			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
-				m.Invoke(null, null);
-		}
 		GlobalData._survivalLevelIDs = null;	// the editor scene opened on its own, as its makers ran it
 		Application.LoadLevel("GameCommonScene");
 		Application.LoadLevelAdditive("GameScene_XX_LevelEditor");

@@ -12,7 +12,7 @@ public static partial class Scenes
 		var gm = gmObj.GetComponent<GameManager>();
 		gm.thisIsTheEditorLevel = true;
 		gm.openPath = new CreepsOpenPath[0];	// the inspector keeps an empty list
-		Button("EditorButton", GameObject.Find("HUD"), gmObj, "ToggleEditorDialog");
+		Button("EditorButton", gm.playButton.transform.parent.gameObject, gmObj, "ToggleEditorDialog");
 		foreach (MethodInfo m in typeof(GameManager).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
 			if (m.Name.StartsWith("Editor")) Button(m.Name, gm.editorDialog, gmObj, m.Name);
 	}
