@@ -1,5 +1,5 @@
-// Issue 4's jobs: start a level, waves, build, shoot and kill, upgrade and sell, target an obstacle,
-// open-path level, speed, sparks.
+// Issue 4's jobs, each from the main menu's Play through the level select: start a level, waves, the win,
+// build, shoot and kill, upgrade and sell, target an obstacle, open-path level, speed, sparks.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,21 +24,25 @@ public class GameTests : TestGame
 		return def;
 	}
 
-	void Start(LevelDef def)
+	// From the main menu's Play: pack 0, its first level (levelDefs[0], set up by setup), on easy.
+	void Play(System.Action setup = null)
 	{
 		Boot();
-		GlobalData.levelDefs[0] = def;
-		GlobalData._survivalLevelIDs = new[] { 0 };
-		GlobalData._currentLevelType = LEVEL_TYPE.LEVEL_TYPE_NORMAL;
-		GlobalData._currentLevelIndex = 0;
-		GlobalData._alreadySeenNewbieTutorial = true;
-		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
-		Application.LoadLevel("GameCommonScene");
-		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
+		Random.InitState(1);
+		setup?.Invoke();
+		// after levelDefs' first use, which inits GlobalData and so clears the tutorial flags
+		GlobalData._alreadySeenNewbieTutorial = GlobalData.levelDefs != null;
+		GameHost.Tap("_MotherBrain_MainMenu/PlayButton");
+		GameHost.Step();
+		GameHost.Tap("_MotherBrain_LevelSelect/LevelPackCovers/LevelPackSelectPreviewAnchor/LevelPackCover0");
+		GameHost.Tap(GlobalData._motherBrainLevelSelect.levelSelectPreviewAnchor.transform.GetChild(0).gameObject);
+		GameHost.Tap("_MotherBrain_LevelSelect/ChooseDifficultyDialog/EasyButton");
 		GameHost.Step();
 		GameHost.Step();
 		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
+
+	void Start(LevelDef def) { Play(() => GlobalData.levelDefs[0] = def); }
 
 	static T[] All<T>() { return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
@@ -51,15 +55,18 @@ public class GameTests : TestGame
 	[Fact]
 	public void StartALevel()
 	{
-		Start(Def());
-		NoErrors();
-		Assert.Equal("Wave 1/2", gm.waveText.text);
-		Assert.Equal("500", gm.coinText.text);
+		Play(() => GlobalData.levelDefs[0].preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER);
+		Assert.Equal("GameScene_1_Graveyard", Application.loadedLevelName);
+		Assert.Equal("Wave 1/10", gm.waveText.text);
+		Assert.Equal("100", gm.coinText.text);
 		Assert.True(Tile(0, 3).myObstacle.GetComponent<Obstacle>().isTheDoor);
 		Assert.NotNull(Tile(6, 3).myRoadTile);
+		Assert.Null(Tile(9, 3).myRoadTile);
+		Assert.Equal(Tile(8, 3).transform.position.x, gm.myFancyBed.transform.position.x);
 		Assert.NotNull(Tile(3, 5).myObstacle);
+		Assert.Equal(Tile(9, 0).myObstacle, Tile(10, 1).myObstacle);
 		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
-		Assert.Equal(11, Tile(0, 3).distFromDest);
+		Assert.Equal(8, Tile(0, 3).distFromDest);
 		Assert.Equal(-1, Tile(0, 4).distFromDest);
 		NoErrors();
 	}
@@ -67,9 +74,7 @@ public class GameTests : TestGame
 	[Fact]
 	public void CreepsWalkToTheBedUntilTheGameIsOver()
 	{
-		var def = Def();
-		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_NONE;
-		Start(def);
+		Play();
 		GameHost.Wait(6.1f);
 		Assert.Single(gm.activeCreeps);
 		Assert.Equal(Tile(0, 3).transform.position.y, gm.activeCreeps[0].transform.position.y);
@@ -80,6 +85,26 @@ public class GameTests : TestGame
 		Assert.Equal(0, gm.bedHP);
 		Assert.Equal("0", gm.myFancyBed.myHPText.text);
 		Assert.Equal("Game Over!", GameObject.Find("_GameCommonManager/GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void SurvivingTheLastWaveWinsSavesAndUnlocksTheNextLevel()
+	{
+		Play(() =>
+		{
+			GlobalData.levelDefs[0].numWaves = 1;
+			for (int i = 1; i < 8; i++) GlobalData.levelDefs[0].preplacedTowerArray[i, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		});
+		GameHost.Wait(30f);
+		string Text(string name) { return GameObject.Find("_GameCommonManager/GameOverSummary/" + name).GetComponent<tk2dTextMesh>().text; }
+		Assert.Equal("Congratulations, You Win!", Text("WinOrLose"));
+		Assert.Equal("New Level Unlocked!", Text("UnlockedNewLevel"));
+		Assert.True(Find("_GameCommonManager/GameOverSummary/BadgeWin").activeSelf && Find("_GameCommonManager/GameOverSummary/BadgeEasy").activeSelf);
+		Assert.Equal(gm.currentScore + gm.numCoins * 10 + 660 + 26400, int.Parse(Text("Total")));
+		Assert.Equal(int.Parse(Text("Total")), Creeps1FileIO.GetHighScoreForLevel(0));
+		Assert.Equal(1u | 8 | 128, Creeps1FileIO.GetBadgeFlagsForLevel(0));
+		Assert.True(Creeps1FileIO.IsLevelUnlocked(GlobalData._survivalLevelIDs[1]));
 		NoErrors();
 	}
 
