@@ -17,6 +17,7 @@ public static partial class Scenes
 		Engine.RegisterScene("HelpMenuScene", HelpMenu);
 		Engine.RegisterScene("GameCommonScene", GameCommon);
 		foreach (string name in GameSceneNames) Engine.RegisterScene(name, GameScene);
+		Engine.RegisterScene("GameScene_XX_LevelEditor", Editor);
 	}
 
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
