@@ -7,6 +7,9 @@ public static partial class Scenes
 	{
 		GameObject common = GameObject.Find("_GameCommonManager");
 		if (!common) return;
+		int slot = nextSlot;
+		nextSlot = 134;	// the last screen slot, so the game scene's buttons keep theirs
 		Button("QuitButton", common.GetComponent<GameCommonManager>().newsPanelObj, gmObj, "QuitFromNews");
+		nextSlot = slot;
 	}
 }
