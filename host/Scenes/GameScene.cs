@@ -168,6 +168,7 @@ public static partial class Scenes
 		Add<SellUpgradeMenu>(gm.sellUpgradeMenuPrefab, m => { m.appearSeconds = 0.15f; m.disappearSeconds = 0.15f; });
 		td.genericSellUpgradeButtonPrefab = MenuButtonPrefab("SellUpgradeButton", typeof(SellUpgradeMenuButton), "");
 		td.buildButtonPrefab_GenericTower = MenuButtonPrefab("BuildButton", typeof(BuildMenuButton), "BuildTower");
+		SpecialTowers(gm, td);
 	}
 
 	static GameObject Plain(string name, string tag = "Untagged")

@@ -1,0 +1,109 @@
+// Issue 5's jobs: battery, piggy bank, power towers, beam/pulse/blast, presents and sweaters, doorbuster
+// level, crossbow / pot o' gold / jack-o'-blaster / punching glove.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Button = TowerData.SellUpgradeButtonType;
+
+public class SpecialTowerTests : TestGame
+{
+	GameManager gm;
+
+	/// <summary>A road along row 3 from the door (0,3) to the bed (11,3), every tower enabled.</summary>
+	static LevelDef Def(LEVEL_TYPE type = LEVEL_TYPE.LEVEL_TYPE_NORMAL)
+	{
+		var def = new LevelDef { name = "Test", levelType = type, startingCoins = 5000, numWaves = 20, mapWidth = 12, mapHeight = 8,
+			waveTypes = new[] { WAVETYPE.WAVETYPE_NORMAL }, doorHP = 1000, doorX = 0, doorY = 3, creepHealthMult = 10f, numRoadTiles = 12,
+			doodadArray = new DOODAD[16, 12], preplacedTowerArray = new TOWER_TYPE[16, 12], roadDirections = new GameTile.Direction[192] };
+		for (int i = 0; i < 11; i++) def.roadDirections[i] = GameTile.Direction.eRight;
+		foreach (var f in typeof(LevelDef).GetFields().Where(f => f.Name.StartsWith("enable"))) f.SetValue(def, true);
+		return def;
+	}
+
+	void Start(LevelDef def)
+	{
+		Boot();
+		if (Resources.Load("ClassicLevels/classic_0.lev") == null)	// until the level data ships: waves without level files
+		{
+			try { var _ = GlobalData.levelDefs; } catch (NullReferenceException) { }
+			GlobalData.waveDefs = new CreepType[100][];
+			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
+				m.Invoke(null, null);
+		}
+		GlobalData.levelDefs[0] = def;
+		GlobalData._survivalLevelIDs = new[] { 0 };
+		GlobalData._currentLevelIndex = 0;
+		GlobalData._alreadySeenNewbieTutorial = true;
+		GlobalData._currentGameDifficulty = Difficulty.hard;	// no tutorials
+		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
+		Application.LoadLevel("GameCommonScene");
+		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
+		GameHost.Step();
+		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
+	}
+
+	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
+
+	void TapTile(int i, int j)
+	{
+		GameHost.Tap(Tile(i, j).transform.Find("0_TileButton").gameObject);
+		GameHost.Wait(0.2f);
+	}
+
+	void Build(int i, int j, TowerType type)
+	{
+		TapTile(i, j);
+		GameHost.Tap(Tile(i, j).myBuildMenu.GetComponentsInChildren<BuildMenuButton>().First(b => b.towerType == type).mySprite.gameObject);
+		GameHost.Wait(0.2f);
+	}
+
+	SellUpgradeMenuButton Menu(int i, int j, Button type)
+	{
+		TapTile(i, j);
+		return Tile(i, j).mySellUpgradeMenu.GetComponentsInChildren<SellUpgradeMenuButton>().First(b => b.buttonType == type);
+	}
+
+	static void Press(SellUpgradeMenuButton button)
+	{
+		GameHost.Tap(button.mySprite.gameObject);
+		GameHost.Wait(0.2f);
+	}
+
+	static void Until(Func<bool> done, float seconds = 30f)
+	{
+		for (float t = 0f; !done(); t += GameHost.FrameTime)
+		{
+			Assert.True(t < seconds, "timed out");
+			GameHost.Step();
+		}
+	}
+
+	void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
+
+	[Fact]
+	public void BatteryBoostsItsNeighboursAndSellsForItsPowerLeft()
+	{
+		var def = Def();
+		def.preplacedTowerArray[4, 4] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		Start(def);
+		Build(5, 4, TowerType.Battery);
+		Battery battery = Tile(5, 4).myTowerObj.GetComponent<Battery>();
+		Assert.True(Tile(4, 4).myBatteryPoweredSprite.gameObject.activeSelf);
+
+		Creep hit = null;
+		Until(() => (hit = gm.activeCreeps.FirstOrDefault(c => c.HP < c.maxHP)) != null);
+		Assert.Equal(30f, hit.maxHP - hit.HP);	// 10 x (1 + 2 x 1 battery)
+		Assert.Equal(90f, battery.power);
+		Assert.Equal(0.9f, battery.GetComponent<tk2dUIProgressBar>().Value, 3);
+
+		SellUpgradeMenuButton sell = Menu(5, 4, Button.Sell);
+		string price = sell.myPriceText.text;
+		Assert.True(sell.mySparkSprite.gameObject.activeSelf);
+		Press(sell);
+		Assert.Equal(int.Parse(price), gm.numSparks);
+		Assert.True(gm.numSparks > 0 && gm.numSparks <= 90);
+		Assert.False(Tile(4, 4).myBatteryPoweredSprite.gameObject.activeSelf);
+		NoErrors();
+	}
+}
