@@ -263,6 +263,14 @@ public class GameTile : MonoBehaviour
 		}
 		gameManager.soldSomething = true;
 		gameManager.AddToTowersSold();
+		if(piggyBank)
+		{
+			// The sold piggy bank is smashed: its shell stays on the tile and counts as built (SmashedPig).
+			myObstacle = (GameObject)Instantiate(gameManager.doodadPrefab_smashedPiggyBank);
+			myObstacle.transform.parent = transform;
+			myObstacle.transform.localPosition = Vector3.zero;
+			myObstacle.GetComponent<Obstacle>().myGameTileID = ID;
+		}
 		RemoveTower();
 		gameManager.CalculatePathing();
 	}

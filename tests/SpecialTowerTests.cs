@@ -106,4 +106,29 @@ public class SpecialTowerTests : TestGame
 		Assert.False(Tile(4, 4).myBatteryPoweredSprite.gameObject.activeSelf);
 		NoErrors();
 	}
+
+	[Fact]
+	public void PiggyBankEarnsInterestEachWaveAndIsSmashedForItsCoins()
+	{
+		var def = Def();
+		def.creepHealthMult = 0.01f;
+		def.preplacedTowerArray[2, 4] = def.preplacedTowerArray[3, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		Start(def);
+		Build(6, 4, TowerType.PiggyBank);
+		PiggyBank bank = Tile(6, 4).myTowerObj.GetComponent<PiggyBank>();
+		Assert.Equal(550, bank.currentCoins);
+		Until(() => gm.currentWave == 2);
+		Assert.Equal(605, bank.currentCoins);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Floater)), f => ((Floater)f).myText.text == "+55");
+
+		GameHost.Tap(Find("HUD/PauseButton"));
+		SellUpgradeMenuButton sell = Menu(6, 4, Button.Sell);
+		Assert.Equal("605", sell.myPriceText.text);
+		int coins = gm.numCoins;
+		Press(sell);
+		Assert.Equal(coins + 605, gm.numCoins);
+		Assert.NotNull(Tile(6, 4).myObstacle.GetComponent<SmashedPig>());
+		Assert.Equal(1, gm.numTowersBuilt[(int)TowerType.PiggyBank]);
+		NoErrors();
+	}
 }

@@ -52,7 +52,10 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			return found.ToArray();
+			// An array of the asked type, as the engine gives, so "as AudioSource[]" holds.
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		// Instantiate: clones the whole hierarchy of the original, copies every field of every
