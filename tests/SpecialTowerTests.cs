@@ -131,4 +131,57 @@ public class SpecialTowerTests : TestGame
 		Assert.Equal(1, gm.numTowersBuilt[(int)TowerType.PiggyBank]);
 		NoErrors();
 	}
+
+	[Fact]
+	public void PowerTowersActivateOneAtATimeAndRecharge()
+	{
+		var def = Def();
+		def.preplacedTowerArray[4, 4] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_UFO;
+		def.preplacedTowerArray[6, 4] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_SPIDER;
+		def.preplacedTowerArray[8, 4] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_TORNADO;
+		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_OIL;
+		Start(def);
+		SuperTowerTimerBar bar = Find("backdrops/SuperTowerTimerBar").GetComponent<SuperTowerTimerBar>();
+		Until(() => gm.activeCreeps.Any(c => c.parentTile_i >= 2));
+		Press(Menu(4, 4, Button.Upgrade));
+		Assert.NotNull(gm.mySpider.GetComponent<GiantUFO>());
+		SellUpgradeMenuButton spider = Menu(6, 4, Button.Upgrade);
+		Assert.True(spider.myNoSmokingSign.gameObject.activeSelf);
+		Press(spider);
+		Assert.NotNull(gm.mySpider.GetComponent<GiantUFO>());
+		TapTile(6, 4);	// closes the menu left open
+		Until(() => gm.activeCreeps.Any(c => c.HP < c.maxHP));
+		Assert.Equal(0f, bar.movingAnchor.transform.localPosition.y);
+		Assert.InRange(bar.progressBar.Value, 0.01f, 0.8f);
+		Until(() => !gm.powerTowerIsActive);
+		GameHost.Step();
+		Assert.Null(gm.mySpider);
+		TowerBrain ufo = Tile(4, 4).myTower;
+		Assert.False(ufo.activateIsReady);
+
+		Press(Menu(6, 4, Button.Upgrade));
+		Until(() => gm.activeCreeps.Any(c => c.slowAmount == c.maxSlowAmount));
+		Assert.True(bar.movingAnchor.transform.localPosition.y < 1f);
+		Until(() => !gm.powerTowerIsActive);
+
+		Input.acceleration = new Vector3(-1f, 0f, 0f);
+		Press(Menu(8, 4, Button.Upgrade));
+		Creep rider = null;
+		Until(() => (rider = gm.activeCreeps.FirstOrDefault(c => c.isRidingTornado)) != null);
+		Assert.True(gm.mySpider.transform.position.x < Tile(11, 3).transform.position.x);
+		Until(() => !gm.powerTowerIsActive);
+		Input.acceleration = Vector3.zero;
+		Vector3 dropped = rider.transform.position;
+		GameHost.Wait(0.5f);
+		Assert.False(rider.isRidingTornado);
+		Assert.NotEqual(dropped, rider.transform.position);
+
+		Press(Menu(2, 2, Button.Upgrade));
+		RoadTile road = Tile(5, 3).myRoadTile.GetComponent<RoadTile>();
+		Assert.True(road.oilSprite.activeSelf);
+		Until(() => !gm.powerTowerIsActive);
+		Assert.False(road.oilSprite.activeSelf);
+		Until(() => ufo.activateIsReady);
+		NoErrors();
+	}
 }

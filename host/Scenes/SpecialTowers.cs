@@ -52,6 +52,13 @@ public static partial class Scenes
 		{
 			power.GetComponent<BoxCollider>().size = new Vector3(0.75f, 0.75f, 10f);
 		}
+		gm.TornadoPrefab.GetComponent<Tornado>().speedScale = 1f;
+		foreach (GameObject power in new[] { td.towerPrefab_UFO, td.towerPrefab_Spider, td.towerPrefab_Whirlwind, td.towerPrefab_Oil })
+		{
+			TowerBrain brain = power.GetComponent<TowerBrain>();
+			brain.maxActiveTime = 3f;
+			brain.rechargeSpeedPerSecond = 0.2f;
+		}
 		SuperTowerTimerBar bar = GameObject.Find("backdrops/SuperTowerTimerBar").GetComponent<SuperTowerTimerBar>();
 		bar.hiddenHeight = 1f;
 		bar.speedPerSecond = 4f;
