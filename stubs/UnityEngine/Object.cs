@@ -52,7 +52,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				found.AddRange(go.components.Where(c => type.IsInstanceOfType(c)));
 			}
-			// An array of the asked type, as the engine gives, so "as AudioSource[]" holds.
+			// An array of the asked type, so callers may cast it (as T[])
 			var typed = (Object[])Array.CreateInstance(type, found.Count);
 			found.CopyTo(typed);
 			return typed;
