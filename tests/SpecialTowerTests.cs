@@ -24,13 +24,6 @@ public class SpecialTowerTests : TestGame
 	void Start(LevelDef def)
 	{
 		Boot();
-		if (Resources.Load("ClassicLevels/classic_0.lev") == null)	// until the level data ships: waves without level files
-		{
-			try { var _ = GlobalData.levelDefs; } catch (NullReferenceException) { }
-			GlobalData.waveDefs = new CreepType[100][];
-			foreach (var m in typeof(GlobalData).GetMethods(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("InitWaveDefs_")))
-				m.Invoke(null, null);
-		}
 		GlobalData.levelDefs[0] = def;
 		GlobalData._survivalLevelIDs = new[] { 0 };
 		GlobalData._currentLevelIndex = 0;
@@ -39,6 +32,7 @@ public class SpecialTowerTests : TestGame
 		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
 		Application.LoadLevel("GameCommonScene");
 		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
+		GameHost.Step();
 		GameHost.Step();
 		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
