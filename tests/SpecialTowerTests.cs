@@ -1,6 +1,7 @@
 // Issue 5's jobs: battery, piggy bank, power towers, beam/pulse/blast, presents and sweaters, doorbuster
 // level, crossbow / pot o' gold / jack-o'-blaster / punching glove.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -176,6 +177,37 @@ public class SpecialTowerTests : TestGame
 		Until(() => !gm.powerTowerIsActive);
 		Assert.False(road.oilSprite.activeSelf);
 		Until(() => ufo.activateIsReady);
+		NoErrors();
+	}
+
+	[Fact]
+	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnce()
+	{
+		var def = Def();
+		def.preplacedTowerArray[1, 0] = TOWER_TYPE.TOWER_TYPE_FLASHLIGHT;
+		def.preplacedTowerArray[4, 6] = TOWER_TYPE.TOWER_TYPE_POTOGOLD;
+		def.preplacedTowerArray[10, 4] = TOWER_TYPE.TOWER_TYPE_JACK_O_BLASTER;
+		Start(def);
+		TowerTurret beam = Tile(1, 0).myTower.myTurret, pulse = Tile(4, 6).myTower.myTurret;
+		Until(() => beam.targetLockedOn);
+		GameHost.Wait(0.2f);
+		float early = beam.currentBeamDamageAmount;
+		GameHost.Wait(0.2f);
+		Assert.True(beam.currentBeamDamageAmount > early && beam.myBeam.activeSelf);
+		Creep lit = beam.targetObj.GetComponent<Creep>();
+		Assert.True(lit.HP < lit.maxHP);
+
+		Func<List<Creep>> inRange = () => gm.activeCreeps.Where(c => Vector3.Scale(c.GetSpriteCenter() - pulse.transform.position, new Vector3(1, 1, 0)).magnitude < pulse.range + 0.1f).ToList();
+		Until(() => pulse.currentCooldownTimeInSeconds == pulse.secondsToCoolDown * pulse.magicCooldownFactor && inRange().Count > 1);
+		Assert.All(inRange(), c => Assert.True(c.slowAmount > 0f && c.HP < c.maxHP));
+
+		Projectile blast = null;
+		Until(() => (blast = UnityEngine.Object.FindObjectsOfType(typeof(Projectile)).Cast<Projectile>().FirstOrDefault(p => p.isBlast)) != null);
+		var hits = blast.creepsAlreadyHit;
+		GameHost.Wait(0.5f);
+		Assert.False(blast);
+		Assert.NotEmpty(hits);
+		Assert.Equal(hits.Distinct().Count(), hits.Count);
 		NoErrors();
 	}
 }
