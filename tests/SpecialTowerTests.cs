@@ -210,4 +210,29 @@ public class SpecialTowerTests : TestGame
 		Assert.Equal(hits.Distinct().Count(), hits.Count);
 		NoErrors();
 	}
+
+	static SparkPickup[] Sparks() { return UnityEngine.Object.FindObjectsOfType(typeof(SparkPickup)).Cast<SparkPickup>().ToArray(); }
+
+	[Fact]
+	public void PresentsGiveWhatTheyHoldOrGoPoofAndSweatersDropSparks()
+	{
+		var def = Def();
+		def.doodadArray[5, 5] = DOODAD.DOODAD_XMASPRESENT_UFO;
+		def.doodadArray[7, 5] = DOODAD.DOODAD_XMASPRESENT_SPARKS;
+		def.doodadArray[3, 6] = DOODAD.DOODAD_PRESENT;
+		def.preplacedTowerArray[6, 6] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		Start(def);
+		TapTile(5, 5);
+		Until(() => Tile(5, 5).myTower);
+		Assert.Equal(TowerType.UFO, Tile(5, 5).myTower.towerType);
+		TapTile(7, 5);
+		Until(() => Sparks().Length > 0);
+		GameHost.Tap(Sparks()[0].gameObject);
+		Assert.Equal(5, gm.numSparks);
+
+		Until(() => Tile(3, 6).myObstacle.GetComponent<Sweater>());
+		Until(() => Sparks().Length > 0, 6f);
+		Assert.Equal(Tile(3, 6).transform.position.x, Sparks()[0].transform.position.x);
+		NoErrors();
+	}
 }

@@ -64,6 +64,8 @@ public static partial class Scenes
 		bar.speedPerSecond = 4f;
 		bar.movingAnchor.transform.localPosition = new Vector3(0f, 1f, 0f);
 
+		gm.secondsBetweenPresentSelfDestruct = 10f;
+		gm.doodadPrefab_Sweater.GetComponent<Sweater>().secondsBetweenRubs = 5f;
 		gm.doodadPrefab_Sweater.GetComponent<Obstacle>().doodadType = DoodadType.eSweater;
 		gm.doodadPrefab_Present.GetComponent<Obstacle>().spawnThisOnDeath = gm.doodadPrefab_Sweater;
 		gm.doodadPrefab_smashedPiggyBank.GetComponent<Obstacle>().doodadType = DoodadType.eSmashedPiggyBank;
