@@ -1244,6 +1244,7 @@ public class GameManager : MonoBehaviour
 				this.AddToScore(0);
 				if(this.currentScore == 0)
 				{
+					this.bedHP = 0;	// time is up: the summary tells a loss by the bed
 					this.showGameOverDialogDelay = this.youLoseShameTime;
 					this.gameOver = true;
 					return;

@@ -235,4 +235,28 @@ public class SpecialTowerTests : TestGame
 		Assert.Equal(Tile(3, 6).transform.position.x, Sparks()[0].transform.position.x);
 		NoErrors();
 	}
+
+	[Fact]
+	public void DoorbusterScoreDrainsATapTargetsTheDoorBustingItWinsAndZeroLoses()
+	{
+		var def = Def(LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER);
+		def.doorHP = 60;
+		def.preplacedTowerArray[1, 4] = def.preplacedTowerArray[1, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		Start(def);
+		Assert.Equal("Score 1000000", gm.scoreText.text);
+		TapTile(0, 3);
+		Assert.StartsWith("Score 999", gm.scoreText.text);
+		Assert.Equal(Tile(0, 3).myObstacle, gm.currentDoodadTarget);
+		Assert.True(gm.currentDoodadTargetArrow.gameObject.activeSelf);
+		Until(() => gm.gameOver);
+		GameHost.Wait(3f);
+		Assert.Equal("Congratulations, You Win!", gm.gcm.gameOverSummaryDialog.GetComponent<GameOverSummary>().winOrLoseMessage.text);
+
+		Start(def);
+		gm.currentScore = 1000;	// the drain from 1,000,000 takes 14 minutes
+		Until(() => gm.gameOver, 1f);
+		GameHost.Wait(3f);
+		Assert.Equal("Game Over!", gm.gcm.gameOverSummaryDialog.GetComponent<GameOverSummary>().winOrLoseMessage.text);
+		NoErrors();
+	}
 }

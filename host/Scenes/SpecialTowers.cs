@@ -1,6 +1,6 @@
 // What the special towers and modes bind, on top of the game builder's plain prefabs: the flashlight's
 // beam, the pot o' gold's pulse, the jack-o'-blaster's blast, the crossbow's and punching glove's shots,
-// the piggy bank's first deposit, the powers' reach, the timer bar's slide and what presents hold.
+// the door's button, the piggy bank's first deposit, the powers' reach, the timer bar's slide and what presents hold.
 using UnityEngine;
 
 public static partial class Scenes
@@ -63,6 +63,12 @@ public static partial class Scenes
 		bar.hiddenHeight = 1f;
 		bar.speedPerSecond = 4f;
 		bar.movingAnchor.transform.localPosition = new Vector3(0f, 1f, 0f);
+
+		GameObject doorButton = Obj("DoorButton", gm.theDoorPrefab);
+		doorButton.layer = ButtonLayer;
+		doorButton.transform.localPosition = new Vector3(0f, 0f, -0.3f);
+		Add<BoxCollider>(doorButton, c => c.size = new Vector3(1f, 1f, 0.4f));
+		Add<rui_instantbutton3>(doorButton, b => { b.targetObject = gm.theDoorPrefab; b.releaseMessageName = "OnTap"; });
 
 		gm.secondsBetweenPresentSelfDestruct = 10f;
 		gm.doodadPrefab_Sweater.GetComponent<Sweater>().secondsBetweenRubs = 5f;
