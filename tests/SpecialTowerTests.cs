@@ -114,7 +114,7 @@ public class SpecialTowerTests : TestGame
 		Assert.Equal(550, bank.currentCoins);
 		Until(() => gm.currentWave == 2);
 		Assert.Equal(605, bank.currentCoins);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Floater)), f => ((Floater)f).myText.text == "+55");
+		Assert.Contains(All<Floater>(), f => f.myText.text == "+55");
 
 		GameHost.Tap(Find("HUD/PauseButton"));
 		SellUpgradeMenuButton sell = Menu(6, 4, Button.Sell);
@@ -154,11 +154,6 @@ public class SpecialTowerTests : TestGame
 		TowerBrain ufo = Tile(4, 4).myTower;
 		Assert.False(ufo.activateIsReady);
 
-		Press(Menu(6, 4, Button.Upgrade));
-		Until(() => gm.activeCreeps.Any(c => c.slowAmount == c.maxSlowAmount));
-		Assert.True(bar.movingAnchor.transform.localPosition.y < 1f);
-		Until(() => !gm.powerTowerIsActive);
-
 		Input.acceleration = new Vector3(-1f, 0f, 0f);
 		Press(Menu(8, 4, Button.Upgrade));
 		Creep rider = null;
@@ -170,6 +165,11 @@ public class SpecialTowerTests : TestGame
 		GameHost.Wait(0.5f);
 		Assert.False(rider.isRidingTornado);
 		Assert.NotEqual(dropped, rider.transform.position);
+
+		Press(Menu(6, 4, Button.Upgrade));
+		Until(() => gm.activeCreeps.Any(c => c.slowAmount == c.maxSlowAmount));
+		Assert.True(bar.movingAnchor.transform.localPosition.y < 1f);
+		Until(() => !gm.powerTowerIsActive);
 
 		Press(Menu(2, 2, Button.Upgrade));
 		RoadTile road = Tile(5, 3).myRoadTile.GetComponent<RoadTile>();
@@ -202,7 +202,7 @@ public class SpecialTowerTests : TestGame
 		Assert.All(inRange(), c => Assert.True(c.slowAmount > 0f && c.HP < c.maxHP));
 
 		Projectile blast = null;
-		Until(() => (blast = UnityEngine.Object.FindObjectsOfType(typeof(Projectile)).Cast<Projectile>().FirstOrDefault(p => p.isBlast)) != null);
+		Until(() => (blast = All<Projectile>().FirstOrDefault(p => p.isBlast)) != null);
 		var hits = blast.creepsAlreadyHit;
 		GameHost.Wait(0.5f);
 		Assert.False(blast);
@@ -210,6 +210,8 @@ public class SpecialTowerTests : TestGame
 		Assert.Equal(hits.Distinct().Count(), hits.Count);
 		NoErrors();
 	}
+
+	static T[] All<T>() { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
 	static SparkPickup[] Sparks() { return UnityEngine.Object.FindObjectsOfType(typeof(SparkPickup)).Cast<SparkPickup>().ToArray(); }
 
@@ -257,6 +259,27 @@ public class SpecialTowerTests : TestGame
 		Until(() => gm.gameOver, 1f);
 		GameHost.Wait(3f);
 		Assert.Equal("Game Over!", gm.gcm.gameOverSummaryDialog.GetComponent<GameOverSummary>().winOrLoseMessage.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CrossbowPotOGoldJackAndGloveBuildWithinTheirLimitsAndFire()
+	{
+		Start(Def());
+		Build(3, 4, TowerType.Crossbow);
+		Build(6, 4, TowerType.PotOGold);
+		Build(8, 2, TowerType.PunchingGlove);
+		Build(9, 4, TowerType.JackOBlaster);
+		int coins = gm.numCoins;
+		Assert.Equal(5000 - 1000 - 750 - 750 - 320, coins);
+		Build(3, 2, TowerType.Crossbow);
+		Assert.Null(Tile(3, 2).myTowerObj);
+		Assert.Equal(coins, gm.numCoins);
+
+		Until(() => All<Projectile>().Any(p => p.towerType == TowerType.Crossbow && p.creepsAlreadyHit.Count > 0));
+		Until(() => All<Floater>().Any(f => f.myText.text == "+1"));
+		Until(() => gm.activeCreeps.Any(c => c.stunTimeRemaining > 0f));
+		Until(() => All<Projectile>().Any(p => p.isBlast));
 		NoErrors();
 	}
 }
