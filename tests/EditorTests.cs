@@ -1,0 +1,133 @@
+// Issue 9's jobs: editor modes, play the edited level, save, load.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EditorTests : TestGame
+{
+	GameManager gm;
+
+	void Start()
+	{
+		Boot();
+		GlobalData._survivalLevelIDs = null;	// the editor scene opened on its own, as its makers ran it
+		Application.LoadLevel("GameCommonScene");
+		Application.LoadLevelAdditive("GameScene_XX_LevelEditor");
+		GameHost.Wait(0.1f);
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+	}
+
+	void NoErrors() { Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors)); }
+
+	void Mode(string handler)
+	{
+		GameHost.Tap("HUD/EditorButton");
+		GameHost.Tap("_Managers/GameManager/EditorDialog/" + handler);
+		Assert.False(gm.editorDialog.activeSelf);
+	}
+
+	void TapTile(int i, int j) { GameHost.Tap(gm.GetGameTile(i, j).transform.Find("0_TileButton").gameObject); }
+
+	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
+
+	[Fact]
+	public void EditorModesEditTheMapAndRecalculatePathing()
+	{
+		Start();
+		Assert.Equal(30, gm.def.levelID);
+		Mode("EditorDoodadSmall1");
+		Assert.Equal(EditorMode.eDoodadSmall1, gm.editorMode);
+		TapTile(5, 5);
+		Assert.Equal(DOODAD.DOODAD_SMALL1, gm.def.doodadArray[5, 5]);
+		TapTile(5, 5);
+		Assert.True(Tile(5, 5).myObstacle == null);
+		Assert.Equal(DOODAD.DOODAD_NONE, gm.def.doodadArray[5, 5]);
+		Mode("EditorTowerBlaster");
+		TapTile(2, 2);
+		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
+
+		Mode("EditorPathMode");	// classic road: the first tap sets the door, a tap next to the road's end extends it
+		TapTile(3, 3);
+		TapTile(4, 3);
+		TapTile(5, 3);
+		Assert.True(Tile(3, 3).myObstacle.GetComponent<Obstacle>().isTheDoor);
+		Assert.Equal(2, Tile(3, 3).distFromDest);
+		TapTile(5, 3);	// a tap on the end shortens it
+		Assert.Equal(2, gm.def.numRoadTiles);
+		Assert.Equal(1, Tile(3, 3).distFromDest);
+
+		Mode("EditorOpenPathDoorMode");
+		TapTile(0, 6);
+		Assert.Equal(-1, Tile(0, 6).distFromDest);
+		Mode("EditorOpenPathBedMode");
+		TapTile(11, 6);
+		Assert.Equal(11, Tile(0, 6).distFromDest);
+		Mode("EditorOpenPathRoadMode");
+		TapTile(6, 0);
+		TapTile(7, 0);
+		Assert.True(Tile(7, 0).myRoadTile);
+		TapTile(7, 0);
+		Assert.True(Tile(7, 0).myRoadTile == null);
+		Assert.True(Tile(6, 0).myRoadTile);
+		NoErrors();
+	}
+
+	[Fact]
+	public void UnpausingPlaysTheEditedLevel()
+	{
+		Start();
+		Mode("EditorPathMode");
+		for (int i = 2; i < 10; i++) TapTile(i, 3);
+		GameHost.Wait(7f);
+		Assert.Empty(gm.activeCreeps);	// the editor starts paused
+		GameHost.Tap("HUD/PlayButton");
+		Assert.Equal(EditorMode.ePlayGame, gm.editorMode);
+		GameHost.Wait(7f);
+		Assert.Equal(Tile(2, 3).transform.position.y, gm.activeCreeps[0].transform.position.y);
+		GameHost.Wait(30f);
+		Assert.Equal("0", gm.myFancyBed.myHPText.text);
+		Assert.Equal("Game Over!", Find("_GameCommonManager/GameOverSummary/WinOrLose").GetComponent<tk2dTextMesh>().text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void SaveWritesTheTypedNameToTheDataFolder()
+	{
+		Start();
+		Mode("EditorDoodadLarge1");
+		TapTile(4, 4);
+		GameHost.Tap("HUD/EditorButton");
+		GUI.QueueText("castle.lev");
+		GameHost.Step();
+		GUI.QueueClick(new Vector2(240, 20));
+		GameHost.Step();
+		GlobalData.LoadLevelFile("castle.lev", 30);
+		Assert.Equal(DOODAD.DOODAD_BIG1, GlobalData.levelDefs[30].doodadArray[4, 4]);
+		NoErrors();
+	}
+
+	[Fact]
+	public void LoadRestartsWithTheChosenFile()
+	{
+		Start();
+		LevelDef def = GlobalData.levelDefs[30];
+		GlobalData.SaveLevelFile("a.lev", def);
+		def.name = "Chosen";
+		def.doodadArray[1, 1] = DOODAD.DOODAD_SMALL2;
+		GlobalData.SaveLevelFile("b.lev", def);
+		Start();
+		GameHost.Tap("HUD/EditorButton");
+		int b = Directory.GetFiles(dataPath, "*.lev*").Select(Path.GetFileName).ToList().IndexOf("b.lev");
+		GUI.QueueClick(new Vector2(100, 60));	// opens the list
+		GameHost.Step();
+		GUI.QueueClick(new Vector2(100, 86 + 24 * b));
+		GameHost.Step();
+		GUI.QueueClick(new Vector2(240, 60));
+		GameHost.Wait(0.2f);
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		Assert.Equal("Chosen", gm.def.name);
+		Assert.True(Tile(1, 1).myObstacle);
+		NoErrors();
+	}
+}
