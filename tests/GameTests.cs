@@ -55,18 +55,18 @@ public class GameTests : TestGame
 	[Fact]
 	public void StartALevel()
 	{
-		Play(() => GlobalData.levelDefs[0].preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER);
+		Play(() => GlobalData.levelDefs[0].preplacedTowerArray[2, 3] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER);
 		Assert.Equal("GameScene_1_Graveyard", Application.loadedLevelName);
 		Assert.Equal("Wave 1/10", gm.waveText.text);
-		Assert.Equal("100", gm.coinText.text);
-		Assert.True(Tile(0, 3).myObstacle.GetComponent<Obstacle>().isTheDoor);
-		Assert.NotNull(Tile(6, 3).myRoadTile);
-		Assert.Null(Tile(9, 3).myRoadTile);
-		Assert.Equal(Tile(8, 3).transform.position.x, gm.myFancyBed.transform.position.x);
+		Assert.Equal("400", gm.coinText.text);
+		Assert.True(Tile(0, 2).myObstacle.GetComponent<Obstacle>().isTheDoor);
+		Assert.NotNull(Tile(6, 2).myRoadTile);
+		Assert.Null(Tile(9, 2).myRoadTile);
+		Assert.Equal(Tile(8, 2).transform.position.x, gm.myFancyBed.transform.position.x);
 		Assert.NotNull(Tile(3, 5).myObstacle);
 		Assert.Equal(Tile(9, 0).myObstacle, Tile(10, 1).myObstacle);
-		Assert.Equal(TowerType.Blaster, Tile(2, 2).myTower.towerType);
-		Assert.Equal(8, Tile(0, 3).distFromDest);
+		Assert.Equal(TowerType.Blaster, Tile(2, 3).myTower.towerType);
+		Assert.Equal(8, Tile(0, 2).distFromDest);
 		Assert.Equal(-1, Tile(0, 4).distFromDest);
 		NoErrors();
 	}
@@ -77,7 +77,7 @@ public class GameTests : TestGame
 		Play();
 		GameHost.Wait(6.1f);
 		Assert.Single(gm.activeCreeps);
-		Assert.Equal(Tile(0, 3).transform.position.y, gm.activeCreeps[0].transform.position.y);
+		Assert.Equal(Tile(0, 2).transform.position.y, gm.activeCreeps[0].transform.position.y);
 		GameHost.Wait(0.9f);
 		Assert.Equal(2, gm.activeCreeps.Count);
 		GameHost.Wait(30f);
@@ -94,7 +94,7 @@ public class GameTests : TestGame
 		Play(() =>
 		{
 			GlobalData.levelDefs[0].numWaves = 1;
-			for (int i = 1; i < 8; i++) GlobalData.levelDefs[0].preplacedTowerArray[i, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+			for (int i = 1; i < 8; i++) GlobalData.levelDefs[0].preplacedTowerArray[i, 3] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
 		});
 		GameHost.Wait(30f);
 		string Text(string name) { return GameObject.Find("_GameCommonManager/GameOverSummary/" + name).GetComponent<tk2dTextMesh>().text; }

@@ -160,7 +160,9 @@ public class ResumeTests : TestGame
 	[Fact]
 	public void NewbieTutorialChainsItsPanels()
 	{
-		Play(Def(0));
+		Boot();
+		def = GlobalData.levelDefs[0];
+		Play();
 		string t = Common + "NewbieTutorial/Newbie";
 		GameHost.Step();
 		Assert.Equal(0f, Time2.timeScale);
