@@ -29,7 +29,6 @@ namespace UnityEngine
 
 	public class AudioHighPassFilter : Behaviour
 	{
-		public float cutoffFrequency = 5000f;
 	}
 
 	public class Renderer : Component

@@ -17,8 +17,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<string, bool>> pendingLoads = new List<KeyValuePair<string, bool>>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
-		/// <summary>While true, new GameObjects are prefabs: outside the scene, never updated or found.</summary>
-		public static bool AssetMode;
 		/// <summary>Every error the game logged, exceptions in its scripts included.</summary>
 		public static readonly List<string> Errors = new List<string>();
 
@@ -102,7 +100,7 @@ namespace UnityEngine
 			int first = objects.Count;
 			deferLifecycle = true;
 			try { builder(); }
-			finally { deferLifecycle = false; AssetMode = false; }
+			finally { deferLifecycle = false; }
 			foreach (GameObject go in objects.Skip(first).ToArray()) Awaken(go);
 		}
 

@@ -18,7 +18,7 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, Engine.AssetMode) { }
+		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset)
 		{
 			objName = name;
@@ -54,8 +54,6 @@ namespace UnityEngine
 			foreach (Transform t in go.transform.children) SetRecursive(t.gameObject, value);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		internal Component AddComponentRaw(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -74,7 +72,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
 		public T[] GetComponents<T>() where T : class { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : class { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return GetComponentsInChildren<T>(false); }

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal bool enabledValue = true;
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-		public bool isTrigger;
 
 		internal virtual void WorldBox(out Vector3 min, out Vector3 max) { min = max = transform.position; }
 
@@ -34,21 +33,6 @@ namespace UnityEngine
 				min = Physics.Min(min, p);
 				max = Physics.Max(max, p);
 			}
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-
-		internal override void WorldBox(out Vector3 min, out Vector3 max)
-		{
-			Vector3 s = transform.lossyScale;
-			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			Vector3 c = transform.TransformPoint(center);
-			min = c - Vector3.one * r;
-			max = c + Vector3.one * r;
 		}
 	}
 

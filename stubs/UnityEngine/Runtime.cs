@@ -49,9 +49,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public Vector2 position;
 		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	public static class Input
