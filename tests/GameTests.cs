@@ -108,32 +108,61 @@ public class GameTests : TestGame
 		NoErrors();
 	}
 
+	GameObject BuildButton(TowerType type) { return All<BuildMenuButton>().First(b => b.towerType == type).mySprite.gameObject; }
+
+	GameObject MenuButton(TowerData.SellUpgradeButtonType type) { return All<SellUpgradeMenuButton>().First(b => b.buttonType == type).mySprite.gameObject; }
+
 	[Fact]
-	public void BuildShootKillUpgradeAndSell()
+	public void BuildMenuBuildsOnlyWhatCanBePaid()
+	{
+		LevelDef def = Def();
+		def.startingCoins = 150;
+		Start(def);
+		TapTile(4, 2);
+		Assert.NotNull(Tile(4, 2).myBuildMenu);
+		GameHost.Tap(BuildButton(TowerType.Blaster));
+		Assert.Null(Tile(4, 2).myTowerObj);
+		Assert.Equal(150, gm.numCoins);
+		GameHost.Wait(0.5f);
+		TapTile(4, 2);
+		GameHost.Tap(BuildButton(TowerType.Glue));
+		Assert.Equal(TowerType.Glue, Tile(4, 2).myTower.towerType);
+		Assert.Equal("50", gm.coinText.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TowersShootTheFirstCreepAndAKillPays()
 	{
 		Start(Def());
-		GameHost.Tap(Tile(4, 2).transform.Find("0_TileButton").gameObject);
-		GameHost.Wait(0.2f);
-		var glue = All<BuildMenuButton>().First(b => b.towerType == TowerType.Glue);
-		GameHost.Tap(glue.mySprite.gameObject);
-		Assert.Equal(TowerType.Glue, Tile(4, 2).myTower.towerType);
-		Assert.Equal("400", gm.coinText.text);
-		GameHost.Wait(8f);
-		Assert.True(gm.numCreepsKilled > 0, "no kill");
-		Assert.True(gm.currentScore > 0);
-		GameHost.Tap("HUD/PauseButton");
+		TowerTurret turret = Tile(2, 2).myTower.myTurret;
 		int coins = gm.numCoins;
-		GameHost.Tap(Tile(4, 2).transform.Find("0_TileButton").gameObject);
-		GameHost.Wait(0.2f);
-		GameHost.Tap(All<SellUpgradeMenuButton>().First(b => b.buttonType == TowerData.SellUpgradeButtonType.Upgrade).mySprite.gameObject);
-		Assert.Equal(2, Tile(4, 2).myTower.towerLevel);
-		Assert.Equal(coins - 100, gm.numCoins);
+		for (int f = 0; f < 600 && !turret.targetObj; f++) GameHost.Step();
+		Creep target = turret.targetObj.GetComponent<Creep>();
+		Assert.Equal(gm.activeCreeps.Min(c => c.ID), target.ID);
+		float hp = target.HP;
+		for (int f = 0; f < 300 && target.HP == hp; f++) GameHost.Step();
+		Assert.True(target.HP < hp);
+		for (int f = 0; f < 600 && gm.numCreepsKilled == 0; f++) GameHost.Step();
+		Assert.Equal(coins + 5, gm.numCoins);
+		Assert.Equal(50, gm.currentScore);
+		NoErrors();
+	}
+
+	[Fact]
+	public void UpgradeReplacesTheTowerAndSellPaysItsValue()
+	{
+		Start(Def());
+		GameHost.Tap("HUD/PauseButton");
+		TapTile(2, 2);
+		GameHost.Tap(MenuButton(TowerData.SellUpgradeButtonType.Upgrade));
+		Assert.Equal(2, Tile(2, 2).myTower.towerLevel);
+		Assert.Equal(320, gm.numCoins);
 		GameHost.Wait(0.3f);
-		GameHost.Tap(Tile(4, 2).transform.Find("0_TileButton").gameObject);
-		GameHost.Wait(0.2f);
-		GameHost.Tap(All<SellUpgradeMenuButton>().First(b => b.buttonType == TowerData.SellUpgradeButtonType.Sell).mySprite.gameObject);
-		Assert.Null(Tile(4, 2).myTowerObj);
-		Assert.Equal(coins - 50, gm.numCoins);
+		TapTile(2, 2);
+		GameHost.Tap(MenuButton(TowerData.SellUpgradeButtonType.Sell));
+		Assert.Null(Tile(2, 2).myTowerObj);
+		Assert.Equal(410, gm.numCoins);
 		Assert.True(gm.soldSomething);
 		NoErrors();
 	}
@@ -165,7 +194,7 @@ public class GameTests : TestGame
 		for (int j = 0; j < 7; j++)
 		{
 			TapTile(6, j);
-			GameHost.Tap(All<BuildMenuButton>().First(b => b.towerType == TowerType.Glue).mySprite.gameObject);
+			GameHost.Tap(BuildButton(TowerType.Glue));
 			GameHost.Wait(0.2f);
 		}
 		Assert.Equal(6, Enumerable.Range(0, 7).Count(j => Tile(6, j).myTowerObj));
