@@ -79,9 +79,10 @@ public class BuildMenu : MonoBehaviour
 			GameObject button = (GameObject)Instantiate(towerData.buildButtonPrefab_GenericTower);
 			button.transform.parent = transform;
 			int inRow = Mathf.Min(buttonsPerRow, towers.Count - k / buttonsPerRow * buttonsPerRow);
-			float x = (k % buttonsPerRow - (inRow - 1) * 0.5f) * buttonWH;
+			float half = (inRow - 1) * 0.5f * buttonWH;	// a row near the map's edge moves in whole
+			float x = Mathf.Max(-1.4f + half, Mathf.Min(1.4f - half, transform.position.x)) + (k % buttonsPerRow) * buttonWH - half;
 			float y = side * (k / buttonsPerRow + 1) * buttonWH;
-			button.transform.position = new Vector3(Mathf.Max(-1.4f, Mathf.Min(1.4f, transform.position.x + x)), transform.position.y + y, transform.position.z);
+			button.transform.position = new Vector3(x, transform.position.y + y, transform.position.z);
 			BuildMenuButton script = button.GetComponent<BuildMenuButton>();
 			script.towerType = towers[k];
 			script.myGameTile = tile;

@@ -269,7 +269,7 @@ public class SpecialTowerTests : TestGame
 		Build(3, 4, TowerType.Crossbow);
 		Build(6, 4, TowerType.PotOGold);
 		Build(8, 2, TowerType.PunchingGlove);
-		Build(9, 4, TowerType.JackOBlaster);
+		Build(10, 4, TowerType.JackOBlaster);
 		int coins = gm.numCoins;
 		Assert.Equal(5000 - 1000 - 750 - 750 - 320, coins);
 		Build(3, 2, TowerType.Crossbow);
