@@ -21,7 +21,11 @@ public abstract class TestGame : IDisposable
 		Directory.CreateDirectory(dataPath);
 	}
 
-	protected void Boot() { GameHost.Boot(dataPath); }
+	protected void Boot()
+	{
+		UnityEngine.Random.InitState(7);
+		GameHost.Boot(dataPath);
+	}
 
 	protected static GameObject Find(string path) { return GameObject.Find(path); }
 
