@@ -89,11 +89,8 @@ public static partial class Scenes
 
 		GameObject shop = Obj("_Shop", null, false);
 		mb.motherBrain_Shop = Add<MotherBrain_Shop>(shop, s => s.motherBrain_LevelSelect = mb);
-		ShopObjects(shop);
+		ShopObjects(shop);	// host/Scenes/Shop.cs
 	}
-
-	/// <summary>The shop's tabs and items (host/Scenes/Shop.cs).</summary>
-	static partial void ShopObjects(GameObject shop);
 
 	/// <summary>Per tileset (eLocked last): a pooled preview tile, a road and an open road; the frame corners and the icon.</summary>
 	static void PreviewPrefabs(MotherBrain_LevelSelect mb)

@@ -6,8 +6,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>The level select builder's hook: the shop's tabs and items, its buttons elsewhere in the scene, HeyzapCallbacks.</summary>
-	static partial void ShopObjects(GameObject go)
+	/// <summary>For the level select builder: the shop's tabs and items, its buttons elsewhere in the scene, HeyzapCallbacks.</summary>
+	static void ShopObjects(GameObject go)
 	{
 		var shop = go.GetComponent<MotherBrain_Shop>();
 		MotherBrain_LevelSelect levelSelect = shop.motherBrain_LevelSelect;
