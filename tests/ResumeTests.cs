@@ -114,9 +114,10 @@ public class ResumeTests : TestGame
 		gm.AddToSparks(7);
 		GameHost.Wait(9f);
 		gm.myDoor.GetComponent<Obstacle>().health = 321f;
+		tile.myTower.myTurret.transform.eulerAngles = new Vector3(0f, 0f, 40f);	// the host's turrets don't turn
 		Tap("HUD/MenuButton");
 		var creeps = gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i, c.slowAmount)).OrderBy(c => c.ID).ToList();
-		float angle = tile.myTower.myTurret.transform.eulerAngles.z;
+		var turret = (tile.myTower.myTurret.transform.eulerAngles.z, tile.myTower.myTurret.currentCooldownTimeInSeconds);
 		int doodads = GameObject.FindGameObjectsWithTag("Obstacle").Length, shots = GameObject.FindGameObjectsWithTag("Projectile").Length;
 		var state = (gm.numCoins, gm.numSparks, gm.currentScore, gm.currentWave, gm.bedHP, gm.numCreepsLeftToSpawnThisWave);
 		Assert.NotEmpty(creeps);
@@ -132,12 +133,48 @@ public class ResumeTests : TestGame
 		Assert.Equal(state, (gm.numCoins, gm.numSparks, gm.currentScore, gm.currentWave, gm.bedHP, gm.numCreepsLeftToSpawnThisWave));
 		Assert.Equal(creeps, gm.activeCreeps.Select(c => (c.creepType, c.ID, c.HP, c.transform.position, c.parentTile_i, c.slowAmount)).OrderBy(c => c.ID).ToList());
 		Assert.Equal((TowerType.Blaster, 2), (tile.myTower.towerType, tile.myTower.towerLevel));
-		Assert.Equal(angle, tile.myTower.myTurret.transform.eulerAngles.z);
+		Assert.Equal(turret, (tile.myTower.myTurret.transform.eulerAngles.z, tile.myTower.myTurret.currentCooldownTimeInSeconds));
 		Assert.Equal(321f, gm.GetGameTile(0, 1).myObstacle.GetComponent<Obstacle>().health);
 		Assert.NotNull(gm.GetGameTile(5, 5).myObstacle);
 		Assert.Equal((doodads, shots), (GameObject.FindGameObjectsWithTag("Obstacle").Length, GameObject.FindGameObjectsWithTag("Projectile").Length));
 		Assert.Equal("Paused", gm.scoreText.text);
 		Assert.Equal(0f, Time2.timeScale);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ResumeRestoresSpecialTowersStunAndThePowerInUse()
+	{
+		Play(Def());
+		gm.AddToCoins(2000);
+		gm.AddToSparks(50);
+		var types = new[] { TowerType.Flashlight, TowerType.Battery, TowerType.PiggyBank, TowerType.UFO };
+		for (int k = 0; k < 4; k++) gm.GetGameTile(3 + 2 * k, 2).SendMessage("BuildTowerNormally", types[k]);
+		gm.GetGameTile(5, 2).myTowerObj.GetComponent<Battery>().DrainPower(37f);
+		gm.GetGameTile(7, 2).myTowerObj.GetComponent<PiggyBank>().AddCoins(45, false);
+		GameHost.Wait(9f);
+		gm.GetGameTile(9, 2).myTowerObj.SendMessage("OnActivate");
+		GameHost.Wait(1f);
+		gm.activeCreeps[0].stunTimeRemaining = 2f;
+		System.Func<object> state = () =>
+		{
+			TowerBrain light = gm.GetGameTile(3, 2).myTower, ufo = gm.GetGameTile(9, 2).myTower;
+			GameObject battery = gm.GetGameTile(5, 2).myTowerObj;
+			return (battery.GetComponent<Battery>().power, battery.GetComponent<tk2dUIProgressBar>().Value, gm.GetGameTile(7, 2).myTowerObj.GetComponent<PiggyBank>().currentCoins,
+				light.myTurret.targetLockedOn, light.myTurret.currentBeamDamageAmount, light.myTurret.currentCooldownTimeInSeconds,
+				(ufo.currentChargePercentage, ufo.activateIsReady, ufo.isActive, gm.powerTowerIsActive, gm.activePowerTowerType, gm.activeTimeRemaining, gm.mySpider.transform.position),
+				string.Join(",", gm.activeCreeps.OrderBy(c => c.ID).Select(c => c.stunTimeRemaining)));
+		};
+		object saved = state();
+		Engine.ApplicationPause(true);
+		Boot(Def());
+		Tap("_MotherBrain_MainMenu/ResumeButton");
+		GameHost.Wait(0.2f);
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		Assert.Equal(saved, state());
+		Tap("HUD/PlayButton");
+		GameHost.Wait(2.5f);
+		Assert.Equal((false, null, false), (gm.powerTowerIsActive, gm.mySpider, gm.GetGameTile(9, 2).myTower.isActive));
 		NoErrors();
 	}
 
