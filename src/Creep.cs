@@ -195,7 +195,14 @@ public class Creep : MonoBehaviour
 
 	void MakeSplat(GameObject splatPrefab)
 	{
-		mySplats.RemoveAll(s => !s || !s.activeSelf || s.transform.parent != transform);
+		for(int i = mySplats.Count - 1; i >= 0; i--)
+		{
+			GameObject s = mySplats[i];
+			if(!s || !s.activeSelf || s.transform.parent != transform)
+			{
+				mySplats.RemoveAt(i);
+			}
+		}
 		if(!splatPrefab || mySplats.Count >= 4)
 		{
 			return;

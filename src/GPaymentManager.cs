@@ -13,7 +13,7 @@ using UnionAssets.FLE;
 public class GPaymentManager
 {
 	// One store SKU per PurchaseSKU value, in the enum's order.
-	public static string[] purchaseSKUNames = Array.ConvertAll(Enum.GetNames(typeof(PurchaseSKU)), n => n.ToLower());
+	public static string[] purchaseSKUNames = LowerCaseNames(Enum.GetNames(typeof(PurchaseSKU)));
 
 	// Cookies in each CookiePack (IAP_LG1..IAP_LG4).
 	public static int[] cookiesPerPack = { 50, 150, 400, 1000 };
@@ -23,6 +23,15 @@ public class GPaymentManager
 	public static GameObject _notifyThisObjectOnceInitialized;
 
 	public static bool _restoreAfterInitialized;
+
+	private static string[] LowerCaseNames(string[] names)
+	{
+		for (int i = 0; i < names.Length; i++)
+		{
+			names[i] = names[i].ToLower();
+		}
+		return names;
+	}
 
 	private static AndroidInAppPurchaseManager Store
 	{

@@ -31,11 +31,17 @@ public static class SoundManager
 	public static void PlayOneShot(AudioClip clip, float volume = 1.0f, float pitch = 1.0f, float[] pitchTable = null, AudioClip[] soundTable = null, float minPitch = 0.0f)
 	{
 		if (!IsSFXEnabled())
+		{
 			return;
+		}
 		if (soundTable != null && soundTable.Length > 0)
+		{
 			clip = soundTable[Random.Range(0, soundTable.Length)];
+		}
 		if (clip == null)
+		{
 			return;
+		}
 		if (source == null)
 		{
 			GameObject soundObject = new GameObject("_SoundManager");
@@ -43,7 +49,9 @@ public static class SoundManager
 			source = soundObject.AddComponent<AudioSource>();
 		}
 		if (pitchTable != null && pitchTable.Length > 0)
+		{
 			pitch = pitchTable[Random.Range(0, pitchTable.Length)];
+		}
 		source.pitch = Mathf.Max(pitch, minPitch);
 		source.PlayOneShot(clip, volume);
 	}

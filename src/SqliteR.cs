@@ -132,7 +132,10 @@ public class SqliteR {
 		}
 		IDbCommand dbcmd = db.CreateCommand();
 		dbcmd.CommandText = query;
-		for (int i = 0; i < args.Length; i++) dbcmd.Parameters.Add(new SqliteParameter("@" + i, args[i]));	// values bind to @0, @1, ...
+		// values bind to @0, @1, ...
+		for (int i = 0; i < args.Length; i++) {
+			dbcmd.Parameters.Add(new SqliteParameter("@" + i, args[i]));
+		}
 		SqliteDataReader reader = null;
 		try {
 			reader = (SqliteDataReader) dbcmd.ExecuteReader();

@@ -32,7 +32,7 @@ public static partial class Scenes
 		gm.def = new LevelDef();	// the engine serializes the field, so the scene holds a blank def until Start
 		gm.mapW = 12; gm.mapH = 8; gm.gameTileWH = 1f; gm.tileScale = 0.25f;
 		gm.youWinGloryTime = 2f; gm.youLoseShameTime = 2f;
-		gm.secondsBetweenPresentSelfDestruct = 30f; gm.lightningPulseSpeedPerSecond = 3f;
+		gm.lightningPulseSpeedPerSecond = 3f;
 		gm.pathGlowStepInterval = 0.1f; gm.pathGlowPulseInterval = 2f;
 		gm.specialSplosionColors = new[] { Color.white };
 
@@ -113,7 +113,7 @@ public static partial class Scenes
 		foreach (GameObject special in new[] { gm.SpiderPrefab, gm.UFOPrefab, gm.TornadoPrefab })
 		{
 			special.tag = "SuperTowerSummonedThing";
-			Add<BoxCollider>(special, c => c.size = new Vector3(0.25f, 0.25f, 10f));
+			Add<BoxCollider>(special, c => c.size = special == gm.TornadoPrefab ? new Vector3(0.25f, 0.25f, 10f) : new Vector3(0.75f, 0.75f, 10f));
 		}
 
 		TowerPrefabs(td, gm);
@@ -146,7 +146,7 @@ public static partial class Scenes
 		Add<Sweater>(gm.doodadPrefab_Sweater, s =>
 		{
 			s.mySpriteAnim = Add<tk2dSpriteAnimator>(gm.doodadPrefab_Sweater);
-			s.idleAnim = "idle"; s.rubAnim = "rub"; s.secondsBetweenRubs = 10f;
+			s.idleAnim = "idle"; s.rubAnim = "rub";
 		});
 
 		var creeps = new GameObject[12];
@@ -291,7 +291,7 @@ public static partial class Scenes
 		{
 			return Tower(type, 1, 0, null, (tower, b) =>
 			{
-				b.activateInsteadOfUpgrade = true; b.rechargeSpeedPerSecond = 0.05f; b.maxActiveTime = 10f;
+				b.activateInsteadOfUpgrade = true;
 				b.frontSprite = Add<tk2dUIProgressBar>(Obj("Charge", tower));
 				b.readySprite = Sprite("Ready", tower).gameObject;
 				Component c = tower.AddComponent(special);

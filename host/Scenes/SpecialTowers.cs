@@ -48,10 +48,6 @@ public static partial class Scenes
 		}
 		td.towerPrefab_PiggyBank1.GetComponent<PiggyBank>().currentCoins = 550;
 
-		foreach (GameObject power in new[] { gm.SpiderPrefab, gm.UFOPrefab })
-		{
-			power.GetComponent<BoxCollider>().size = new Vector3(0.75f, 0.75f, 10f);
-		}
 		gm.TornadoPrefab.GetComponent<Tornado>().speedScale = 1f;
 		foreach (GameObject power in new[] { td.towerPrefab_UFO, td.towerPrefab_Spider, td.towerPrefab_Whirlwind, td.towerPrefab_Oil })
 		{

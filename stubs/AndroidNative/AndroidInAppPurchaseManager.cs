@@ -27,11 +27,6 @@ public class BillingResult
 		this.message = message;
 		this.purchase = purchase;
 	}
-
-	public bool isFailure
-	{
-		get { return !isSuccess; }
-	}
 }
 
 public class AndroidInventory
