@@ -10,11 +10,7 @@ public class EditorTests : TestGame
 
 	void Start()
 	{
-		Boot();
-		GlobalData._survivalLevelIDs = null;	// the editor scene opened on its own, as its makers ran it
-		Application.LoadLevel("GameCommonScene");
-		Application.LoadLevelAdditive("GameScene_XX_LevelEditor");
-		GameHost.Wait(0.1f);
+		Boot("GameScene_XX_LevelEditor");	// the editor scene opened on its own, as its makers ran it
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
 
@@ -100,8 +96,7 @@ public class EditorTests : TestGame
 		GameHost.Tap("HUD/EditorButton");
 		GUI.QueueText("castle.lev");
 		GameHost.Step();
-		GUI.QueueClick(new Vector2(240, 20));
-		GameHost.Step();
+		GameHost.Gui("Save");
 		GlobalData.LoadLevelFile("castle.lev", 30);
 		Assert.Equal(DOODAD.DOODAD_BIG1, GlobalData.levelDefs[30].doodadArray[4, 4]);
 		NoErrors();
@@ -118,12 +113,9 @@ public class EditorTests : TestGame
 		GlobalData.SaveLevelFile("b.lev", def);
 		Start();
 		GameHost.Tap("HUD/EditorButton");
-		int b = Directory.GetFiles(dataPath, "*.lev*").Select(Path.GetFileName).ToList().IndexOf("b.lev");
-		GUI.QueueClick(new Vector2(100, 60));	// opens the list
-		GameHost.Step();
-		GUI.QueueClick(new Vector2(100, 86 + 24 * b));
-		GameHost.Step();
-		GUI.QueueClick(new Vector2(240, 60));
+		GameHost.Gui(GUI.drawn[2].Key);	// the file list's button opens the list
+		GameHost.Gui("b.lev");
+		GameHost.Gui("Load");
 		GameHost.Wait(0.2f);
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
 		Assert.Equal("Chosen", gm.def.name);

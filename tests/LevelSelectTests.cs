@@ -55,7 +55,7 @@ public class LevelSelectTests : TestGame
 	[Fact]
 	public void TappingACoverShowsItsLevelPreviewsOrItsBuyDialog()
 	{
-		MotherBrain_LevelSelect mb = OpenPack(0, () => Creeps1FileIO.UnlockLevelPack(14));
+		MotherBrain_LevelSelect mb = OpenPack(0, () => BuyPaid(PurchaseSKU.LevelPack14));
 		Transform list = mb.levelSelectPreviewAnchor.transform;
 		Assert.Equal(12, list.childCount);
 		Transform first = list.GetChild(0);
@@ -126,7 +126,7 @@ public class LevelSelectTests : TestGame
 	[Fact]
 	public void UpAndDownSwitchBetweenThePacksModesAndHideWithOnlyOne()
 	{
-		MotherBrain_LevelSelect mb = OpenPack(0, () => Creeps1FileIO.UnlockLevelPack(2));
+		MotherBrain_LevelSelect mb = OpenPack(0, () => BuyPaid(PurchaseSKU.LevelPack2));
 		GameHost.Tap(UI + "UpButton");
 		GameHost.Wait(1.5f);
 		Assert.Equal(LEVEL_TYPE.LEVEL_TYPE_ENDLESS, GlobalData._currentLevelType);
@@ -150,7 +150,7 @@ public class LevelSelectTests : TestGame
 	[Fact]
 	public void PickingAnUnlockedLevelAndADifficultyLoadsItsSceneThroughTheLoadingScreen()
 	{
-		MotherBrain_LevelSelect mb = OpenPack(1, () => Creeps1FileIO.UnlockLevelPack(1));
+		MotherBrain_LevelSelect mb = OpenPack(1, () => BuyPaid(PurchaseSKU.LevelPack1));
 		var loads = new List<string>();
 		Engine.RegisterScene("GameCommonScene", () => loads.Add("GameCommonScene"));
 		Engine.RegisterScene("GameScene_4_JP", () => loads.Add("GameScene_4_JP"));

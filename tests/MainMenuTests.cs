@@ -128,20 +128,22 @@ public class MainMenuTests : TestGame
 	}
 
 	[Fact]
-	public void CheatsChangeTheSavedData()
+	public void SettingsCheatsChangeTheSavedDataAndNoneGivesWhatIsPaidFor()
 	{
 		Boot();
 		Creeps1FileIO.SetHighScoreForLevel(3, 500);
 		Creeps1FileIO.SetSkinOwned(CustomTowerSkin.GoldBlaster, true);
+		BuyPaid(PurchaseSKU.CookiePack1);
+		BuyPaid(PurchaseSKU.LevelPack5);
 		GameHost.Tap(Menu + "SettingsButton");
 		const string settings = Menu + "SettingsDialog/";
+		Assert.Null(Find(settings + "CheatGoldSparks"));
+		Assert.Null(Find(settings + "CheatUnlockAll"));
 
-		GameHost.Tap(settings + "CheatGoldSparks");
-		Assert.Equal(1000, Creeps1FileIO.GetGoldSparks());
+		Assert.Equal(50, Creeps1FileIO.GetGoldSparks());
 		GameHost.Tap(settings + "ZeroGoldSparks");
 		Assert.Equal(0, Creeps1FileIO.GetGoldSparks());
-		GameHost.Tap(settings + "CheatUnlockAll");
-		Assert.True(Creeps1FileIO.IsLevelPackUnlocked(5) && Creeps1FileIO.IsLevelUnlocked(349));
+		Assert.True(Creeps1FileIO.IsLevelPackUnlocked(5));
 		GameHost.Tap(settings + "CheatLockAll");
 		Assert.False(Creeps1FileIO.IsLevelPackUnlocked(5));
 		Assert.True(Creeps1FileIO.IsLevelPackUnlocked(0));

@@ -9,12 +9,11 @@ public class ShopTests : TestGame
 
 	public ShopTests() { Store.inventory = new AndroidInventory(); }
 
-	public override void Dispose() { AndroidInAppPurchaseManager.testPaid = false; base.Dispose(); }
 
-	void OpenShop(int cookies = 0, bool online = true)
+	void OpenShop(PurchaseSKU? cookies = null, bool online = true)
 	{
 		Boot();
-		Creeps1FileIO.AddToCookies(cookies);
+		if (cookies != null) BuyPaid(cookies.Value);
 		if (!online) Application.internetReachability = NetworkReachability.NotReachable;
 		GameHost.Tap("_MotherBrain_MainMenu/PlayButton");
 		GameHost.Tap("_MotherBrain_LevelSelect/MenuBar/ShopButton");
@@ -50,7 +49,7 @@ public class ShopTests : TestGame
 	[Fact]
 	public void BuyingWithCookiesTakesTheCostAndEquipsOrAsksForMore()
 	{
-		OpenShop(1000);
+		OpenShop(PurchaseSKU.CookiePack4);
 		GameHost.Tap(Item("Customize", "JungleBlaster") + "ForSaleGroup/BuyButton");
 		GameHost.Tap(Item("Customize", "SportsBlaster") + "ForSaleGroup/BuyButton");
 		Assert.Equal(0, Creeps1FileIO.GetGoldSparks());
@@ -95,7 +94,7 @@ public class ShopTests : TestGame
 	[Fact]
 	public void InAppPurchasesDeliverOnlyWhenPaidAndOnce()
 	{
-		OpenShop(0, false);
+		OpenShop(null, false);
 		GameHost.Tap(Shop + "Tab_Cookies");
 		GameHost.Step();
 		Assert.Equal("-.--", TextOf(Item("Cookies", "CookiePack1") + "ForSaleGroup/Cost"));
@@ -151,14 +150,17 @@ public class ShopTests : TestGame
 	}
 
 	[Fact]
-	public void GetMoreGoldSparksClosesWhenCoveredAndOpensTheCookieTab()
+	public void GetMoreGoldSparksCountsTheVideoRewardAndOpensTheCookieTab()
 	{
-		OpenShop(296);
+		OpenShop(PurchaseSKU.CookiePack1);
 		GameHost.Tap(Shop + "Tab_Hats");
 		GameHost.Tap(Item("Hats", "Hat_Party") + "ForSaleGroup/BuyButton");
 		const string dialog = "_MotherBrain_LevelSelect/GetMoreGoldSparksDialog";
-		Assert.Equal("You need 4\nMore     ", TextOf(dialog + "/NeededText"));
+		Assert.Equal("You need 250\nMore     ", TextOf(dialog + "/NeededText"));
 		GameHost.Tap(dialog + "/WatchVideoButton");
+		Assert.Equal("You need 245\nMore     ", TextOf(dialog + "/NeededText"));
+		GameHost.Tap("_MotherBrain_LevelSelect/ThanksForWatchingVideoDialog/CloseButton");
+		GameHost.Tap(dialog + "/CloseButton");
 		Assert.Null(Find(dialog));
 
 		GameHost.Tap(Shop + "CloseButton");

@@ -21,17 +21,27 @@ public abstract class TestGame : IDisposable
 		Directory.CreateDirectory(dataPath);
 	}
 
-	protected void Boot()
+	protected void Boot(string scene = "SplashScene")
 	{
 		UnityEngine.Random.InitState(7);
-		GameHost.Boot(dataPath);
+		GameHost.Boot(dataPath, scene);
 	}
 
 	protected static GameObject Find(string path) { return GameObject.Find(path); }
 
+	/// <summary>Buys a store product with the billing stand-in set paid, the one way a test gets paid content.</summary>
+	protected static void BuyPaid(PurchaseSKU sku)
+	{
+		AndroidInAppPurchaseManager.testPaid = true;
+		GPaymentManager.init();
+		SA_Singleton<AndroidInAppPurchaseManager>.instance.purchase(GPaymentManager.purchaseSKUNames[(int)sku]);
+		AndroidInAppPurchaseManager.testPaid = false;
+	}
+
 	public virtual void Dispose()
 	{
 		Debug.output = Console.WriteLine;
+		AndroidInAppPurchaseManager.testPaid = false;
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
 }

@@ -7,7 +7,7 @@ public static partial class Scenes
 {
 	static void LevelSelect()
 	{
-		CameraWithInput();
+		CameraWithInput(1f);	// the scrollers take half the screen's height as one unit
 		GameObject root = Obj("_MotherBrain_LevelSelect");
 		var mb = Add<MotherBrain_LevelSelect>(root, m =>
 		{

@@ -36,10 +36,8 @@ public static partial class Scenes
 		menu.settingsMenuDialog = Dialog("SettingsDialog", root, "Settings");
 		GameObject settings = menu.settingsMenuDialog;
 		Button("CloseButton", settings, root, "HideSettingsMenu");
-		Button("CheatGoldSparks", settings, root, "CheatGoldSparks");
 		Button("ZeroGoldSparks", settings, root, "ZeroGoldSparks");
 		Button("CheatLockAll", settings, root, "CheatLockAll");
-		Button("CheatUnlockAll", settings, root, "CheatUnlockAll");
 		Button("CheatEraseScores", settings, root, "CheatEraseScores");
 		Button("UnPurchaseEverything", settings, root, "UnPurchaseEverything");
 	}

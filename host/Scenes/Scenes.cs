@@ -7,6 +7,7 @@ public static partial class Scenes
 {
 	public const int ButtonLayer = 13;
 	static int nextSlot;
+	static float slotScale = 1f;	// the slots and their buttons scale with the camera
 
 	public static void Register()
 	{
@@ -51,20 +52,21 @@ public static partial class Scenes
 		GameObject go = Obj(name, parent);
 		go.layer = ButtonLayer;
 		int slot = nextSlot++ % 135;
-		go.transform.position = new Vector3(-6.75f + slot % 15 * 0.9f, 4.3f - slot / 15 * 0.9f, 0f);
-		Add<BoxCollider>(go, c => c.size = new Vector3(0.8f, 0.8f, 0.4f));
+		go.transform.position = new Vector3(-6.75f + slot % 15 * 0.9f, 4.3f - slot / 15 * 0.9f, 0f) * slotScale;
+		Add<BoxCollider>(go, c => c.size = new Vector3(0.8f * slotScale, 0.8f * slotScale, 0.4f));
 		Add<rui_instantbutton3>(go, b => { b.targetObject = target; b.releaseMessageName = message; });
 		return go;
 	}
 
-	/// <summary>The main camera, orthographic over the whole screen, with the InputManager.</summary>
-	public static Camera CameraWithInput()
+	/// <summary>The main camera, orthographic over the whole screen (size world units up from its centre), with the InputManager.</summary>
+	public static Camera CameraWithInput(float size = 5f)
 	{
 		nextSlot = 0;
+		slotScale = size / 5f;
 		GameObject go = Obj("Main Camera");
 		go.tag = "MainCamera";
 		go.transform.position = new Vector3(0f, 0f, -10f);
 		Add<InputManager>(go);
-		return Add<Camera>(go, c => c.orthographicSize = 5f);
+		return Add<Camera>(go, c => c.orthographicSize = size);
 	}
 }

@@ -48,6 +48,9 @@ namespace UnityEngine
 		private static Queue<Vector2> clicks = new Queue<Vector2>();
 		private static Queue<string> texts = new Queue<string>();
 
+		// What the last OnGUI round drew that a click can take: each button's and list entry's label and rect.
+		public static readonly List<KeyValuePair<string, Rect>> drawn = new List<KeyValuePair<string, Rect>>();
+
 		// Test/host hook: a click (press and release) at a GUI point, answered in a later OnGUI round.
 		public static void QueueClick(Vector2 point)
 		{
@@ -65,6 +68,7 @@ namespace UnityEngine
 		public static void NextEvent()
 		{
 			GUIUtility.nextControlID = 0;
+			drawn.Clear();
 			Event e = new Event();
 			if(clicks.Count > 0)
 			{
@@ -86,12 +90,13 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text)
 		{
+			drawn.Add(new KeyValuePair<string, Rect>(text, position));
 			return TakeClick(position);
 		}
 
 		public static bool Button(Rect position, GUIContent content, string style)
 		{
-			return TakeClick(position);
+			return Button(position, content.text);
 		}
 
 		public static void Box(Rect position, string text, string style)
@@ -110,6 +115,11 @@ namespace UnityEngine
 		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
 		{
 			int rows = (contents.Length + xCount - 1) / xCount;
+			for(int c = 0; c < contents.Length; c++)
+			{
+				drawn.Add(new KeyValuePair<string, Rect>(contents[c].text, new Rect(position.x + c % xCount * position.width / xCount,
+					position.y + c / xCount * position.height / rows, position.width / xCount, position.height / rows)));
+			}
 			Vector2 p = Event.current.mousePosition;
 			if(rows == 0 || !TakeClick(position))
 				return selected;
