@@ -163,7 +163,8 @@ public static class GameHost
 		return null;
 	}
 
-	/// <summary>The active texts that show something, with their screen point, then each object a tap can reach with the tap that reaches it.</summary>
+	/// <summary>The active texts that show something, with their screen point, then each object a tap can reach with the
+	/// tap that reaches it, then the text inputs and the IMGUI panel's buttons.</summary>
 	public static List<string> Show()
 	{
 		var lines = UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)).Cast<tk2dTextMesh>().Where(t => t.text.Trim() != "")
@@ -173,6 +174,9 @@ public static class GameHost
 			Vector3? p = ReachPoint(button.gameObject);
 			lines.Add((p == null ? "(covered)" : "tap " + Point(p.Value)) + "  " + PathOf(button.transform));
 		}
+		foreach (tk2dUITextInput input in UnityEngine.Object.FindObjectsOfType(typeof(tk2dUITextInput)).Cast<tk2dUITextInput>())
+			lines.Add("type " + PathOf(input.transform) + " TEXT");
+		foreach (KeyValuePair<string, Rect> control in GUI.drawn) lines.Add("gui " + control.Key);
 		return lines;
 	}
 
