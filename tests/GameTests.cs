@@ -8,16 +8,13 @@ public class GameTests : TestGame
 {
 	GameManager gm;
 
-	static LevelDef Def(bool openPath = false)
+	static LevelDef Def()
 	{
 		var def = new LevelDef { name = "Test", levelType = LEVEL_TYPE.LEVEL_TYPE_NORMAL, startingCoins = 500, numWaves = 2, mapWidth = 12, mapHeight = 8,
 			waveTypes = new[] { WAVETYPE.WAVETYPE_NORMAL }, enableBlaster = true, enableGlue = true, doorHP = 1000, doorX = 0, doorY = 3,
-			creepHealthMult = 1f, doodadArray = new DOODAD[16, 12], preplacedTowerArray = new TOWER_TYPE[16, 12], roadDirections = new GameTile.Direction[192],
-			pathSegments = Enumerable.Range(0, 10).Select(i => new PathSegment { roadDirections = new GameTile.Direction[192] }).ToArray() };
+			creepHealthMult = 1f, doodadArray = new DOODAD[16, 12], preplacedTowerArray = new TOWER_TYPE[16, 12], roadDirections = new GameTile.Direction[192] };
 		for (int i = 0; i < 11; i++) def.roadDirections[i] = GameTile.Direction.eRight;
-		def.numRoadTiles = openPath ? 0 : 12;
-		def.isOpenPathLevel = openPath;
-		def.openBedX = 11; def.openBedY = 3;
+		def.numRoadTiles = 12;
 		for (int x = 0; x < 12; x++) for (int y = 0; y < 8; y++) def.preplacedTowerArray[x, y] = TOWER_TYPE.TOWER_TYPE_NONE;
 		def.doodadArray[3, 5] = DOODAD.DOODAD_SMALL1;
 		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
@@ -187,20 +184,42 @@ public class GameTests : TestGame
 	[Fact]
 	public void OpenPathGoesAroundTowersAndRefusesToBeClosed()
 	{
-		var def = Def(true);
-		def.startingCoins = 1000;
-		Start(def);
-		Assert.Equal(11, Tile(0, 3).distFromDest);
-		for (int j = 0; j < 7; j++)
+		// The pack's second level: a road stub out of the door (0,3), one into the bed (10,3) and an open field
+		// between them, narrowed at column 6 to rows 2-4 by a large doodad below and a large plate above.
+		Boot();
+		gm = PlayShipped(LEVEL_TYPE.LEVEL_TYPE_NORMAL, 1);
+		Assert.True(gm.def.isOpenPathLevel);
+		Assert.Equal(10, Tile(0, 3).distFromDest);
+		TapTile(4, 3);
+		GameHost.Tap(BuildButton(TowerType.Glue));
+		Assert.Equal(TowerType.Glue, Tile(4, 3).myTower.towerType);
+		Assert.Equal(12, Tile(0, 3).distFromDest);
+
+		// the creeps walk round the Glue, through the open field, and the first reach the bed
+		var walked = new System.Collections.Generic.HashSet<(int, int)>();
+		for (int f = 0; f < 900 && gm.bedHP == 10; f++)
+		{
+			GameHost.Step();
+			foreach (Creep c in gm.activeCreeps) walked.Add((c.parentTile_i, c.parentTile_j));
+		}
+		Assert.True(gm.bedHP < 10);
+		Assert.DoesNotContain((4, 3), walked);
+		Assert.True(walked.Contains((4, 2)) || walked.Contains((4, 4)));
+
+		// two of the neck's three tiles take a tower; the third would close the last way and is refused
+		GameHost.Tap("HUD/PauseButton");
+		int coins = gm.numCoins;
+		foreach (int j in new[] { 3, 2, 4 })
 		{
 			TapTile(6, j);
 			GameHost.Tap(BuildButton(TowerType.Glue));
 			GameHost.Wait(0.2f);
 		}
-		Assert.Equal(6, Enumerable.Range(0, 7).Count(j => Tile(6, j).myTowerObj));
-		Assert.Null(Tile(6, 6).myTowerObj);
-		Assert.Equal(17, Tile(0, 3).distFromDest);
-		Assert.Equal(400, gm.numCoins);
+		Assert.NotNull(Tile(6, 3).myTowerObj);
+		Assert.NotNull(Tile(6, 2).myTowerObj);
+		Assert.Null(Tile(6, 4).myTowerObj);
+		Assert.Equal(coins - 200, gm.numCoins);
+		Assert.Equal(12, Tile(0, 3).distFromDest);	// round (4,3) below, through (6,4)
 		NoErrors();
 	}
 

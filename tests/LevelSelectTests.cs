@@ -61,7 +61,9 @@ public class LevelSelectTests : TestGame
 		Transform first = list.GetChild(0);
 		// 96 tiles, 4 doodads, door and bed
 		Assert.Equal(102, Count(first, c => c.name == "PreviewTile_eGraveyard(Clone)"));
-		Assert.Equal(102, Count(list.GetChild(1), c => c.name == "PreviewTile_eLocked(Clone)"));
+		// the second, still locked: the open field's 96 tiles, 7 doodads and plates, door and bed
+		Assert.Equal(105, Count(list.GetChild(1), c => c.name == "PreviewTile_eLocked(Clone)"));
+		Assert.Equal(2, list.GetChild(1).GetComponentsInChildren<CreepsOpenPath>().Length);
 		Assert.Equal(1, Sprites(first, "mp_doodad_large1"));
 		Assert.Equal(1, Sprites(first, "mp_door"));
 		Assert.Equal(1, Sprites(first, "mp_bed"));
@@ -73,9 +75,10 @@ public class LevelSelectTests : TestGame
 		Assert.True(GPaymentManager.isInited);
 
 		GameHost.Tap(Covers + "14");
+		// the pirates' open field: a road stub out of the door, another into the bed
 		CreepsOpenPath road = mb.levelSelectPreviewAnchor.transform.GetChild(0).GetComponentInChildren<CreepsOpenPath>();
-		Assert.Equal(9, road.roadTiles.Count);
-		Assert.Equal(9, road.end_x);
+		Assert.Equal(2, road.roadTiles.Count);
+		Assert.Equal(2, road.end_x);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -190,6 +193,7 @@ public class LevelSelectTests : TestGame
 			Assert.Equal(GlobalData.levelDefs[id].name, GlobalData.levelDefs[30].name);
 		}
 		Assert.True(GlobalData.levelDefs[30].isOpenPathLevel);
-		Assert.Equal(9, GlobalData.levelDefs[30].pathSegments[0].numRoadTiles);
+		Assert.Equal(2, GlobalData.levelDefs[30].numPathSegments);
+		Assert.Equal(2, GlobalData.levelDefs[30].pathSegments[1].numRoadTiles);
 	}
 }

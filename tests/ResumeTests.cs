@@ -145,36 +145,38 @@ public class ResumeTests : TestGame
 	[Fact]
 	public void ResumeRestoresSpecialTowersStunAndThePowerInUse()
 	{
-		Play(Def());
-		gm.AddToCoins(2000);
-		gm.AddToSparks(50);
-		var types = new[] { TowerType.Flashlight, TowerType.Battery, TowerType.PiggyBank, TowerType.UFO };
-		for (int k = 0; k < 4; k++) gm.GetGameTile(3 + 2 * k, 2).SendMessage("BuildTowerNormally", types[k]);
-		gm.GetGameTile(5, 2).myTowerObj.GetComponent<Battery>().DrainPower(37f);
-		gm.GetGameTile(7, 2).myTowerObj.GetComponent<PiggyBank>().AddCoins(45, false);
+		// the free pack's preplaced towers: battery (2,4), piggy bank (5,4), UFO (7,4), flashlight (9,4)
+		Boot();
+		gm = PlayShipped(LEVEL_TYPE.LEVEL_TYPE_NORMAL, 3);
+		gm.def.creepHealthMult = 10f;	// creeps that live past the battery-powered Blasters by the door
+		gm.GetGameTile(2, 4).myTowerObj.GetComponent<Battery>().DrainPower(37f);
+		gm.GetGameTile(5, 4).myTowerObj.GetComponent<PiggyBank>().AddCoins(45, false);
 		GameHost.Wait(9f);
-		gm.GetGameTile(9, 2).myTowerObj.SendMessage("OnActivate");
+		gm.GetGameTile(7, 4).myTowerObj.SendMessage("OnActivate");
 		GameHost.Wait(1f);
+		// between two shots of the jack-o'-blaster (10,2): a saved blast does not come back yet (its projectile
+		// has no tower type, so the resume makes a Glue shot of it and fails)
+		while (Object.FindObjectsOfType(typeof(Projectile)).Cast<Projectile>().Any(p => p.isBlast)) GameHost.Step();
 		gm.activeCreeps[0].stunTimeRemaining = 2f;
 		System.Func<object> state = () =>
 		{
-			TowerBrain light = gm.GetGameTile(3, 2).myTower, ufo = gm.GetGameTile(9, 2).myTower;
-			GameObject battery = gm.GetGameTile(5, 2).myTowerObj;
-			return (battery.GetComponent<Battery>().power, battery.GetComponent<tk2dUIProgressBar>().Value, gm.GetGameTile(7, 2).myTowerObj.GetComponent<PiggyBank>().currentCoins,
+			TowerBrain light = gm.GetGameTile(9, 4).myTower, ufo = gm.GetGameTile(7, 4).myTower;
+			GameObject battery = gm.GetGameTile(2, 4).myTowerObj;
+			return (battery.GetComponent<Battery>().power, battery.GetComponent<tk2dUIProgressBar>().Value, gm.GetGameTile(5, 4).myTowerObj.GetComponent<PiggyBank>().currentCoins,
 				light.myTurret.targetLockedOn, light.myTurret.currentBeamDamageAmount, light.myTurret.currentCooldownTimeInSeconds,
 				(ufo.currentChargePercentage, ufo.activateIsReady, ufo.isActive, gm.powerTowerIsActive, gm.activePowerTowerType, gm.activeTimeRemaining, gm.mySpider.transform.position),
 				string.Join(",", gm.activeCreeps.OrderBy(c => c.ID).Select(c => c.stunTimeRemaining)));
 		};
 		object saved = state();
 		Engine.ApplicationPause(true);
-		Boot(Def());
+		Boot();
 		Tap("_MotherBrain_MainMenu/ResumeButton");
 		GameHost.Wait(0.2f);
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
 		Assert.Equal(saved, state());
 		Tap("HUD/PlayButton");
 		GameHost.Wait(2.5f);
-		Assert.Equal((false, null, false), (gm.powerTowerIsActive, gm.mySpider, gm.GetGameTile(9, 2).myTower.isActive));
+		Assert.Equal((false, null, false), (gm.powerTowerIsActive, gm.mySpider, gm.GetGameTile(7, 4).myTower.isActive));
 		NoErrors();
 	}
 

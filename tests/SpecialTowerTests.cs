@@ -38,6 +38,21 @@ public class SpecialTowerTests : TestGame
 		gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 	}
 
+	// Survival levels of the free pack, as shipped: presents; preplaced battery, piggy bank, pot o' gold and more;
+	// power towers. The first doorbuster has the preplaced towers' map.
+	const int PresentsLevel = 2, TowersLevel = 3, PowerLevel = 4;
+
+	/// <summary>A fresh start, then a level of the free pack as shipped, on hard (no tutorials); creepHealth
+	/// scales its creeps' health.</summary>
+	void Play(int index, LEVEL_TYPE type = LEVEL_TYPE.LEVEL_TYPE_NORMAL, float creepHealth = 1f)
+	{
+		Boot();
+		GlobalData.SetLevelPack(0);
+		GlobalData._currentLevelType = type;
+		GlobalData.levelDefs[GlobalData.GetCurrentLevelIDArray()[index]].creepHealthMult *= creepHealth;
+		gm = PlayShipped(type, index);
+	}
+
 	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
 
 	void TapTile(int i, int j)
@@ -79,50 +94,45 @@ public class SpecialTowerTests : TestGame
 	[Fact]
 	public void BatteryBoostsItsNeighboursAndSellsForItsPowerLeft()
 	{
-		var def = Def();
-		def.preplacedTowerArray[4, 4] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
-		Start(def);
-		Build(5, 4, TowerType.Battery);
-		Battery battery = Tile(5, 4).myTowerObj.GetComponent<Battery>();
-		Assert.True(Tile(4, 4).myBatteryPoweredSprite.gameObject.activeSelf);
+		Play(TowersLevel);	// a battery at (2,4) between Blasters at (1,4) and (3,4)
+		Battery battery = Tile(2, 4).myTowerObj.GetComponent<Battery>();
+		Assert.True(Tile(1, 4).myBatteryPoweredSprite.gameObject.activeSelf && Tile(3, 4).myBatteryPoweredSprite.gameObject.activeSelf);
+		Assert.False(Tile(5, 4).myBatteryPoweredSprite.gameObject.activeSelf);
 
 		Creep hit = null;
 		Until(() => (hit = gm.activeCreeps.FirstOrDefault(c => c.HP < c.maxHP)) != null);
 		Assert.Equal(30f, hit.maxHP - hit.HP);	// 10 x (1 + 2 x 1 battery)
-		Assert.Equal(90f, battery.power);
-		Assert.Equal(0.9f, battery.GetComponent<tk2dUIProgressBar>().Value, 3);
+		Assert.Equal(80f, battery.power);	// both Blasters have fired: each shot drains 10
+		Assert.Equal(0.8f, battery.GetComponent<tk2dUIProgressBar>().Value, 3);
 
-		SellUpgradeMenuButton sell = Menu(5, 4, Button.Sell);
+		SellUpgradeMenuButton sell = Menu(2, 4, Button.Sell);
 		string price = sell.myPriceText.text;
 		Assert.True(sell.mySparkSprite.gameObject.activeSelf);
 		Press(sell);
 		Assert.Equal(int.Parse(price), gm.numSparks);
-		Assert.True(gm.numSparks > 0 && gm.numSparks <= 90);
-		Assert.False(Tile(4, 4).myBatteryPoweredSprite.gameObject.activeSelf);
+		Assert.True(gm.numSparks > 0 && gm.numSparks <= 80);
+		Assert.False(Tile(1, 4).myBatteryPoweredSprite.gameObject.activeSelf);
+		Assert.False(Tile(3, 4).myBatteryPoweredSprite.gameObject.activeSelf);
 		NoErrors();
 	}
 
 	[Fact]
 	public void PiggyBankEarnsInterestEachWaveAndIsSmashedForItsCoins()
 	{
-		var def = Def();
-		def.creepHealthMult = 0.01f;
-		def.preplacedTowerArray[2, 4] = def.preplacedTowerArray[3, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
-		Start(def);
-		Build(6, 4, TowerType.PiggyBank);
-		PiggyBank bank = Tile(6, 4).myTowerObj.GetComponent<PiggyBank>();
+		Play(TowersLevel);	// a piggy bank at (5,4)
+		PiggyBank bank = Tile(5, 4).myTowerObj.GetComponent<PiggyBank>();
 		Assert.Equal(550, bank.currentCoins);
 		Until(() => gm.currentWave == 2);
 		Assert.Equal(605, bank.currentCoins);
 		Assert.Contains(All<Floater>(), f => f.myText.text == "+55");
 
 		GameHost.Tap(Find("HUD/PauseButton"));
-		SellUpgradeMenuButton sell = Menu(6, 4, Button.Sell);
+		SellUpgradeMenuButton sell = Menu(5, 4, Button.Sell);
 		Assert.Equal("605", sell.myPriceText.text);
 		int coins = gm.numCoins;
 		Press(sell);
 		Assert.Equal(coins + 605, gm.numCoins);
-		Assert.NotNull(Tile(6, 4).myObstacle.GetComponent<SmashedPig>());
+		Assert.NotNull(Tile(5, 4).myObstacle.GetComponent<SmashedPig>());
 		Assert.Equal(1, gm.numTowersBuilt[(int)TowerType.PiggyBank]);
 		NoErrors();
 	}
@@ -130,35 +140,31 @@ public class SpecialTowerTests : TestGame
 	[Fact]
 	public void PowerTowersActivateOneAtATimeAndRecharge()
 	{
-		var def = Def();
-		def.preplacedTowerArray[4, 4] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_UFO;
-		def.preplacedTowerArray[6, 4] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_SPIDER;
-		def.preplacedTowerArray[8, 4] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_TORNADO;
-		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_POWERTOWER_OIL;
-		Start(def);
+		// UFO (5,3), spider (7,3) and tornado (9,3) above the road's row 2, oil (2,4) beside its bend
+		Play(PowerLevel);
 		SuperTowerTimerBar bar = Find("backdrops/SuperTowerTimerBar").GetComponent<SuperTowerTimerBar>();
 		Until(() => gm.activeCreeps.Any(c => c.parentTile_i >= 2));
-		Press(Menu(4, 4, Button.Upgrade));
+		Press(Menu(5, 3, Button.Upgrade));
 		Assert.NotNull(gm.mySpider.GetComponent<GiantUFO>());
-		SellUpgradeMenuButton spider = Menu(6, 4, Button.Upgrade);
+		SellUpgradeMenuButton spider = Menu(7, 3, Button.Upgrade);
 		Assert.True(spider.myNoSmokingSign.gameObject.activeSelf);
 		Press(spider);
 		Assert.NotNull(gm.mySpider.GetComponent<GiantUFO>());
-		TapTile(6, 4);	// closes the menu left open
+		TapTile(7, 3);	// closes the menu left open
 		Until(() => gm.activeCreeps.Any(c => c.HP < c.maxHP));
 		Assert.Equal(0f, bar.movingAnchor.transform.localPosition.y);
 		Assert.InRange(bar.progressBar.Value, 0.01f, 0.8f);
 		Until(() => !gm.powerTowerIsActive);
 		GameHost.Step();
 		Assert.Null(gm.mySpider);
-		TowerBrain ufo = Tile(4, 4).myTower;
+		TowerBrain ufo = Tile(5, 3).myTower;
 		Assert.False(ufo.activateIsReady);
 
 		Input.acceleration = new Vector3(-1f, 0f, 0f);
-		Press(Menu(8, 4, Button.Upgrade));
+		Press(Menu(9, 3, Button.Upgrade));
 		Creep rider = null;
 		Until(() => (rider = gm.activeCreeps.FirstOrDefault(c => c.isRidingTornado)) != null);
-		Assert.True(gm.mySpider.transform.position.x < Tile(11, 3).transform.position.x);
+		Assert.True(gm.mySpider.transform.position.x < Tile(11, 2).transform.position.x);
 		Until(() => !gm.powerTowerIsActive);
 		Input.acceleration = Vector3.zero;
 		Vector3 dropped = rider.transform.position;
@@ -166,13 +172,13 @@ public class SpecialTowerTests : TestGame
 		Assert.False(rider.isRidingTornado);
 		Assert.NotEqual(dropped, rider.transform.position);
 
-		Press(Menu(6, 4, Button.Upgrade));
+		Press(Menu(7, 3, Button.Upgrade));
 		Until(() => gm.activeCreeps.Any(c => c.slowAmount == c.maxSlowAmount));
 		Assert.True(bar.movingAnchor.transform.localPosition.y < 1f);
 		Until(() => !gm.powerTowerIsActive);
 
-		Press(Menu(2, 2, Button.Upgrade));
-		RoadTile road = Tile(5, 3).myRoadTile.GetComponent<RoadTile>();
+		Press(Menu(2, 4, Button.Upgrade));
+		RoadTile road = Tile(5, 2).myRoadTile.GetComponent<RoadTile>();
 		Assert.True(road.oilSprite.activeSelf);
 		Until(() => !gm.powerTowerIsActive);
 		Assert.False(road.oilSprite.activeSelf);
@@ -183,12 +189,11 @@ public class SpecialTowerTests : TestGame
 	[Fact]
 	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnce()
 	{
-		var def = Def();
-		def.preplacedTowerArray[1, 0] = TOWER_TYPE.TOWER_TYPE_FLASHLIGHT;
-		def.preplacedTowerArray[4, 6] = TOWER_TYPE.TOWER_TYPE_POTOGOLD;
-		def.preplacedTowerArray[10, 4] = TOWER_TYPE.TOWER_TYPE_JACK_O_BLASTER;
-		Start(def);
-		TowerTurret beam = Tile(1, 0).myTower.myTurret, pulse = Tile(4, 6).myTower.myTurret;
+		// a flashlight at (9,4), a pot o' gold at (7,2), a jack-o'-blaster at (10,2); the creeps ten times as
+		// strong, so that the battery-powered Blasters by the door don't kill them first
+		Play(TowersLevel, creepHealth: 10f);
+		TowerTurret beam = Tile(9, 4).myTower.myTurret, pulse = Tile(7, 2).myTower.myTurret;
+		Assert.Equal(TowerType.PotOGold, Tile(7, 2).myTower.towerType);
 		Until(() => beam.targetLockedOn);
 		GameHost.Wait(0.2f);
 		float early = beam.currentBeamDamageAmount;
@@ -218,33 +223,30 @@ public class SpecialTowerTests : TestGame
 	[Fact]
 	public void PresentsGiveWhatTheyHoldOrGoPoofAndSweatersDropSparks()
 	{
-		var def = Def();
-		def.doodadArray[5, 5] = DOODAD.DOODAD_XMASPRESENT_UFO;
-		def.doodadArray[7, 5] = DOODAD.DOODAD_XMASPRESENT_SPARKS;
-		def.doodadArray[3, 6] = DOODAD.DOODAD_PRESENT;
-		def.preplacedTowerArray[6, 6] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
-		Start(def);
-		TapTile(5, 5);
-		Until(() => Tile(5, 5).myTower);
-		Assert.Equal(TowerType.UFO, Tile(5, 5).myTower.towerType);
-		TapTile(7, 5);
+		// Tower presents on rows 2-3 (the UFO at (7,3)), the sparks present at (6,3) and a plain present at (2,0),
+		// with Blasters at (5,3) and (7,4)
+		Play(PresentsLevel);
+		TapTile(7, 3);
+		Until(() => Tile(7, 3).myTower);
+		Assert.Equal(TowerType.UFO, Tile(7, 3).myTower.towerType);
+		TapTile(6, 3);
 		Until(() => Sparks().Length > 0);
 		GameHost.Tap(Sparks()[0].gameObject);
 		Assert.Equal(5, gm.numSparks);
 
-		Until(() => Tile(3, 6).myObstacle.GetComponent<Sweater>());
+		// the plain present is the first to go poof by itself, 10 s in, and the sweater it leaves drops sparks
+		Until(() => Tile(2, 0).myObstacle.GetComponent<Sweater>());
 		Until(() => Sparks().Length > 0, 6f);
-		Assert.Equal(Tile(3, 6).transform.position.x, Sparks()[0].transform.position.x);
+		Assert.Equal(Tile(2, 0).transform.position.x, Sparks()[0].transform.position.x);
 		NoErrors();
 	}
 
 	[Fact]
 	public void DoorbusterScoreDrainsATapTargetsTheDoorBustingItWinsAndZeroLoses()
 	{
-		var def = Def(LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER);
-		def.doorHP = 60;
-		def.preplacedTowerArray[1, 4] = def.preplacedTowerArray[1, 2] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
-		Start(def);
+		// the first doorbuster: the preplaced towers' map, its battery-powered Blasters within reach of the door (0,3)
+		Play(0, LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER);
+		Assert.Equal(LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER, gm.def.levelType);
 		Assert.Equal("Score 1000000", gm.scoreText.text);
 		TapTile(0, 3);
 		Assert.StartsWith("Score 999", gm.scoreText.text);
@@ -254,7 +256,7 @@ public class SpecialTowerTests : TestGame
 		GameHost.Wait(3f);
 		Assert.Equal("Congratulations, You Win!", gm.gcm.gameOverSummaryDialog.GetComponent<GameOverSummary>().winOrLoseMessage.text);
 
-		Start(def);
+		Play(0, LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER);
 		gm.currentScore = 1000;	// the drain from 1,000,000 takes 14 minutes
 		Until(() => gm.gameOver, 1f);
 		GameHost.Wait(3f);

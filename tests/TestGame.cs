@@ -29,6 +29,23 @@ public abstract class TestGame : IDisposable
 
 	protected static GameObject Find(string path) { return GameObject.Find(path); }
 
+	/// <summary>After Boot: a level of the free pack as shipped in Resources/ (its survival, endurance or doorbuster
+	/// level at that index), loaded as the loading screen loads it. Hard shows no feature tutorial.</summary>
+	protected static GameManager PlayShipped(LEVEL_TYPE type, int index, Difficulty difficulty = Difficulty.hard)
+	{
+		GlobalData.SetLevelPack(0);
+		GlobalData._currentLevelType = type;
+		GlobalData._currentLevelIndex = index;
+		GlobalData._currentGameDifficulty = difficulty;
+		GlobalData._alreadySeenNewbieTutorial = true;
+		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
+		Application.LoadLevel("GameCommonScene");
+		Application.LoadLevelAdditive(GlobalData._sceneToLoad);
+		GameHost.Step();
+		GameHost.Step();
+		return GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
+	}
+
 	public virtual void Dispose()
 	{
 		Debug.output = Console.WriteLine;
