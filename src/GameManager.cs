@@ -806,6 +806,9 @@ public class GameManager : MonoBehaviour
 			}
 		}
 
+		// The distances are those of the restored map: its road, doodads and towers
+		this.CalculatePathing();
+
 		// Load the projectiles
 		int numProjectilesToSave = br.ReadInt32();
 		for(int i = 0; i < numProjectilesToSave; i++)
@@ -1608,7 +1611,6 @@ public class GameManager : MonoBehaviour
 			}
 			
 			this.UpdateDoorBlocking();
-			this.CalculatePathing();
 		}
 
 			this.totalNumWaves = Mathf.Min(100, this.def.numWaves);
@@ -1885,7 +1887,6 @@ public class GameManager : MonoBehaviour
 			{
 				levelIDArray = new int[]{this.defaultLevelID};
 				GlobalData._currentLevelIndex = 0;
-				GlobalData._sceneToLoad = "GameScene_XX_LevelEditor";
 			}
 		}
 		

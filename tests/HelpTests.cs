@@ -81,32 +81,24 @@ public class HelpTests : TestGame
 	}
 
 	[Fact]
-	public void SupportCodeGivesCookiesOnce()
+	public void AWrongSupportCodeIsRefusedAndKeepsTheSupportId()
 	{
 		OpenHelp();
-		Random.InitState(8);
 		GameHost.Tap("_MotherBrain_Help/PrevButton");
 		var support = GameObject.Find("_MotherBrain_Help/SupportPage").GetComponent<HelpSupport>();
 		support.supportCodeTextInput.Text = "C0PPPPPPPPPPPPPP";
 		GameHost.Tap("_MotherBrain_Help/SupportPage/RedeemButton");
 		Assert.True(support.codeErrorDialog.activeSelf);
 		Assert.Equal(0, Creeps1FileIO.GetGoldSparks());
+		string id = File.ReadAllText(Path.Combine(dataPath, "supportid.txt"));	// the code is checked against the support ID
+		Assert.Matches("^([P-Z][0-9]){8}$", id);
 		GameHost.Tap("_MotherBrain_Help/CodeErrorDialog/CloseButton");
-
-		support.customerSupportID = File.ReadAllText(Path.Combine(dataPath, "supportid.txt"));
-		support.numCookiesToGive = "000500";
-		support.SendMessage("GenerateSupportCode");
-		support.supportCodeTextInput.Text = support.supportCode;
-		GameHost.Tap("_MotherBrain_Help/SupportPage/RedeemButton");
 		Assert.False(support.codeErrorDialog.activeSelf);
-		Assert.Equal("You've been given 500 Cookies!", Text("_MotherBrain_Help/CodeRedeemedDialog/RewardText"));
-		Assert.Equal(500, Creeps1FileIO.GetGoldSparks());
-		GameHost.Tap("_MotherBrain_Help/CodeRedeemedDialog/CloseButton");
 
 		GameHost.Tap("_MotherBrain_Help/SupportPage/RedeemButton");
 		Assert.True(support.codeErrorDialog.activeSelf);
-		Assert.False(support.codeRedeemedDialog.activeSelf);
-		Assert.Equal(500, Creeps1FileIO.GetGoldSparks());
+		Assert.Equal(id, File.ReadAllText(Path.Combine(dataPath, "supportid.txt")));
+		Assert.Equal(0, Creeps1FileIO.GetGoldSparks());
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -11,6 +11,12 @@ public class LevelSelectTests : TestGame
 	const string Covers = "_MotherBrain_LevelSelect/LevelPackCovers/LevelPackSelectPreviewAnchor/LevelPackCover";
 	const string UI = "_MotherBrain_LevelSelect/LevelSelectUI/";
 
+	static AndroidInAppPurchaseManager Store { get { return SA_Singleton<AndroidInAppPurchaseManager>.instance; } }
+
+	public LevelSelectTests() { Store.inventory = new AndroidInventory(); }
+
+	public override void Dispose() { AndroidInAppPurchaseManager.testPaid = false; base.Dispose(); }
+
 	// A fresh start, then the save set up, then Play on the main menu.
 	MotherBrain_LevelSelect Start(Action save = null)
 	{
@@ -76,6 +82,35 @@ public class LevelSelectTests : TestGame
 		CreepsOpenPath road = mb.levelSelectPreviewAnchor.transform.GetChild(0).GetComponentInChildren<CreepsOpenPath>();
 		Assert.Equal(9, road.roadTiles.Count);
 		Assert.Equal(9, road.end_x);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ALockedPacksDialogShowsItsPriceAndUnlocksThePackOnlyWhenPaid()
+	{
+		Store.inventory.products.Add(new GoogleProductTemplate { SKU = GPaymentManager.purchaseSKUNames[(int)PurchaseSKU.LevelPack3], price = "$0.99" });
+		MotherBrain_LevelSelect mb = OpenPack(3);
+		const string dialog = "_MotherBrain_LevelSelect/LevelPackDialogs/BuyLevelPackDialog3";
+		GameHost.Step();
+		Assert.Equal("$0.99", Text(dialog + "/Cost"));
+		GameHost.Tap(dialog + "/CloseButton");
+		Assert.Null(GameObject.Find(dialog));
+
+		GameHost.Tap(Covers + "3");
+		GameHost.Tap(dialog + "/BuyButton");	// the stand-in's purchase comes back unpaid
+		Assert.Null(GameObject.Find(dialog));
+		Assert.False(Creeps1FileIO.IsLevelPackUnlocked(3));
+		GameHost.Tap(Covers + "3");
+		Assert.NotNull(GameObject.Find(dialog));
+
+		AndroidInAppPurchaseManager.testPaid = true;
+		GameHost.Tap(dialog + "/BuyButton");
+		Assert.True(Creeps1FileIO.IsLevelPackUnlocked(3));
+		GameHost.Wait(3f);
+		Assert.Null(GameObject.Find(Covers + "3/BuyButton"));
+		Assert.NotNull(GameObject.Find(Covers + "3/WinsText"));
+		GameHost.Tap(Covers + "3");
+		Assert.True(mb.levelSelectUIGroup.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
 

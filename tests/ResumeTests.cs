@@ -22,11 +22,12 @@ public class ResumeTests : TestGame
 
 	LevelDef def;
 
-	/// <summary>A fresh start with def as a level.</summary>
+	/// <summary>A fresh start with def as a level (level 0's newbie tutorial seen).</summary>
 	void Boot(LevelDef level)
 	{
 		Boot();
 		GlobalData.levelDefs[level.levelID] = def = level;
+		GlobalData._alreadySeenNewbieTutorial = true;
 	}
 
 	/// <summary>Plays def (after a fresh start when level is given).</summary>
@@ -107,6 +108,8 @@ public class ResumeTests : TestGame
 		Tap("_MotherBrain_MainMenu/ResumeButton");
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 
+		def.doodadArray[8, 5] = DOODAD.DOODAD_BIG1;
+		def.doodadArray[2, 5] = DOODAD.DOODAD_SMALL3;
 		Play(def);
 		GameTile tile = gm.GetGameTile(3, 3);
 		tile.SendMessage("BuildTowerNormally", TowerType.Blaster);
@@ -136,6 +139,8 @@ public class ResumeTests : TestGame
 		Assert.Equal(turret, (tile.myTower.myTurret.transform.eulerAngles.z, tile.myTower.myTurret.currentCooldownTimeInSeconds));
 		Assert.Equal(321f, gm.GetGameTile(0, 1).myObstacle.GetComponent<Obstacle>().health);
 		Assert.NotNull(gm.GetGameTile(5, 5).myObstacle);
+		Assert.Equal(new[] { DoodadType.eS3, DoodadType.eL1, DoodadType.eL1, DoodadType.eL1 },
+			new[] { (2, 5), (8, 5), (9, 6), (9, 5) }.Select(t => gm.GetGameTile(t.Item1, t.Item2).myObstacle.GetComponent<Obstacle>().doodadType));
 		Assert.Equal((doodads, shots), (GameObject.FindGameObjectsWithTag("Obstacle").Length, GameObject.FindGameObjectsWithTag("Projectile").Length));
 		Assert.Equal("Paused", gm.scoreText.text);
 		Assert.Equal(0f, Time2.timeScale);
@@ -175,6 +180,48 @@ public class ResumeTests : TestGame
 		Tap("HUD/PlayButton");
 		GameHost.Wait(2.5f);
 		Assert.Equal((false, null, false), (gm.powerTowerIsActive, gm.mySpider, gm.GetGameTile(9, 2).myTower.isActive));
+		NoErrors();
+	}
+
+	int[] Distances() { return Enumerable.Range(0, 96).Select(k => gm.GetGameTile(k % 12, k / 12).distFromDest).ToArray(); }
+
+	[Fact]
+	public void AResumedGameKeepsItsPathsSoCreepsWalkAndRestartsItsLevel()
+	{
+		foreach (bool openPath in new[] { false, true })
+		{
+			System.Func<LevelDef> level = () =>
+			{
+				LevelDef d = Def(0);	// the first level of pack 0, the pack the resumed game is in
+				d.isOpenPathLevel = openPath;
+				d.openBedX = 11; d.openBedY = 1;
+				d.pathSegments = Enumerable.Range(0, 10).Select(i => new PathSegment { roadDirections = new GameTile.Direction[192] }).ToArray();
+				return d;
+			};
+			Play(level());
+			gm.GetGameTile(5, openPath ? 1 : 3).SendMessage("BuildTowerNormally", TowerType.Glue);	// on the open path: in the creeps' way
+			GameHost.Wait(9f);
+			int[] distances = Distances();
+			Engine.ApplicationPause(true);
+			Boot(level());
+			Tap("_MotherBrain_MainMenu/ResumeButton");
+			GameHost.Wait(0.2f);
+			gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+			Assert.Equal(distances, Distances());
+			Tap("HUD/PlayButton");
+			var positions = gm.activeCreeps.ToDictionary(c => c, c => c.transform.position);
+			GameHost.Wait(1f);
+			Assert.All(positions, p => Assert.NotEqual(p.Value, p.Key.transform.position));
+			GameHost.Wait(20f);
+			Assert.True(gm.bedHP < 10, "bed HP " + gm.bedHP);
+		}
+		Tap("HUD/MenuButton");
+		Tap(Common + "PauseMenu/RestartButton");
+		Tap(Common + "RestartConfirmation/YesButton");
+		GameHost.Step();
+		Assert.Equal("GameScene_1_Graveyard", Application.loadedLevelName);
+		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		Assert.Equal((0, true, 1, 10), (gm.def.levelID, gm.def.isOpenPathLevel, gm.currentWave, gm.bedHP));
 		NoErrors();
 	}
 
@@ -240,6 +287,8 @@ public class ResumeTests : TestGame
 		GlobalData._currentGameDifficulty = Difficulty.normal;
 		Play();
 		Assert.NotNull(Find(Common + "BatteryTutorial"));
+		Tap(Common + "BatteryTutorial/CloseButton");
+		Assert.Null(Find(Common + "BatteryTutorial"));
 		NoErrors();
 	}
 
@@ -274,6 +323,7 @@ public class ResumeTests : TestGame
 		Tap(Common + "GameOverSummary/QuitButton");
 		Assert.Null(AndroidPopUp.current);
 		Assert.Null(Find(Common + "GameOverSummary"));
+		Assert.Equal("Thanks for playing!", Find(Common + "NewsPanel/Message").GetComponent<tk2dTextMesh>().text);
 		Tap(Common + "NewsPanel/QuitButton");
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
 		NoErrors();

@@ -1,4 +1,5 @@
 // Issue 7's jobs: open the shop, buy with cookies, equip, in-app purchases, restore, free cookies, get more gold sparks.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,8 @@ public class ShopTests : TestGame
 			Assert.Null(Find(Shop + (tab == "Customize" ? "Hats" : "Customize")));
 		}
 		Assert.Equal(new[] { 3, 5, 9, 6, 4 }, new[] { Items(s.scrollableArea_Upgrades), Items(s.scrollableArea_Gems), Items(s.scrollableArea_Pets), Items(s.scrollableArea_Hats), Items(s.scrollableArea_Customize) });
+		Assert.Null(Find(Item("Hats", "Hat_Party") + "EquippedSprite"));	// none is owned, so none is equipped
+		Assert.NotNull(Find(Item("Hats", "Hat_Party") + "LockedSprite"));
 		GameHost.Tap(Shop + "CloseButton");
 		Assert.Null(Find("_Shop"));
 		NoErrors();
@@ -176,14 +179,18 @@ public class ShopTests : TestGame
 		Boot();
 		Creeps1FileIO.SetSkinOwned(CustomTowerSkin.SeaBlaster, true);
 		Creeps1FileIO.SetSkinSelected(TowerType.Blaster, CustomTowerSkin.SeaBlaster);
+		Creeps1FileIO.SetPetOwned(PetType.Dog_GreyOrange, true);
+		Creeps1FileIO.SetSelectedPet(PetType.Dog_GreyOrange);
 		Boot();
 		GlobalData.SetLevelPack(0);
 		GlobalData._alreadySeenNewbieTutorial = true;
 		GlobalData._sceneToLoad = "GameScene_1_Graveyard";
 		Application.LoadLevel("LoadingScreenScene");
 		GameHost.Wait(1f);
-		GameTile tile = Find("_Managers/GameManager").GetComponent<GameManager>().GetGameTile(5, 0);
+		GameManager gm = Find("_Managers/GameManager").GetComponent<GameManager>();
+		GameTile tile = gm.GetGameTile(5, 0);
 		tile.SendMessage("BuildPrePlacedTower", TowerType.Blaster);
 		Assert.Equal("SeaBlaster1(Clone)", tile.myTower.name);
+		Assert.Equal(new[] { "Dog_GreyOrange" }, gm.myFancyBed.petSprites.Where(p => p.gameObject.activeSelf).Select(p => p.name));
 	}
 }

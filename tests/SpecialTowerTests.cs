@@ -181,12 +181,13 @@ public class SpecialTowerTests : TestGame
 	}
 
 	[Fact]
-	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnce()
+	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnceAndHurtsADoodad()
 	{
 		var def = Def();
 		def.preplacedTowerArray[1, 0] = TOWER_TYPE.TOWER_TYPE_FLASHLIGHT;
 		def.preplacedTowerArray[4, 6] = TOWER_TYPE.TOWER_TYPE_POTOGOLD;
 		def.preplacedTowerArray[10, 4] = TOWER_TYPE.TOWER_TYPE_JACK_O_BLASTER;
+		def.doodadArray[10, 5] = DOODAD.DOODAD_SMALL1;
 		Start(def);
 		TowerTurret beam = Tile(1, 0).myTower.myTurret, pulse = Tile(4, 6).myTower.myTurret;
 		Until(() => beam.targetLockedOn);
@@ -208,6 +209,9 @@ public class SpecialTowerTests : TestGame
 		Assert.False(blast);
 		Assert.NotEmpty(hits);
 		Assert.Equal(hits.Distinct().Count(), hits.Count);
+		Obstacle doodad = Tile(10, 5).myObstacle.GetComponent<Obstacle>();
+		TapTile(10, 5);
+		Until(() => doodad.health < doodad.maxHP);
 		NoErrors();
 	}
 

@@ -6,6 +6,7 @@ public static partial class Scenes
 {
 	static void GameCommon()
 	{
+		nextSlot = 0;	// whichever scene came before: the game scene's buttons start at 60
 		GameObject root = Obj("_GameCommonManager");
 		var gcm = Add<GameCommonManager>(root);
 		gcm.poolManager = Add<GameObjectPoolManager>(Obj("PoolManager", root));
@@ -30,14 +31,14 @@ public static partial class Scenes
 		tutorial.Newbie9 = panels[8]; tutorial.Newbie10 = panels[9];
 		newbie.SetActive(false);
 		gcm.newbieTutorial = newbie;
-		gcm.doorbusterTutorial = Dialog("DoorbusterTutorial", root, "Doorbuster");
-		gcm.potOGoldTutorial = Dialog("PotOGoldTutorial", root, "Pot O' Gold");
-		gcm.piggyBankTutorial = Dialog("PiggyBankTutorial", root, "Piggy Bank");
-		gcm.batteryTutorial = Dialog("BatteryTutorial", root, "Battery");
-		gcm.ufoTutorial = Dialog("UFOTutorial", root, "UFO");
-		gcm.whirlwindTutorial = Dialog("WhirlwindTutorial", root, "Whirlwind");
-		gcm.oilTutorial = Dialog("OilTutorial", root, "Oil");
-		gcm.spiderTutorial = Dialog("SpiderTutorial", root, "Spider");
+		gcm.doorbusterTutorial = Tutorial("DoorbusterTutorial", root, "Doorbuster");
+		gcm.potOGoldTutorial = Tutorial("PotOGoldTutorial", root, "Pot O' Gold");
+		gcm.piggyBankTutorial = Tutorial("PiggyBankTutorial", root, "Piggy Bank");
+		gcm.batteryTutorial = Tutorial("BatteryTutorial", root, "Battery");
+		gcm.ufoTutorial = Tutorial("UFOTutorial", root, "UFO");
+		gcm.whirlwindTutorial = Tutorial("WhirlwindTutorial", root, "Whirlwind");
+		gcm.oilTutorial = Tutorial("OilTutorial", root, "Oil");
+		gcm.spiderTutorial = Tutorial("SpiderTutorial", root, "Spider");
 
 		GameObject pause = Dialog("PauseMenu", root, "Paused");
 		Add<PauseMenu>(pause);
@@ -82,6 +83,15 @@ public static partial class Scenes
 		GameObject news = Dialog("NewsPanel", root, "News");
 		Add<AfterGameNewsPanel>(news, p => p.myMessageText = Text("Message", news));
 		gcm.newsPanelObj = news;
+	}
+
+	/// <summary>A feature tutorial: its title and the close button a player taps.</summary>
+	static GameObject Tutorial(string name, GameObject parent, string title)
+	{
+		GameObject tutorial = Dialog(name, parent, title);
+		Add<ThanksForWatchingVideoDialog>(tutorial);
+		Button("CloseButton", tutorial, tutorial, "CloseDialog");
+		return tutorial;
 	}
 
 	/// <summary>A pooled spark pickup, tapped through its own button.</summary>

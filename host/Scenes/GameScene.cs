@@ -97,10 +97,12 @@ public static partial class Scenes
 			f.mySprite = Sprite("BedSprite", bed);
 			Add<BoxCollider>(f.mySprite.gameObject);
 			f.myHPText = Text("HPText", Obj("HPGroup", bed));
-			f.petSprites = new tk2dSprite[0];
+			f.petGroup = Obj("PetGroup", bed);
+			f.petSprites = new tk2dSprite[Enum.GetValues(typeof(PetType)).Length - 1];	// one per pet but None, in the enum's order
+			for (int i = 0; i < f.petSprites.Length; i++) f.petSprites[i] = Sprite(((PetType)(i + 1)).ToString(), f.petGroup);
 		});
 		gm.fancyBedPrefab = bed;
-		gm.theDoorPrefab = Doodad("Door", 0, 0, 0, o => o.isTheDoor = true);
+		gm.theDoorPrefab = Doodad("Door", default, 0, 0, 0, o => o.isTheDoor = true);
 		Add<TheDoor>(gm.theDoorPrefab);
 		gm.theDoorPrefab.tag = "Untagged";	// the saved game keeps the door apart from the doodads
 
@@ -118,31 +120,31 @@ public static partial class Scenes
 
 		TowerPrefabs(td, gm);
 
-		gm.doodadPrefab_S1 = Doodad("S1", 50, 10, 100);
-		gm.doodadPrefab_S2 = Doodad("S2", 100, 20, 200);
-		gm.doodadPrefab_S3 = Doodad("S3", 150, 30, 300);
-		gm.doodadPrefab_L1 = Doodad("L1", 300, 60, 600, o => o.isLarge = true);
-		gm.doodadPrefab_L2 = Doodad("L2", 400, 80, 800, o => o.isLarge = true);
-		gm.doodadPrefab_Plate_L_Flat = Doodad("PlateLFlat", 0, 0, 0, o => { o.notTargetable = true; o.isLarge = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
-		gm.doodadPrefab_Plate_S_Flat = Doodad("PlateSFlat", 0, 0, 0, o => { o.notTargetable = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
-		gm.doodadPrefab_Plate_S_Raised = Doodad("PlateSRaised", 0, 0, 0, o => { o.notTargetable = true; o.blocksProjectiles = true; o.doesntCountAsDoodad = true; });
-		gm.doodadPrefab_Present = Doodad("Present", 50, 10, 100, o => o.isSweaterPresent = true);
-		gm.doodadPrefab_Present_Boomerang = Present("Boomerang", td.towerPrefab_Boomerang1);
-		gm.doodadPrefab_Present_Crossbow = Present("Crossbow", td.towerPrefab_Crossbow1);
-		gm.doodadPrefab_Present_Flashlight = Present("Flashlight", td.towerPrefab_Flashlight1);
-		gm.doodadPrefab_Present_JackOBlaster = Present("JackOBlaster", td.towerPrefab_JackOBlaster1);
-		gm.doodadPrefab_Present_PotOGold = Present("PotOGold", td.towerPrefab_PotOGold1);
-		gm.doodadPrefab_Present_Shuriken = Present("Shuriken", td.towerPrefab_Shuriken1);
-		gm.doodadPrefab_Present_UFO = Present("UFO", td.towerPrefab_UFO);
-		gm.doodadPrefab_Present_Whirlwind = Present("Whirlwind", td.towerPrefab_Whirlwind);
-		gm.doodadPrefab_Present_Sparks = Doodad("Present_Sparks", 50, 10, 100, o =>
+		gm.doodadPrefab_S1 = Doodad("S1", DoodadType.eS1, 50, 10, 100);
+		gm.doodadPrefab_S2 = Doodad("S2", DoodadType.eS2, 100, 20, 200);
+		gm.doodadPrefab_S3 = Doodad("S3", DoodadType.eS3, 150, 30, 300);
+		gm.doodadPrefab_L1 = Doodad("L1", DoodadType.eL1, 300, 60, 600, o => o.isLarge = true);
+		gm.doodadPrefab_L2 = Doodad("L2", DoodadType.eL2, 400, 80, 800, o => o.isLarge = true);
+		gm.doodadPrefab_Plate_L_Flat = Doodad("PlateLFlat", DoodadType.ePlate_L_Flat, 0, 0, 0, o => { o.notTargetable = true; o.isLarge = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
+		gm.doodadPrefab_Plate_S_Flat = Doodad("PlateSFlat", DoodadType.ePlate_S_Flat, 0, 0, 0, o => { o.notTargetable = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
+		gm.doodadPrefab_Plate_S_Raised = Doodad("PlateSRaised", DoodadType.ePlate_S_Raised, 0, 0, 0, o => { o.notTargetable = true; o.blocksProjectiles = true; o.doesntCountAsDoodad = true; });
+		gm.doodadPrefab_Present = Doodad("Present", DoodadType.ePresent, 50, 10, 100, o => o.isSweaterPresent = true);
+		gm.doodadPrefab_Present_Boomerang = Present("Boomerang", DoodadType.ePresent_Boomerang, td.towerPrefab_Boomerang1);
+		gm.doodadPrefab_Present_Crossbow = Present("Crossbow", DoodadType.ePresent_Crossbow, td.towerPrefab_Crossbow1);
+		gm.doodadPrefab_Present_Flashlight = Present("Flashlight", DoodadType.ePresent_Flashlight, td.towerPrefab_Flashlight1);
+		gm.doodadPrefab_Present_JackOBlaster = Present("JackOBlaster", DoodadType.ePresent_JackOBlaster, td.towerPrefab_JackOBlaster1);
+		gm.doodadPrefab_Present_PotOGold = Present("PotOGold", DoodadType.ePresent_PotOGold, td.towerPrefab_PotOGold1);
+		gm.doodadPrefab_Present_Shuriken = Present("Shuriken", DoodadType.ePresent_Shuriken, td.towerPrefab_Shuriken1);
+		gm.doodadPrefab_Present_UFO = Present("UFO", DoodadType.ePresent_UFO, td.towerPrefab_UFO);
+		gm.doodadPrefab_Present_Whirlwind = Present("Whirlwind", DoodadType.ePresent_Whirlwind, td.towerPrefab_Whirlwind);
+		gm.doodadPrefab_Present_Sparks = Doodad("Present_Sparks", DoodadType.ePresent_Sparks, 50, 10, 100, o =>
 		{
 			o.isSweaterPresent = true; o.spawnThisOnDeath = SparkPrefab("PresentSpark", false, 5);
 			o.spawnIsStandAlone = true; o.spawnIsPooled = true;
 		});
-		gm.doodadPrefab_smashedPiggyBank = Doodad("SmashedPiggyBank", 0, 0, 0, o => o.notTargetable = true);
+		gm.doodadPrefab_smashedPiggyBank = Doodad("SmashedPiggyBank", DoodadType.eSmashedPiggyBank, 0, 0, 0, o => o.notTargetable = true);
 		Add<SmashedPig>(gm.doodadPrefab_smashedPiggyBank);
-		gm.doodadPrefab_Sweater = Doodad("Sweater", 100, 20, 200, o => o.notTargetable = true);
+		gm.doodadPrefab_Sweater = Doodad("Sweater", DoodadType.eSweater, 100, 20, 200, o => o.notTargetable = true);
 		Add<Sweater>(gm.doodadPrefab_Sweater, s =>
 		{
 			s.mySpriteAnim = Add<tk2dSpriteAnimator>(gm.doodadPrefab_Sweater);
@@ -205,7 +207,7 @@ public static partial class Scenes
 		return tile;
 	}
 
-	static GameObject Doodad(string name, float health, int cash, int points, Action<Obstacle> bind = null)
+	static GameObject Doodad(string name, DoodadType type, float health, int cash, int points, Action<Obstacle> bind = null)
 	{
 		GameObject doodad = Engine.Prefab(name);
 		doodad.tag = "Obstacle";
@@ -213,7 +215,7 @@ public static partial class Scenes
 		Add<BoxCollider>(doodad, c => c.size = new Vector3(0.25f, 0.25f, 10f));
 		Add<Obstacle>(doodad, o =>
 		{
-			o.health = health; o.cashValue = cash; o.pointValue = points;
+			o.doodadType = type; o.health = health; o.cashValue = cash; o.pointValue = points;
 			o.mySprite = Sprite("Sprite", doodad).gameObject;
 			o.myExplosionPrefab = Plain(name + "Explosion");
 			o.myScorchPrefab = Plain(name + "Scorch", "Scorch S");
@@ -223,9 +225,9 @@ public static partial class Scenes
 		return doodad;
 	}
 
-	static GameObject Present(string name, GameObject tower)
+	static GameObject Present(string name, DoodadType type, GameObject tower)
 	{
-		return Doodad("Present_" + name, 50, 10, 100, o => { o.isSweaterPresent = true; o.spawnThisOnDeath = tower; o.spawnIsATower = true; });
+		return Doodad("Present_" + name, type, 50, 10, 100, o => { o.isSweaterPresent = true; o.spawnThisOnDeath = tower; o.spawnIsATower = true; });
 	}
 
 	static GameObject CreepPrefab(CreepType type, float hp, float speed, int bedDamage, int coins, bool boss)

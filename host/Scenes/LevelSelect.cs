@@ -57,7 +57,7 @@ public static partial class Scenes
 				c.winsText = Text("WinsText", cover);
 				c.starsText = Text("StarsText", cover);
 				c.buyButton = Sprite("BuyButton", cover).gameObject;
-				c.buyLevelPackDialog = Dialog("BuyLevelPackDialog" + id, mb.levelPackDialogGroup, "Unlock level pack " + id);
+				c.buyLevelPackDialog = BuyLevelPackDialog(id, mb.levelPackDialogGroup);
 				c.explosionPrefab = puff;
 				c.pinkPuffPrefab = puff;
 			});
@@ -90,6 +90,17 @@ public static partial class Scenes
 		GameObject shop = Obj("_Shop", null, false);
 		mb.motherBrain_Shop = Add<MotherBrain_Shop>(shop, s => s.motherBrain_LevelSelect = mb);
 		ShopObjects(shop);	// host/Scenes/Shop.cs
+	}
+
+	/// <summary>A pack's buy dialog: its store price, a button that buys the pack's SKU and a close button (pack 0 is free: title only).</summary>
+	static GameObject BuyLevelPackDialog(int pack, GameObject group)
+	{
+		GameObject dialog = Dialog("BuyLevelPackDialog" + pack, group, "Unlock level pack " + pack);
+		if (pack == 0) return dialog;
+		Add<BuyLevelPackDialog>(dialog, d => { d.levelPackSKUEnum = PurchaseSKU.LevelPack1 + pack - 1; d.costText = Text("Cost", dialog); });
+		Button("BuyButton", dialog, dialog, "BuyLevelPack");
+		Button("CloseButton", dialog, dialog, "BuyLevelPackDialog_Hide");
+		return dialog;
 	}
 
 	/// <summary>Per tileset (eLocked last): a pooled preview tile, a road and an open road; the frame corners and the icon.</summary>

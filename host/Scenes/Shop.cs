@@ -74,7 +74,7 @@ public static partial class Scenes
 			d.costText = Text("Cost", sale);
 			d.EquipGroup = equipGroup;
 			d.EquipButtonText = Text("Label", Button("EquipButton", equipGroup, item, equip));
-			d.EquippedSprite = Sprite("EquippedSprite", item).gameObject;
+			d.EquippedSprite = Sprite("EquippedSprite", item, false).gameObject;
 			d.LockedSprite = Sprite("LockedSprite", item).gameObject;
 			bind(c);
 		});

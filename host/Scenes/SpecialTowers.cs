@@ -31,7 +31,12 @@ public static partial class Scenes
 			GameObject blast = OneShot("Blast");
 			blast.tag = "Projectile";
 			Add<BoxCollider>(blast, c => { c.center = new Vector3(turret.range * 0.5f, 0f, 0f); c.size = new Vector3(turret.range, 0.2f, 10f); });
-			Add<Projectile>(blast, p => { p.isBlast = p.doesNotTrackTarget = true; p.damage = shot.damage; p.mySpriteAnim = Sprite("Anim", blast).gameObject; p.mySpriteAnim2 = Sprite("Anim2", blast).gameObject; });
+			Add<Projectile>(blast, p =>
+			{
+				p.isBlast = p.doesNotTrackTarget = true; p.damage = shot.damage;
+				p.mySpriteAnim = Sprite("Anim", blast).gameObject; p.mySpriteAnim2 = Sprite("Anim2", blast).gameObject;
+				p.splatPrefab = shot.splatPrefab; p.splatbPrefab = shot.splatbPrefab;
+			});
 			turret.projectilePrefab = null;
 			turret.blastPrefab = blast;
 			turret.pulseDamage = shot.damage;
@@ -68,9 +73,7 @@ public static partial class Scenes
 
 		gm.secondsBetweenPresentSelfDestruct = 10f;
 		gm.doodadPrefab_Sweater.GetComponent<Sweater>().secondsBetweenRubs = 5f;
-		gm.doodadPrefab_Sweater.GetComponent<Obstacle>().doodadType = DoodadType.eSweater;
 		gm.doodadPrefab_Present.GetComponent<Obstacle>().spawnThisOnDeath = gm.doodadPrefab_Sweater;
-		gm.doodadPrefab_smashedPiggyBank.GetComponent<Obstacle>().doodadType = DoodadType.eSmashedPiggyBank;
 	}
 
 	/// <summary>The turret plays its fire and idle clips on a tk2dAnimatedSprite, as beam, pulse and blast turrets do.</summary>
