@@ -187,7 +187,7 @@ public class SpecialTowerTests : TestGame
 	}
 
 	[Fact]
-	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnce()
+	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnceAndHurtsADoodad()
 	{
 		// a flashlight at (9,4), a pot o' gold at (7,2), a jack-o'-blaster at (10,2); the creeps ten times as
 		// strong, so that the battery-powered Blasters by the door don't kill them first
@@ -213,6 +213,11 @@ public class SpecialTowerTests : TestGame
 		Assert.False(blast);
 		Assert.NotEmpty(hits);
 		Assert.Equal(hits.Distinct().Count(), hits.Count);
+		Obstacle doodad = Tile(10, 5).myObstacle.GetComponent<Obstacle>();	// targeted, in the jack-o'-blaster's reach
+		TapTile(10, 5);
+		Until(() => All<Projectile>().Any(p => p.isBlast && p.doodadsAlreadyHit.Count > 0));
+		GameHost.Wait(0.2f);
+		Assert.True(doodad.health < doodad.maxHP);
 		NoErrors();
 	}
 

@@ -18,6 +18,7 @@ public abstract class TestGame : IDisposable
 	protected TestGame()
 	{
 		Debug.output = log.Add;
+		SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory = new AndroidInventory();	// the store outlives a test
 		Directory.CreateDirectory(dataPath);
 	}
 
