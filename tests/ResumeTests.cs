@@ -159,9 +159,6 @@ public class ResumeTests : TestGame
 		GameHost.Wait(9f);
 		gm.GetGameTile(7, 4).myTowerObj.SendMessage("OnActivate");
 		GameHost.Wait(1f);
-		// between two shots of the jack-o'-blaster (10,2): a saved blast does not come back yet (its projectile
-		// has no tower type, so the resume makes a Glue shot of it and fails)
-		while (Object.FindObjectsOfType(typeof(Projectile)).Cast<Projectile>().Any(p => p.isBlast)) GameHost.Step();
 		gm.activeCreeps[0].stunTimeRemaining = 2f;
 		System.Func<object> state = () =>
 		{

@@ -8,7 +8,6 @@ public class ShopTests : TestGame
 	const string Shop = "_Shop/";
 	static AndroidInAppPurchaseManager Store { get { return SA_Singleton<AndroidInAppPurchaseManager>.instance; } }
 
-
 	void OpenShop(PurchaseSKU? cookies = null, bool online = true)
 	{
 		Boot();

@@ -29,7 +29,6 @@ public static partial class Scenes
 			TowerTurret turret = AnimatedTurret(t);
 			Projectile shot = turret.projectilePrefab.GetComponent<Projectile>();
 			GameObject blast = OneShot("Blast");
-			blast.tag = "Projectile";
 			Add<BoxCollider>(blast, c => { c.center = new Vector3(turret.range * 0.5f, 0f, 0f); c.size = new Vector3(turret.range, 0.2f, 10f); });
 			Add<Projectile>(blast, p =>
 			{
