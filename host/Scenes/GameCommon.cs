@@ -7,6 +7,7 @@ public static partial class Scenes
 	static void GameCommon()
 	{
 		nextSlot = 0;	// whichever scene came before: the game scene's buttons start at 60
+		slotScale = 0.2f;	// the game's camera shows one unit up from its centre, so the dialogs' buttons lie on the screen
 		GameObject root = Obj("_GameCommonManager");
 		var gcm = Add<GameCommonManager>(root);
 		gcm.poolManager = Add<GameObjectPoolManager>(Obj("PoolManager", root));
