@@ -24,7 +24,8 @@ public static partial class Scenes
 		for (int i = 0; i < 10; i++)
 		{
 			panels[i] = Dialog("Newbie" + (i + 1), newbie, "Tutorial " + (i + 1));
-			Button("TapButton", panels[i], newbie, "OnTap_Newbie" + (i + 1));
+			if (i != 2 && i != 4 && i != 6 && i != 9)	// panels 3, 5, 7 and 10 are timed and take no tap
+				Button("TapButton", panels[i], newbie, "OnTap_Newbie" + (i + 1));
 		}
 		panels[0].SetActive(true);
 		tutorial.Newbie1 = panels[0]; tutorial.Newbie2 = panels[1]; tutorial.Newbie3 = panels[2]; tutorial.Newbie4 = panels[3];
