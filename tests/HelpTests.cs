@@ -86,7 +86,7 @@ public class HelpTests : TestGame
 		OpenHelp();
 		GameHost.Tap("_MotherBrain_Help/PrevButton");
 		var support = GameObject.Find("_MotherBrain_Help/SupportPage").GetComponent<HelpSupport>();
-		support.supportCodeTextInput.Text = "C0PPPPPPPPPPPPPP";
+		GameHost.TypeText("_MotherBrain_Help/SupportPage/SupportCodeInput", "C0PPPPPPPPPPPPPP");
 		GameHost.Tap("_MotherBrain_Help/SupportPage/RedeemButton");
 		Assert.True(support.codeErrorDialog.activeSelf);
 		Assert.Equal(0, Creeps1FileIO.GetGoldSparks());

@@ -160,13 +160,13 @@ public class SpecialTowerTests : TestGame
 		TowerBrain ufo = Tile(5, 3).myTower;
 		Assert.False(ufo.activateIsReady);
 
-		Input.acceleration = new Vector3(-1f, 0f, 0f);
+		GameHost.Tilt(-1f, 0f);
 		Press(Menu(9, 3, Button.Upgrade));
 		Creep rider = null;
 		Until(() => (rider = gm.activeCreeps.FirstOrDefault(c => c.isRidingTornado)) != null);
 		Assert.True(gm.mySpider.transform.position.x < Tile(11, 2).transform.position.x);
 		Until(() => !gm.powerTowerIsActive);
-		Input.acceleration = Vector3.zero;
+		GameHost.Tilt(0f, 0f);
 		Vector3 dropped = rider.transform.position;
 		GameHost.Wait(0.5f);
 		Assert.False(rider.isRidingTornado);
