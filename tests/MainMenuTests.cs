@@ -132,8 +132,8 @@ public class MainMenuTests : TestGame
 	{
 		Boot();
 		Creeps1FileIO.SetHighScoreForLevel(3, 500);
-		Creeps1FileIO.SetSkinOwned(CustomTowerSkin.GoldBlaster, true);
 		BuyPaid(PurchaseSKU.CookiePack1);
+		BuyPaid(PurchaseSKU.CookieGrabber);
 		BuyPaid(PurchaseSKU.LevelPack5);
 		GameHost.Tap(Menu + "SettingsButton");
 		const string settings = Menu + "SettingsDialog/";
@@ -149,7 +149,8 @@ public class MainMenuTests : TestGame
 		Assert.True(Creeps1FileIO.IsLevelPackUnlocked(0));
 		GameHost.Tap(settings + "CheatEraseScores");
 		Assert.Equal(0, Creeps1FileIO.GetHighScoreForLevel(3));
+		Assert.True(Creeps1FileIO.GetUpgradeOwned(PermUpgradeType.CookieGrabber));
 		GameHost.Tap(settings + "UnPurchaseEverything");
-		Assert.False(Creeps1FileIO.GetSkinOwned(CustomTowerSkin.GoldBlaster));
+		Assert.False(Creeps1FileIO.GetUpgradeOwned(PermUpgradeType.CookieGrabber));
 	}
 }

@@ -71,18 +71,15 @@ public class ShopTests : TestGame
 	[Fact]
 	public void EquipAndUnequipAreSavedAndReadBackOnANewStart()
 	{
-		Boot();
-		Creeps1FileIO.SetHatOwned(HatType.Hat_Wizard, true);
-		Creeps1FileIO.SetPetOwned(PetType.Dog_PinkRed, true);
-		Creeps1FileIO.SetSkinOwned(CustomTowerSkin.GoldBlaster, true);
-		Creeps1FileIO.SetSkinSelected(TowerType.Blaster, CustomTowerSkin.GoldBlaster);
-		OpenShop();
+		OpenShop(PurchaseSKU.CookiePack4);
+		BuyPaid(PurchaseSKU.CookiePack3);
+		GameHost.Tap(Item("Customize", "GoldBlaster") + "ForSaleGroup/BuyButton");	// a buy equips
 		GameHost.Tap(Item("Customize", "GoldBlaster") + "EquipGroup/EquipButton");
 		Assert.Equal("Equip", TextOf(Item("Customize", "GoldBlaster") + "EquipGroup/EquipButton/Label"));
 		GameHost.Tap(Shop + "Tab_Hats");
-		GameHost.Tap(Item("Hats", "Hat_Wizard") + "EquipGroup/EquipButton");
+		GameHost.Tap(Item("Hats", "Hat_Wizard") + "ForSaleGroup/BuyButton");
 		GameHost.Tap(Shop + "Tab_Pets");
-		GameHost.Tap(Item("Pets", "Dog_PinkRed") + "EquipGroup/EquipButton");
+		GameHost.Tap(Item("Pets", "Dog_PinkRed") + "ForSaleGroup/BuyButton");
 		Assert.Equal("Unequip", TextOf(Item("Pets", "Dog_PinkRed") + "EquipGroup/EquipButton/Label"));
 
 		Boot();
@@ -175,11 +172,10 @@ public class ShopTests : TestGame
 	[Fact]
 	public void TheEquippedSkinIsBuiltInPlay()
 	{
-		Boot();
-		Creeps1FileIO.SetSkinOwned(CustomTowerSkin.SeaBlaster, true);
-		Creeps1FileIO.SetSkinSelected(TowerType.Blaster, CustomTowerSkin.SeaBlaster);
-		Creeps1FileIO.SetPetOwned(PetType.Dog_GreyOrange, true);
-		Creeps1FileIO.SetSelectedPet(PetType.Dog_GreyOrange);
+		OpenShop(PurchaseSKU.CookiePack4);
+		GameHost.Tap(Item("Customize", "SeaBlaster") + "ForSaleGroup/BuyButton");
+		GameHost.Tap(Shop + "Tab_Pets");
+		GameHost.Tap(Item("Pets", "Dog_GreyOrange") + "ForSaleGroup/BuyButton");
 		Boot();
 		GlobalData.SetLevelPack(0);
 		GlobalData._alreadySeenNewbieTutorial = true;
