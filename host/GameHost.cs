@@ -65,7 +65,7 @@ public static class GameHost
 		Step();
 	}
 
-	/// <summary>Pointer down, then up, on a screen point of the object that reaches it (its centre when nothing covers that).</summary>
+	/// <summary>Pointer down, then up, on the first screen point where the InputManager's raycast meets the object, else its centre.</summary>
 	public static void Tap(GameObject target)
 	{
 		Tap(ReachPoint(target) ?? Camera.main.WorldToScreenPoint(target.transform.position));
