@@ -1,6 +1,4 @@
 // Issue 9's jobs: editor modes, play the edited level, save, load.
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
