@@ -150,7 +150,7 @@ public static class GameHost
 	public static Vector3? ReachPoint(GameObject target)
 	{
 		BoxCollider box = target.GetComponent<BoxCollider>();
-		if (box == null || target.layer != Scenes.ButtonLayer) return null;
+		if (box == null || target.layer != Scenes.ButtonLayer || Camera.main == null) return null;	// no camera while a scene loads
 		float[] steps = { 0.5f, 0.25f, 0.75f, 0.1f, 0.9f };
 		foreach (float fy in steps)
 			foreach (float fx in steps)
@@ -168,7 +168,7 @@ public static class GameHost
 	public static List<string> Show()
 	{
 		var lines = UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)).Cast<tk2dTextMesh>().Where(t => t.text.Trim() != "")
-			.Select(t => PathOf(t.transform) + ": " + t.text + "  (at " + Point(Camera.main.WorldToScreenPoint(t.transform.position)) + ")").ToList();
+			.Select(t => PathOf(t.transform) + ": " + t.text + (Camera.main == null ? "" : "  (at " + Point(Camera.main.WorldToScreenPoint(t.transform.position)) + ")")).ToList();
 		foreach (rui_instantbutton3 button in UnityEngine.Object.FindObjectsOfType(typeof(rui_instantbutton3)).Cast<rui_instantbutton3>())
 		{
 			Vector3? p = ReachPoint(button.gameObject);

@@ -1,9 +1,9 @@
 /*
  * A monster walking tile by tile from the door to the bed, each step toward the neighbour nearer
- * the bed (GameManager.GetDirectionTowardDest). It walks at its prefab's speed less slowAmount and
- * stands still while stunned or riding a tornado. Projectile hits arrive as triggers and are handled
- * as obstacles handle them; at HP 0 it pays its coins and score and explodes. On the bed's tile it
- * damages the bed and leaves.
+ * the bed (GameManager.GetDirectionTowardDest). It walks at its prefab's speed less slowAmount (at
+ * least maxSlowAmount on oiled road while the oil lasts) and stands still while stunned or riding a
+ * tornado. Projectile hits arrive as triggers and are handled as obstacles handle them; at HP 0 it pays
+ * its coins and score and explodes. On the bed's tile it damages the bed and leaves.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -119,7 +119,9 @@ public class Creep : MonoBehaviour
 		Vector3 target = gameManager.GetGameTilePos(nextTile_i, nextTile_j);
 		target.z = transform.position.z;
 		Vector3 toTarget = target - transform.position;
-		float step = Mathf.Max(0.0f, speed - slowAmount) * Time2.deltaTime;
+		// While the oil power is on, a creep on an oiled road tile walks at its most slowed speed
+		bool onOil = gameManager.powerTowerIsActive && gameManager.activePowerTowerType == TowerType.Oil && gameManager.GetGameTile(parentTile_i, parentTile_j).myRoadTile;
+		float step = Mathf.Max(0.0f, speed - (onOil ? Mathf.Max(slowAmount, maxSlowAmount) : slowAmount)) * Time2.deltaTime;
 		transform.position = toTarget.magnitude <= step ? target : transform.position + toTarget * (step / toTarget.magnitude);
 		if(transform.position == target)
 		{

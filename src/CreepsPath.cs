@@ -15,7 +15,7 @@ public class CreepsPath : MonoBehaviour
 	public GameObject roadPiecePrefab;
 	public List<GameObject> roadTiles = new List<GameObject>();
 
-	// The bed at the end of the road (placed by the game's map)
+	// The road's last piece, where the game's map puts the bed
 	public GameObject myEndTile;
 
 	// Lays the road and reports its last tile and the direction of the last step (eInvalid for a road
@@ -32,10 +32,11 @@ public class CreepsPath : MonoBehaviour
 		{
 			gm.SetSpawnTile(this.x, this.y, this.pathDirections.Count > 0 ? this.pathDirections[0] : GameTile.Direction.eInvalid);
 			gm.SetDestTile(endX, endY, endDirection);
-			this.myEndTile = (GameObject)Instantiate(gm.fancyBedPrefab);
-			this.myEndTile.transform.position = gm.GetGameTilePos(endX, endY) + new Vector3(0.0f, 0.0f, -0.2f);
-			this.myEndTile.transform.localScale = new Vector3(endDirection == GameTile.Direction.eWest ? -1.0f : 1.0f, 1.0f, 1.0f);
-			gm.myFancyBed = this.myEndTile.GetComponentInChildren<FancyBed>();
+			this.myEndTile = this.roadTiles[this.roadTiles.Count - 1];
+			GameObject bed = (GameObject)Instantiate(gm.fancyBedPrefab);
+			bed.transform.position = gm.GetGameTilePos(endX, endY) + new Vector3(0.0f, 0.0f, -0.2f);
+			bed.transform.localScale = new Vector3(endDirection == GameTile.Direction.eWest ? -1.0f : 1.0f, 1.0f, 1.0f);
+			gm.myFancyBed = bed.GetComponentInChildren<FancyBed>();
 			gm.myFancyBed.SetHealth(gm.bedHP);
 		}
 	}

@@ -617,6 +617,7 @@ public class GameManager : MonoBehaviour
 		// Load our GM-specific stuff
 		
 		this.currentGameDifficulty = (Difficulty)br.ReadInt32();
+		GlobalData._currentGameDifficulty = this.currentGameDifficulty;
 		
 		this.currentScore = br.ReadInt32();
 		this.numCoins = br.ReadInt32();

@@ -99,7 +99,10 @@ public class GameTile : MonoBehaviour
 			gameManager.myFancyBed.SetHealth(gameManager.bedHP);
 		}
 		Transform bedTransform = gameManager.myFancyBed.transform;
+		Transform hpGroup = gameManager.myFancyBed.myHPText.transform.parent;	// FancyBed.Start detaches it
+		Vector3 hpOffset = hpGroup.position - bedTransform.position;
 		bedTransform.position = transform.position + new Vector3(0.0f, 0.0f, -0.2f);
+		hpGroup.position = bedTransform.position + hpOffset;
 		bedTransform.localScale = new Vector3(gameManager.def.openBedIsFlipped ? -1.0f : 1.0f, 1.0f, 1.0f);
 	}
 

@@ -1,4 +1,6 @@
 // Issue 9's jobs: editor modes, play the edited level, save, load.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +27,8 @@ public class EditorTests : TestGame
 
 	GameTile Tile(int i, int j) { return gm.GetGameTile(i, j); }
 
+	static IEnumerable<tk2dTextMesh> HPTexts() { return Object.FindObjectsOfType(typeof(tk2dTextMesh)).Cast<tk2dTextMesh>().Where(t => t.name == "HPText"); }
+
 	[Fact]
 	public void EditorModesEditTheMapAndRecalculatePathing()
 	{
@@ -50,6 +54,19 @@ public class EditorTests : TestGame
 		TapTile(5, 3);	// a tap on the end shortens it
 		Assert.Equal(2, gm.def.numRoadTiles);
 		Assert.Equal(1, Tile(3, 3).distFromDest);
+		Assert.Single(Object.FindObjectsOfType(typeof(FancyBed)));
+		Assert.Single(HPTexts());
+		Mode("ToggleShowPathDebug");
+		Assert.True(Tile(3, 3).myDistanceText.gameObject.activeSelf);
+		Mode("ToggleShowPathDebug");
+		Assert.False(Tile(3, 3).myDistanceText.gameObject.activeSelf);
+		Mode("EditorPathMode");
+		TapTile(4, 3);
+		TapTile(3, 3);	// beside the door, the door's own tile takes the tap and removes it
+		Assert.Equal(0, gm.def.numRoadTiles);
+		Assert.True(Tile(3, 3).myObstacle == null);
+		TapTile(3, 3);	// and the door can be placed again
+		TapTile(4, 3);
 
 		Mode("EditorOpenPathDoorMode");
 		TapTile(0, 6);
@@ -57,6 +74,7 @@ public class EditorTests : TestGame
 		Mode("EditorOpenPathBedMode");
 		TapTile(11, 6);
 		Assert.Equal(11, Tile(0, 6).distFromDest);
+		Assert.Equal(Tile(11, 6).transform.position.x, Assert.Single(HPTexts()).transform.position.x);
 		Mode("EditorOpenPathRoadMode");
 		TapTile(6, 0);
 		TapTile(7, 0);

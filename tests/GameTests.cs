@@ -105,6 +105,22 @@ public class GameTests : TestGame
 		NoErrors();
 	}
 
+	[Fact]
+	public void AWinWithNoDoodadLeftAndTheBedUntouchedEarnsTheGoldStar()
+	{
+		Play(() =>
+		{
+			GlobalData.levelDefs[0].numWaves = 1;
+			GlobalData.levelDefs[0].doodadArray = new DOODAD[16, 12];
+			for (int i = 1; i < 8; i++) GlobalData.levelDefs[0].preplacedTowerArray[i, 3] = TOWER_TYPE.TOWER_TYPE_DOODLEBLASTER;
+		});
+		GameHost.Wait(30f);
+		Assert.Equal(10, gm.bedHP);
+		Assert.True(Find("_GameCommonManager/GameOverSummary/BadgePerfect").activeSelf);
+		Assert.Equal(1, Creeps1FileIO.GetGrandTotalGoldStars(false));
+		NoErrors();
+	}
+
 	GameObject BuildButton(TowerType type) { return All<BuildMenuButton>().First(b => b.towerType == type).mySprite.gameObject; }
 
 	GameObject MenuButton(TowerData.SellUpgradeButtonType type) { return All<SellUpgradeMenuButton>().First(b => b.buttonType == type).mySprite.gameObject; }

@@ -197,7 +197,9 @@ public class ResumeTests : TestGame
 				d.pathSegments = Enumerable.Range(0, 10).Select(i => new PathSegment { roadDirections = new GameTile.Direction[192] }).ToArray();
 				return d;
 			};
-			Play(level());
+			Boot(level());
+			GlobalData._currentGameDifficulty = Difficulty.normal;
+			Play();
 			gm.GetGameTile(5, openPath ? 1 : 3).SendMessage("BuildTowerNormally", TowerType.Glue);	// on the open path: in the creeps' way
 			GameHost.Wait(9f);
 			int[] distances = Distances();
@@ -220,7 +222,7 @@ public class ResumeTests : TestGame
 		GameHost.Step();
 		Assert.Equal("GameScene_1_Graveyard", Application.loadedLevelName);
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
-		Assert.Equal((0, true, 1, 10), (gm.def.levelID, gm.def.isOpenPathLevel, gm.currentWave, gm.bedHP));
+		Assert.Equal((0, true, 1, 10, Difficulty.normal), (gm.def.levelID, gm.def.isOpenPathLevel, gm.currentWave, gm.bedHP, gm.currentGameDifficulty));
 		NoErrors();
 	}
 

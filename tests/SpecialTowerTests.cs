@@ -187,6 +187,31 @@ public class SpecialTowerTests : TestGame
 	}
 
 	[Fact]
+	public void OilSlowsTheCreepsOnTheRoadWhileItLasts()
+	{
+		Play(PowerLevel);
+		Until(() => gm.activeCreeps.Any(c => c.parentTile_i >= 2));
+		Creep creep = gm.activeCreeps[0];
+		float Walked()
+		{
+			float walked = 0f;
+			for (int k = 0; k < 10; k++)
+			{
+				Vector3 from = creep.transform.position;
+				GameHost.Step();
+				walked += (creep.transform.position - from).magnitude;
+			}
+			return walked;
+		}
+		float dry = Walked();
+		Press(Menu(2, 4, Button.Upgrade));
+		Assert.InRange(Walked(), 0.4f * dry, 0.6f * dry);
+		Until(() => !gm.powerTowerIsActive);
+		Assert.InRange(Walked(), 0.9f * dry, 1.1f * dry);
+		NoErrors();
+	}
+
+	[Fact]
 	public void BeamRampsWhileLockedPulseHitsAllInRangeBlastHitsOnceAndHurtsADoodad()
 	{
 		// a flashlight at (9,4), a pot o' gold at (7,2), a jack-o'-blaster at (10,2); the creeps ten times as
@@ -253,7 +278,8 @@ public class SpecialTowerTests : TestGame
 		Play(0, LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER);
 		Assert.Equal(LEVEL_TYPE.LEVEL_TYPE_DOORBUSTER, gm.def.levelType);
 		Assert.Equal("Score 1000000", gm.scoreText.text);
-		TapTile(0, 3);
+		GameHost.Tap(Tile(0, 3).myObstacle.transform.Find("DoorButton").gameObject);
+		GameHost.Wait(0.2f);
 		Assert.StartsWith("Score 999", gm.scoreText.text);
 		Assert.Equal(Tile(0, 3).myObstacle, gm.currentDoodadTarget);
 		Assert.True(gm.currentDoodadTargetArrow.gameObject.activeSelf);
@@ -266,6 +292,18 @@ public class SpecialTowerTests : TestGame
 		Until(() => gm.gameOver, 1f);
 		GameHost.Wait(3f);
 		Assert.Equal("Game Over!", gm.gcm.gameOverSummaryDialog.GetComponent<GameOverSummary>().winOrLoseMessage.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ARaisedPlateStandsWhenBoltsHitIt()
+	{
+		LevelDef def = Def();
+		def.doodadArray[3, 4] = DOODAD.DOODAD_SMALL_INDESTRUCTIBLE1_RAISED;	// between the crossbow and the road
+		def.preplacedTowerArray[3, 5] = TOWER_TYPE.TOWER_TYPE_CUPIDSXBOW;
+		Start(def);
+		GameHost.Wait(20f);
+		Assert.NotNull(Tile(3, 4).myObstacle);
 		NoErrors();
 	}
 

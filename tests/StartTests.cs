@@ -31,7 +31,7 @@ public class StartTests : TestGame
 		Boot();
 		GlobalData._alreadySeenNewbieTutorial = GlobalData.levelDefs != null;	// after the first use of the levels, which clears it
 		Typed("tap _MotherBrain_MainMenu/PlayButton", "tap _MotherBrain_LevelSelect/LevelPackCovers/LevelPackSelectPreviewAnchor/LevelPackCover0",
-			"tap 480 320", "tap _MotherBrain_LevelSelect/ChooseDifficultyDialog/EasyButton", "wait 1");
+			"tap 480 320", "tap _MotherBrain_LevelSelect/ChooseDifficultyDialog/EasyButton", "show", "wait 1");	// show while the level loads
 		GameManager gm = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 		string[] tiles = Typed("show").Where(l => l.EndsWith("GameTile(Clone)/0_TileButton")).ToArray();
 		Assert.Equal(96, tiles.Distinct().Count());

@@ -1,5 +1,5 @@
 // Builder of the level editor: the game scene with the editor flag, a button that opens the editor
-// dialog, and in the dialog a button for each of GameManager's Editor* handlers.
+// dialog, and in the dialog a button for each of GameManager's Editor* handlers and ToggleShowPathDebug.
 using System.Reflection;
 using UnityEngine;
 
@@ -14,6 +14,6 @@ public static partial class Scenes
 		gm.openPath = new CreepsOpenPath[0];	// the inspector keeps an empty list
 		Button("EditorButton", gm.playButton.transform.parent.gameObject, gmObj, "ToggleEditorDialog");
 		foreach (MethodInfo m in typeof(GameManager).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
-			if (m.Name.StartsWith("Editor")) Button(m.Name, gm.editorDialog, gmObj, m.Name);
+			if (m.Name.StartsWith("Editor") || m.Name == "ToggleShowPathDebug") Button(m.Name, gm.editorDialog, gmObj, m.Name);
 	}
 }

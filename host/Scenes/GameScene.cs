@@ -102,7 +102,7 @@ public static partial class Scenes
 			for (int i = 0; i < f.petSprites.Length; i++) f.petSprites[i] = Sprite(((PetType)(i + 1)).ToString(), f.petGroup);
 		});
 		gm.fancyBedPrefab = bed;
-		gm.theDoorPrefab = Doodad("Door", default, 0, 0, 0, o => o.isTheDoor = true);
+		gm.theDoorPrefab = Doodad("Door", default, 0, 0, 0, o => { o.isTheDoor = true; o.doesntCountAsDoodad = true; });
 		Add<TheDoor>(gm.theDoorPrefab);
 		gm.theDoorPrefab.tag = "Untagged";	// the saved game keeps the door apart from the doodads
 
@@ -125,9 +125,9 @@ public static partial class Scenes
 		gm.doodadPrefab_S3 = Doodad("S3", DoodadType.eS3, 150, 30, 300);
 		gm.doodadPrefab_L1 = Doodad("L1", DoodadType.eL1, 300, 60, 600, o => o.isLarge = true);
 		gm.doodadPrefab_L2 = Doodad("L2", DoodadType.eL2, 400, 80, 800, o => o.isLarge = true);
-		gm.doodadPrefab_Plate_L_Flat = Doodad("PlateLFlat", DoodadType.ePlate_L_Flat, 0, 0, 0, o => { o.notTargetable = true; o.isLarge = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
-		gm.doodadPrefab_Plate_S_Flat = Doodad("PlateSFlat", DoodadType.ePlate_S_Flat, 0, 0, 0, o => { o.notTargetable = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
-		gm.doodadPrefab_Plate_S_Raised = Doodad("PlateSRaised", DoodadType.ePlate_S_Raised, 0, 0, 0, o => { o.notTargetable = true; o.blocksProjectiles = true; o.doesntCountAsDoodad = true; });
+		gm.doodadPrefab_Plate_L_Flat = Doodad("PlateLFlat", DoodadType.ePlate_L_Flat, 100, 0, 0, o => { o.notTargetable = true; o.isLarge = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
+		gm.doodadPrefab_Plate_S_Flat = Doodad("PlateSFlat", DoodadType.ePlate_S_Flat, 100, 0, 0, o => { o.notTargetable = true; o.isFlatPlate = true; o.doesntCountAsDoodad = true; });
+		gm.doodadPrefab_Plate_S_Raised = Doodad("PlateSRaised", DoodadType.ePlate_S_Raised, 100, 0, 0, o => { o.notTargetable = true; o.blocksProjectiles = true; o.doesntCountAsDoodad = true; });
 		gm.doodadPrefab_Present = Doodad("Present", DoodadType.ePresent, 50, 10, 100, o => o.isSweaterPresent = true);
 		gm.doodadPrefab_Present_Boomerang = Present("Boomerang", DoodadType.ePresent_Boomerang, td.towerPrefab_Boomerang1);
 		gm.doodadPrefab_Present_Crossbow = Present("Crossbow", DoodadType.ePresent_Crossbow, td.towerPrefab_Crossbow1);
@@ -142,7 +142,7 @@ public static partial class Scenes
 			o.isSweaterPresent = true; o.spawnThisOnDeath = SparkPrefab("PresentSpark", false, 5);
 			o.spawnIsStandAlone = true; o.spawnIsPooled = true;
 		});
-		gm.doodadPrefab_smashedPiggyBank = Doodad("SmashedPiggyBank", DoodadType.eSmashedPiggyBank, 0, 0, 0, o => o.notTargetable = true);
+		gm.doodadPrefab_smashedPiggyBank = Doodad("SmashedPiggyBank", DoodadType.eSmashedPiggyBank, 100, 0, 0, o => o.notTargetable = true);
 		Add<SmashedPig>(gm.doodadPrefab_smashedPiggyBank);
 		gm.doodadPrefab_Sweater = Doodad("Sweater", DoodadType.eSweater, 100, 20, 200, o => o.notTargetable = true);
 		Add<Sweater>(gm.doodadPrefab_Sweater, s =>

@@ -67,7 +67,7 @@ public static partial class Scenes
 		GameObject doorButton = Obj("DoorButton", gm.theDoorPrefab);
 		doorButton.layer = ButtonLayer;
 		doorButton.transform.localPosition = new Vector3(0f, 0f, -0.3f);
-		Add<BoxCollider>(doorButton, c => c.size = new Vector3(0.25f, 0.25f, 0.4f));
+		Add<BoxCollider>(doorButton, c => c.size = new Vector3(0.125f, 0.125f, 0.4f));	// the door, half its tile: the rest of the tile takes taps
 		Add<rui_instantbutton3>(doorButton, b => { b.targetObject = gm.theDoorPrefab; b.releaseMessageName = "OnTap"; });
 
 		gm.secondsBetweenPresentSelfDestruct = 10f;
