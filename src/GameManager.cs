@@ -2121,7 +2121,7 @@ public class GameManager : MonoBehaviour
 	public void AddToCookies(int numGoldSparksToAdd)
 	{
 		Creeps1FileIO.AddToCookies(numGoldSparksToAdd);
-		if(numGoldSparks > 0)
+		if(numGoldSparksToAdd > 0)
 		{
 			Creeps1FileIO.AddToCookiesCollected(numGoldSparksToAdd);
 		}
@@ -4368,7 +4368,7 @@ public class GameManager : MonoBehaviour
 			if(this.thisIsTheEditorLevel == false)
 			{
 				this.SaveGameInProgress();
-				Creeps1FileIO.SetIsGameInProgress(true);
+				Creeps1FileIO.SetIsGameInProgress(!this.gameOver);	// a finished game is not resumed
 				this.SavePendingGameStats();
 				
 				this.gcm.restartConfirmationDialog.SetActive(false);
@@ -4421,7 +4421,7 @@ public class GameManager : MonoBehaviour
 				GlobalData.SaveLevelFile(filenameToSave, this.def);
 				Debug.Log("Saved level as " + filenameToSave);
 			}
-			if(GUI.Button(new Rect(220, 50, 50, 30), "Load"))
+			if(GUI.Button(new Rect(220, 50, 50, 30), "Load") && this.comboBoxControl != null)
 			{
 				Debug.Log("LOADING " + this.info[this.comboBoxControl.SelectedItemIndex].Name);
 				GlobalData.LoadLevelFile(this.info[this.comboBoxControl.SelectedItemIndex].Name, 30, 6);

@@ -743,7 +743,8 @@ public class GlobalData : MonoBehaviour
 		{
 			for(int x = 0; x < 16; x++)
 			{
-				file.Write((int)def.preplacedTowerArray[x, y]);
+				// A loaded pot o' gold goes back to the number the loader reads as one.
+				file.Write((int)(def.preplacedTowerArray[x, y] == TOWER_TYPE.TOWER_TYPE_POTOGOLD ? TOWER_TYPE.TOWER_TYPE_POTOGOLD_SAVELOADONLY : def.preplacedTowerArray[x, y]));
 			}
 		}
 		

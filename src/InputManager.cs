@@ -77,6 +77,8 @@ public class InputManager : MonoBehaviour {
             // Find out if we pressed one of these buttons now!
             Ray r = viewCamera.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
+            // A press that finds no button ends any capture left from before.
+            buttonObj = null;
         
             // Only colliders on layer 13 can be hit, and the huge distance leaves the ray
             // effectively unlimited.

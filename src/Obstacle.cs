@@ -521,8 +521,8 @@ public class Obstacle : MonoBehaviour
 			myProjectile.doodadsAlreadyHit.Add(myGameTileID);
 		}
 	
-		// time to die?
-		if(health <= 0)
+		// time to die? (the splash may already have killed it)
+		if(health <= 0 && !isDead)
 		{
 			KillMeNow();
 		}

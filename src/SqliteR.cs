@@ -143,6 +143,7 @@ public class SqliteR {
 		catch (Exception e) {
 			MonoBehaviour.print("!!!ERROR!!! Query is: " + query 
 					+ " Exception is: " + e);
+			dbcmd.Dispose();
 			DataTable dt = new DataTable();
 			return dt;
 		}
@@ -209,6 +210,7 @@ public class SqliteR {
 			}
 		}
 		reader.Close ();
+		dbcmd.Dispose();
 			
 		return dataTable;
     }

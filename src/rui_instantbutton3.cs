@@ -106,7 +106,7 @@ public class rui_instantbutton3 : MonoBehaviour {
         Vector2 pos = pos3;
         currentTouchPoint = pos;
 
-        if (targetObject && releaseMessageName.Length>0) {
+        if (buttonReleasedSound || (targetObject && releaseMessageName.Length>0)) {
 
             // We have to see that we're inside the barrier that determines the cancel thingy
             Vector3 diff     = initialTouchPoint -currentTouchPoint;

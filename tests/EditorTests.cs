@@ -126,6 +126,7 @@ public class EditorTests : TestGame
 		GlobalData.SaveLevelFile("a.lev", def);
 		def.name = "Chosen";
 		def.doodadArray[1, 1] = DOODAD.DOODAD_SMALL2;
+		def.preplacedTowerArray[2, 2] = TOWER_TYPE.TOWER_TYPE_POTOGOLD;	// a pot o' gold, as a loaded level holds it
 		GlobalData.SaveLevelFile("b.lev", def);
 		Start();
 		GameHost.Tap("HUD/EditorButton");
@@ -136,6 +137,7 @@ public class EditorTests : TestGame
 		gm = Find("_Managers/GameManager").GetComponent<GameManager>();
 		Assert.Equal("Chosen", gm.def.name);
 		Assert.True(Tile(1, 1).myObstacle);
+		Assert.Equal(TowerType.PotOGold, Tile(2, 2).myTower.towerType);
 		NoErrors();
 	}
 }
