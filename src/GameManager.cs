@@ -426,13 +426,13 @@ public class GameManager : MonoBehaviour
 			// Level-specific stuff
 			if(towerBrain.towerType == TowerType.Battery)
 			{
-				Battery battery = (Battery)aTower.GetComponent<Battery>();
+				Battery battery = aTower.GetComponent<Battery>();
 				bw.Write(battery.power);
 			}
 			
 			if(towerBrain.towerType == TowerType.PiggyBank)
 			{
-				PiggyBank piggyBank = (PiggyBank)aTower.GetComponent<PiggyBank>();
+				PiggyBank piggyBank = aTower.GetComponent<PiggyBank>();
 				bw.Write(piggyBank.currentCoins);
 			}
 			
@@ -497,7 +497,7 @@ public class GameManager : MonoBehaviour
 				bw.Write(brain.doodadsAlreadyHit[k]);
 			}
 			
-			Creep creep = brain.targetObj ? (Creep)brain.targetObj.GetComponent<Creep>() : null;
+			Creep creep = brain.targetObj ? brain.targetObj.GetComponent<Creep>() : null;
 			if(creep)
 			{
 				bw.Write(creep.ID);
@@ -2589,7 +2589,7 @@ public class GameManager : MonoBehaviour
 	public GameObject AddRemoveDoodad(int i, int j, DoodadType eDoodadType, float healthOverride = -1.0f, float maxHeathOverride = -1.0f)
 	{
 		GameObject currGO = theMap[i, j];
-		GameTile tile = (GameTile)currGO.GetComponent<GameTile>();
+		GameTile tile = currGO.GetComponent<GameTile>();
 		if(tile.myObstacle)
 		{
 			// Delete
@@ -2714,13 +2714,13 @@ public class GameManager : MonoBehaviour
 		{
 			thisObstacle.transform.Translate(0.125f, 0.125f, 0.0f);
 			GameObject aroundGo = theMap[i + 1, j];
-			GameTile aroundTile = (GameTile)aroundGo.GetComponent<GameTile>();
+			GameTile aroundTile = aroundGo.GetComponent<GameTile>();
 			aroundTile.myObstacle = thisObstacle.gameObject;
 			GameObject aroundGo2 = theMap[i, j + 1];
-			GameTile aroundTile2 = (GameTile)aroundGo2.GetComponent<GameTile>();
+			GameTile aroundTile2 = aroundGo2.GetComponent<GameTile>();
 			aroundTile2.myObstacle = thisObstacle.gameObject;
 			GameObject aroundGo3 = theMap[i + 1, j + 1];
-			GameTile aroundTile3 = (GameTile)aroundGo3.GetComponent<GameTile>();
+			GameTile aroundTile3 = aroundGo3.GetComponent<GameTile>();
 			aroundTile3.myObstacle = thisObstacle.gameObject;
 		}
 
@@ -2962,7 +2962,7 @@ public class GameManager : MonoBehaviour
 		if((i + 1 == this.Dest_i && j == this.Dest_j) || (i + 1 == this.Spawn_i && j == this.Spawn_j && this.def.numRoadTiles == 1))
 		{
 			GameObject currGO = theMap[i, j];
-			GameTile tile = (GameTile)currGO.GetComponent<GameTile>();
+			GameTile tile = currGO.GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eLeft;
@@ -2974,7 +2974,7 @@ public class GameManager : MonoBehaviour
 		if((i - 1 == this.Dest_i && j == this.Dest_j) || (i - 1 == this.Spawn_i && j == this.Spawn_j && this.def.numRoadTiles == 1))
 		{
 			GameObject currGO = theMap[i, j];
-			GameTile tile = (GameTile)currGO.GetComponent<GameTile>();
+			GameTile tile = currGO.GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eRight;
@@ -2986,7 +2986,7 @@ public class GameManager : MonoBehaviour
 		if((i == this.Dest_i && j == this.Dest_j - 1) || (i == this.Spawn_i && j == this.Spawn_j - 1 && this.def.numRoadTiles == 1))
 		{
 			GameObject currGO = theMap[i, j];
-			GameTile tile = (GameTile)currGO.GetComponent<GameTile>();
+			GameTile tile = currGO.GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eDown;
@@ -2998,7 +2998,7 @@ public class GameManager : MonoBehaviour
 		if((i == this.Dest_i && j == this.Dest_j + 1) || (i == this.Spawn_i && j == this.Spawn_j + 1 && this.def.numRoadTiles == 1))
 		{
 			GameObject currGO = theMap[i, j];
-			GameTile tile = (GameTile)currGO.GetComponent<GameTile>();
+			GameTile tile = currGO.GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eUp;
@@ -3087,7 +3087,7 @@ public class GameManager : MonoBehaviour
 			else
 			{
 				GameObject currGO = theMap[i, j];
-				GameTile tile = (GameTile)currGO.GetComponent<GameTile>();
+				GameTile tile = currGO.GetComponent<GameTile>();
 				if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 				{
 					bool ok = false;
@@ -3786,10 +3786,10 @@ public class GameManager : MonoBehaviour
 		if(i < 0 || i >= this.mapW || j < 0 || j >= this.mapH)
 		{
 			GameObject aGameTileObj = theMap[0, 0];
-			return (GameTile)aGameTileObj.GetComponent<GameTile>();;
+			return aGameTileObj.GetComponent<GameTile>();;
 		}
 		GameObject aGameTileObj2 = theMap[i, j];
-		return (GameTile)aGameTileObj2.GetComponent<GameTile>();;
+		return aGameTileObj2.GetComponent<GameTile>();;
 	}
 
 	// Instantiate based on type
@@ -3977,12 +3977,12 @@ public class GameManager : MonoBehaviour
 		
 		for(int i = 1; i < towerLevel; i++)
 		{
-			TowerBrain towerBrain = (TowerBrain)thePrefab.GetComponent<TowerBrain>();
+			TowerBrain towerBrain = thePrefab.GetComponent<TowerBrain>();
 			thePrefab = towerBrain.upgradeToThisTowerPrefab;
 		}
 		
-		TowerBrain towerBrain2 = (TowerBrain)thePrefab.GetComponent<TowerBrain>();
-		TowerTurret turret = (TowerTurret)towerBrain2.myTurret;
+		TowerBrain towerBrain2 = thePrefab.GetComponent<TowerBrain>();
+		TowerTurret turret = towerBrain2.myTurret;
 		return turret.projectilePrefab;
 	}
 
@@ -4025,7 +4025,7 @@ public class GameManager : MonoBehaviour
 				j = UnityEngine.Random.Range(0, this.mapH);
 				
 				GameObject obj = theMap[i, j];
-				GameTile tileBrain = (GameTile)obj.GetComponent<GameTile>();
+				GameTile tileBrain = obj.GetComponent<GameTile>();
 
 				if(tileBrain.isDest == true || tileBrain.isSpawn == true || tileBrain.IsImpassable() == true)
 				{
@@ -4044,7 +4044,7 @@ public class GameManager : MonoBehaviour
 			itsACreep.transform.position = gtPos;
 			
 			
-			Creep crp = (Creep)itsACreep.GetComponent<Creep>();
+			Creep crp = itsACreep.GetComponent<Creep>();
 			crp.SetParentTile(i, j);
 		}
 	}
@@ -4247,7 +4247,7 @@ public class GameManager : MonoBehaviour
 		if(gameTileX > 0)
 		{
 			GameTile aTile = theMap[gameTileX - 1, gameTileY].GetComponent<GameTile>();
-			Battery pTower = aTile.myTowerObj ? (Battery)aTile.myTowerObj.GetComponent<Battery>() : null;
+			Battery pTower = aTile.myTowerObj ? aTile.myTowerObj.GetComponent<Battery>() : null;
 			if(pTower)
 			{
 				pTower.DrainPower(baseDamage);
@@ -4258,7 +4258,7 @@ public class GameManager : MonoBehaviour
 		if(gameTileX < this.mapW - 1)
 		{
 			GameTile aTile = theMap[gameTileX + 1, gameTileY].GetComponent<GameTile>();
-			Battery pTower = aTile.myTowerObj ? (Battery)aTile.myTowerObj.GetComponent<Battery>() : null;
+			Battery pTower = aTile.myTowerObj ? aTile.myTowerObj.GetComponent<Battery>() : null;
 			if(pTower)
 			{
 				pTower.DrainPower(baseDamage);
@@ -4269,7 +4269,7 @@ public class GameManager : MonoBehaviour
 		if(gameTileY > 0)
 		{
 			GameTile aTile = theMap[gameTileX, gameTileY - 1].GetComponent<GameTile>();
-			Battery pTower = aTile.myTowerObj ? (Battery)aTile.myTowerObj.GetComponent<Battery>() : null;
+			Battery pTower = aTile.myTowerObj ? aTile.myTowerObj.GetComponent<Battery>() : null;
 			if(pTower)
 			{
 				pTower.DrainPower(baseDamage);
@@ -4280,7 +4280,7 @@ public class GameManager : MonoBehaviour
 		if(gameTileY < this.mapH - 1)
 		{
 			GameTile aTile = theMap[gameTileX, gameTileY + 1].GetComponent<GameTile>();
-			Battery pTower = aTile.myTowerObj ? (Battery)aTile.myTowerObj.GetComponent<Battery>() : null;
+			Battery pTower = aTile.myTowerObj ? aTile.myTowerObj.GetComponent<Battery>() : null;
 			if(pTower)
 			{
 				pTower.DrainPower(baseDamage);
@@ -4322,8 +4322,8 @@ public class GameManager : MonoBehaviour
 			{
 				GameTile aTile = theMap[i, j].GetComponent<GameTile>();
 				Obstacle obstacle = aTile.myObstacle ? aTile.myObstacle.GetComponent<Obstacle>() : null;
-				Battery pTower = aTile.myTower ? (Battery)aTile.myTower.GetComponent<Battery>() : null;
-				Sweater pSweater = obstacle ? (Sweater)obstacle.GetComponent<Sweater>() : null;
+				Battery pTower = aTile.myTower ? aTile.myTower.GetComponent<Battery>() : null;
+				Sweater pSweater = obstacle ? obstacle.GetComponent<Sweater>() : null;
 				
 				if(aTile.myRoadTile != null ||
 					(obstacle && (obstacle.isTheDoor == true))
@@ -4338,7 +4338,7 @@ public class GameManager : MonoBehaviour
 					continue;
 				}
 				
-				Color col = (Color)aTile.myBatteryPoweredSprite.color;
+				Color col = aTile.myBatteryPoweredSprite.color;
 				col.a = (0.5f + 0.5f * (0.5f * (nowSin + 1.0f))) * 0.65f;
 				aTile.myBatteryPoweredSprite.color = col;
 			}

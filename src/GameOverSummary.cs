@@ -119,9 +119,9 @@ public class GameOverSummary : MonoBehaviour
 
 			defeatAllCreepsBonusValue = gameManager.bedHP == 10 ? 40000 : 0;
 			if ( gameManager.currentGameDifficulty == Difficulty.easy )
-				defeatAllCreepsBonusValue = (int)((float)defeatAllCreepsBonusValue * 0.66f );
+				defeatAllCreepsBonusValue = (int)(defeatAllCreepsBonusValue * 0.66f );
 			if ( gameManager.currentGameDifficulty == Difficulty.hard )
-				defeatAllCreepsBonusValue = (int)((float)defeatAllCreepsBonusValue * 1.33f );
+				defeatAllCreepsBonusValue = (int)(defeatAllCreepsBonusValue * 1.33f );
 			
 			defeatAllCreepsBonus.text = string.Empty+defeatAllCreepsBonusValue;
 			defeatAllCreepsBonus.Commit();
@@ -164,9 +164,9 @@ public class GameOverSummary : MonoBehaviour
 
 			defeatAllCreepsBonusValue = gameManager.soldSomething == false ? 40000 : 0;
 			if ( gameManager.currentGameDifficulty == Difficulty.easy )
-				defeatAllCreepsBonusValue = (int)((float)defeatAllCreepsBonusValue * 0.66f );
+				defeatAllCreepsBonusValue = (int)(defeatAllCreepsBonusValue * 0.66f );
 			if ( gameManager.currentGameDifficulty == Difficulty.hard )
-				defeatAllCreepsBonusValue = (int)((float)defeatAllCreepsBonusValue * 1.33f );
+				defeatAllCreepsBonusValue = (int)(defeatAllCreepsBonusValue * 1.33f );
 
 			defeatAllCreepsBonus.text = string.Empty+defeatAllCreepsBonusValue;
 			defeatAllCreepsBonus.Commit();
@@ -282,17 +282,17 @@ public class GameOverSummary : MonoBehaviour
 		
 		int waveBonus = ( gameManager.currentWave * 1000 );
 		if ( gameManager.currentGameDifficulty == Difficulty.easy )
-			waveBonus = (int)( (float)waveBonus * 0.66f );
+			waveBonus = (int)( waveBonus * 0.66f );
 		if ( gameManager.currentGameDifficulty == Difficulty.hard )
-			waveBonus = (int)( (float)waveBonus * 1.33f );
+			waveBonus = (int)( waveBonus * 1.33f );
 		waveBonusValue.text = string.Empty+waveBonus;
 		waveBonusValue.Commit();
 		
 		int destroyAllDoodadsBonusValue = gameManager.AllDoodadsAreDestroyed() ? 60000 : 0;
 		if ( gameManager.currentGameDifficulty == Difficulty.easy )
-			destroyAllDoodadsBonusValue = (int)( (float)destroyAllDoodadsBonusValue * 0.66f );
+			destroyAllDoodadsBonusValue = (int)( destroyAllDoodadsBonusValue * 0.66f );
 		if ( gameManager.currentGameDifficulty == Difficulty.hard )
-			destroyAllDoodadsBonusValue = (int)( (float)destroyAllDoodadsBonusValue * 1.33f );
+			destroyAllDoodadsBonusValue = (int)( destroyAllDoodadsBonusValue * 1.33f );
 		destroyAllDoodadsBonus.text = string.Empty + destroyAllDoodadsBonusValue;
 		destroyAllDoodadsBonus.Commit();
 

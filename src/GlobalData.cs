@@ -711,7 +711,7 @@ public class GlobalData : MonoBehaviour
 		
 		for(int i = 0; i < 12*8; i++)
 		{
-			file.Write((bool)false);
+			file.Write(false);
 		}
 
 		// this is mapWidth and devHeight for old level files (this is unused for new level files)
@@ -751,7 +751,7 @@ public class GlobalData : MonoBehaviour
 		
 		for(int i = 0; i < 16*12; i++)
 		{
-			file.Write((bool)false);
+			file.Write(false);
 		}
 		
 		file.Write(def.slowCreeps);
@@ -771,7 +771,7 @@ public class GlobalData : MonoBehaviour
 				if(def.doodadHealthArray != null)
 					file.Write(def.doodadHealthArray[x, y]);
 				else
-					file.Write((float)-1.0f);
+					file.Write(-1.0f);
 			}
 		}
 

@@ -48,7 +48,7 @@ public class LevelSelectAnchor : MonoBehaviour {
 		// Found by object name; this must happen before UpdateDisplayText, which writes every text
 		// through motherBrain.
 		GameObject brainObj = GameObject.Find("_MotherBrain_LevelSelect");
-		motherBrain = brainObj.GetComponent<MotherBrain_LevelSelect>() as MotherBrain_LevelSelect;
+		motherBrain = brainObj.GetComponent<MotherBrain_LevelSelect>();
 		
 		// Shows index 0, set in Awake, before the first Update runs.
 		UpdateDisplayText();
@@ -192,7 +192,7 @@ public class LevelSelectAnchor : MonoBehaviour {
 		float finalSpacing = Mathf.Min(dynamicSpacing, defaultSpacing);
 		// Centres the row on the group origin: 3 icons at spacing 0.5 start at -0.5 and sit at
 		// -0.5, 0 and 0.5.
-		float startX = -((float)(availableDefenses.Count-1) / 2f) * finalSpacing;
+		float startX = -((availableDefenses.Count-1) / 2f) * finalSpacing;
 		
 		for (int i=0; i < availableDefenses.Count; i++) {
 			GameObject icon = (GameObject) GameObject.Instantiate(this.motherBrain.genericBuildIconSpritePrefab.gameObject);
@@ -231,7 +231,7 @@ public class LevelSelectAnchor : MonoBehaviour {
 		float finalSpacing = 2.0f * (0.125f + this.motherBrain.iconSpacing);
 		GameObject icon = (GameObject) GameObject.Instantiate(this.motherBrain.genericBuildIconSpritePrefab.gameObject);
 		icon.transform.parent = parentGroup.transform;
-		icon.transform.Translate(((float)slot) * finalSpacing, 0f, 0f);
+		icon.transform.Translate(slot * finalSpacing, 0f, 0f);
 		tk2dSprite spr = icon.GetComponent<tk2dSprite>();
 		spr.spriteId = spr.GetSpriteIdByName(iconName);
 		spr.scale = new Vector3(1f, 1f, 1f);
@@ -333,10 +333,10 @@ public class LevelSelectAnchor : MonoBehaviour {
 		float finalSpacing = 2.0f * (0.125f + this.motherBrain.iconSpacing);
 		// Same centring as the defence icons: 2 left badges at spacing 0.5 start at -0.25, so
 		// their midpoint lands at -1.05.
-		float leftStartX = -((float)(leftSlot-1) / 2f) * finalSpacing;
+		float leftStartX = -((leftSlot-1) / 2f) * finalSpacing;
 		badgeGroupLeft.transform.Translate(-1.05f + leftStartX, 0.83f, 0f);
 		
-		float rightStartX = -((float)(rightSlot-1) / 2f) * finalSpacing;
+		float rightStartX = -((rightSlot-1) / 2f) * finalSpacing;
 		// The right row centres on 1.05 - 0.09 = 0.96.
 		badgeGroupRight.transform.Translate(1.05f + rightStartX - 0.09f, 0.83f, 0f);
 		

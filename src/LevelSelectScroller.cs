@@ -16,7 +16,7 @@ public class LevelSelectScroller : MonoBehaviour {
 	void Awake () {
 		isDragging = false;
 		GameObject brainObj = GameObject.Find("_MotherBrain_LevelSelect");
-		motherBrain = brainObj.GetComponent<MotherBrain_LevelSelect>() as MotherBrain_LevelSelect;
+		motherBrain = brainObj.GetComponent<MotherBrain_LevelSelect>();
 	}
 	
 	void Start () {

@@ -207,7 +207,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 
 						levelSelectPreviewAnchor.transform.position = 
 
-						(Vector3)levelSelectPreviewAnchor.transform.position+new Vector3(0.0f, 0.0f-
+						levelSelectPreviewAnchor.transform.position+new Vector3(0.0f, 0.0f-
 					                                                 levelSelectPreviewAnchor.transform.position.y, 0.0f);
 					}
 				}
@@ -236,7 +236,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 
 
 						levelSelectPreviewAnchor.transform.position = 
-						(Vector3)levelSelectPreviewAnchor.transform.position+new Vector3(0.0f, 0.0f-
+						levelSelectPreviewAnchor.transform.position+new Vector3(0.0f, 0.0f-
 					                                                 levelSelectPreviewAnchor.transform.position.y, 0.0f);
 					}
 				}
@@ -253,7 +253,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 			{
 
 
-				levelSelectPreviewAnchor.transform.position = (Vector3)levelSelectPreviewAnchor.transform.position+new Vector3(minOffset-
+				levelSelectPreviewAnchor.transform.position = levelSelectPreviewAnchor.transform.position+new Vector3(minOffset-
 				                                                              levelSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);
                
 				levelSelectPreviewScrollSpeed = 0.0f;
@@ -262,7 +262,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 			if(levelSelectPreviewAnchor.transform.position.x > maxOffset)
 			{
 
-				levelSelectPreviewAnchor.transform.position = (Vector3)levelSelectPreviewAnchor.transform.position+
+				levelSelectPreviewAnchor.transform.position = levelSelectPreviewAnchor.transform.position+
 				new Vector3(maxOffset-levelSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);
               
 				levelSelectPreviewScrollSpeed = 0.0f;
@@ -318,7 +318,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 					if(levelSelectPreviewAnchor.transform.position.x < idealOffset)
 					{
 
-						levelSelectPreviewAnchor.transform.position = (Vector3)levelSelectPreviewAnchor.transform.position+
+						levelSelectPreviewAnchor.transform.position = levelSelectPreviewAnchor.transform.position+
 						new Vector3(idealOffset-levelSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);					
 						levelSelectPreviewScrollSpeed = 0.0f;
 					}
@@ -332,7 +332,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 					if(levelSelectPreviewAnchor.transform.position.x > idealOffset)
 					{
 
-						levelSelectPreviewAnchor.transform.position = (Vector3)levelSelectPreviewAnchor.transform.position+
+						levelSelectPreviewAnchor.transform.position = levelSelectPreviewAnchor.transform.position+
 						new Vector3(idealOffset-levelSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);					
 						levelSelectPreviewScrollSpeed = 0.0f;
 					}            
@@ -362,7 +362,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 				if(levelPackSelectPreviewAnchor.transform.position.x < pack_minOffset-bounceSpan)
 				{
 					levelPackSelectPreviewAnchor.transform.position = 
-						(Vector3)levelPackSelectPreviewAnchor.transform.position +
+						levelPackSelectPreviewAnchor.transform.position +
 						new Vector3(pack_minOffset-bounceSpan 
 						            - levelPackSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);
 					levelPackSelectPreviewScrollSpeed = 0.0f;
@@ -372,7 +372,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 				{
 					
 					levelPackSelectPreviewAnchor.transform.position = 
-						(Vector3)levelPackSelectPreviewAnchor.transform.position + 
+						levelPackSelectPreviewAnchor.transform.position + 
 						new Vector3(pack_maxOffset+bounceSpan - levelPackSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);
 					levelPackSelectPreviewScrollSpeed = 0.0f;
 				}
@@ -408,7 +408,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 						if(levelPackSelectPreviewAnchor.transform.position.x < pack_maxOffset)
 						{
 							levelPackSelectPreviewAnchor.transform.position = 
-								(Vector3)levelPackSelectPreviewAnchor.transform.position +
+								levelPackSelectPreviewAnchor.transform.position +
 									new Vector3(pack_maxOffset - levelPackSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);
 							levelPackSelectPreviewScrollSpeed = 0.0f;
 						}
@@ -420,7 +420,7 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 						if(levelPackSelectPreviewAnchor.transform.position.x > pack_minOffset)
 						{
 							levelPackSelectPreviewAnchor.transform.position = 
-								(Vector3)levelPackSelectPreviewAnchor.transform.position +
+								levelPackSelectPreviewAnchor.transform.position +
 									new Vector3(pack_minOffset - levelPackSelectPreviewAnchor.transform.position.x, 0.0f, 0.0f);
 							levelPackSelectPreviewScrollSpeed = 0.0f;
 						}

@@ -144,7 +144,7 @@ public class MotherBrain_Shop
 		tk2dUILayout tempStoreItem;
 		
 		for (int i = 0; i < storeItems_Customize.Length; i++) {
-			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Customize [i]) as tk2dUILayout;
+			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Customize [i]);
 			scrollableArea_Customize.ContentLayoutContainer.AddLayoutAtIndex (tempStoreItem, tk2dUILayoutItem.FixedSizeLayoutItem(), scrollableArea_Customize.ContentLayoutContainer.ItemCount);
 			tempStoreItem.gameObject.SetActive (true);
 		}
@@ -173,7 +173,7 @@ public class MotherBrain_Shop
 		tk2dUILayout tempStoreItem;
 
 		for (int i = 0; i < storeItems_Upgrades_GooglePlay.Length; i++) {
-			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Upgrades_GooglePlay [i]) as tk2dUILayout;
+			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Upgrades_GooglePlay [i]);
 			scrollableArea_Upgrades.ContentLayoutContainer.AddLayoutAtIndex (tempStoreItem, tk2dUILayoutItem.FixedSizeLayoutItem(), scrollableArea_Upgrades.ContentLayoutContainer.ItemCount);
 			tempStoreItem.gameObject.SetActive (true);
 		}
@@ -201,7 +201,7 @@ public class MotherBrain_Shop
 		tk2dUILayout tempStoreItem;
 		
 		for (int i = 0; i < storeItems_Gems_GooglePlay.Length; i++) {
-			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Gems_GooglePlay [i]) as tk2dUILayout;
+			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Gems_GooglePlay [i]);
 			scrollableArea_Gems.ContentLayoutContainer.AddLayoutAtIndex (tempStoreItem, tk2dUILayoutItem.FixedSizeLayoutItem(), scrollableArea_Gems.ContentLayoutContainer.ItemCount);
 			tempStoreItem.gameObject.SetActive (true);
 		}
@@ -229,7 +229,7 @@ public class MotherBrain_Shop
 		tk2dUILayout tempStoreItem;
 		
 		for (int i = 0; i < storeItems_Pets.Length; i++) {
-			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Pets [i]) as tk2dUILayout;
+			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Pets [i]);
 			scrollableArea_Pets.ContentLayoutContainer.AddLayoutAtIndex (tempStoreItem, tk2dUILayoutItem.FixedSizeLayoutItem(), scrollableArea_Pets.ContentLayoutContainer.ItemCount);
 			tempStoreItem.gameObject.SetActive (true);
 		}
@@ -257,7 +257,7 @@ public class MotherBrain_Shop
 		tk2dUILayout tempStoreItem;
 		
 		for (int i = 0; i < storeItems_Hats.Length; i++) {
-			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Hats [i]) as tk2dUILayout;
+			tempStoreItem = (tk2dUILayout)Instantiate (storeItems_Hats [i]);
 			scrollableArea_Hats.ContentLayoutContainer.AddLayoutAtIndex (tempStoreItem, tk2dUILayoutItem.FixedSizeLayoutItem(), scrollableArea_Hats.ContentLayoutContainer.ItemCount);
 			tempStoreItem.gameObject.SetActive (true);
 		}

@@ -34,7 +34,7 @@ public class PiggyBank : MonoBehaviour
 	{
 		// Rounds half up before truncating: 37 coins at 0.1 gives 3.7 + 0.5 = 4.2, which becomes
 		// 4.
-		int interest = (int)((float)this.currentCoins * this.interestPercentage + 0.5f);
+		int interest = (int)(this.currentCoins * this.interestPercentage + 0.5f);
 		// Capped to the room left: with 37 coins and a maximum of 40, only 3 are added.
 		interest = Mathf.Min(interest, this.maxCoins - this.currentCoins);
 		this.AddCoins(interest, true);

@@ -113,9 +113,9 @@ public class rui_instantbutton3 : MonoBehaviour {
             // Drift is measured as a fraction of screen height on both axes. On a 1080-pixel-high
             // screen, 86 px gives 0.0796 and passes, while 87 px gives 0.0806 and cancels the
             // release action. diff.z is always 0 because both points are Vector2.
-            float xDistance  = (float)System.Math.Abs(diff.x/Screen.height);
-            float yDistance  = (float)System.Math.Abs(diff.y/Screen.height);
-            float zDistance  = (float)System.Math.Abs(diff.z / Screen.height);
+            float xDistance  = System.Math.Abs(diff.x/Screen.height);
+            float yDistance  = System.Math.Abs(diff.y/Screen.height);
+            float zDistance  = System.Math.Abs(diff.z / Screen.height);
             float maxAllowedDistance = 0.08f;
 
             // A cancelled release skips the sound and message, but the reset below still runs.
