@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class Blast : MonoBehaviour
 {
-	public Blast()
-	{
-	}
-
 	private void Start()
 	{
 	}

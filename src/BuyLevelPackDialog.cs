@@ -11,10 +11,6 @@ public class BuyLevelPackDialog : MonoBehaviour
 
 	public tk2dTextMesh costText;
 
-	public BuyLevelPackDialog()
-	{
-	}
-
 	private void Start()
 	{
 		this.InitPriceText();

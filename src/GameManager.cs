@@ -1150,8 +1150,7 @@ public class GameManager : MonoBehaviour
 		{
 			for(int i = 0; i < this.mapW; i++)
 			{
-				GameObject tileObj = theMap[i, j];
-				GameTile tile = tileObj.GetComponent<GameTile>();
+				GameTile tile = theMap[i, j].GetComponent<GameTile>();
 			
 				if(tile.myObstacle != null)
 				{
@@ -1382,8 +1381,7 @@ public class GameManager : MonoBehaviour
 				
 				this.theMap[i, j].transform.localPosition = offset;
 				
-				Vector3 oldScale = new Vector3(tileScale, tileScale, tileScale);
-                this.theMap[i, j].transform.localScale = oldScale;
+                this.theMap[i, j].transform.localScale = new Vector3(tileScale, tileScale, tileScale);
 				
 				GameTile tile = this.theMap[i, j].GetComponent<GameTile>();
 				tile.ID = i + j * this.mapW;
@@ -2588,8 +2586,7 @@ public class GameManager : MonoBehaviour
 
 	public GameObject AddRemoveDoodad(int i, int j, DoodadType eDoodadType, float healthOverride = -1.0f, float maxHeathOverride = -1.0f)
 	{
-		GameObject currGO = theMap[i, j];
-		GameTile tile = currGO.GetComponent<GameTile>();
+		GameTile tile = theMap[i, j].GetComponent<GameTile>();
 		if(tile.myObstacle)
 		{
 			// Delete
@@ -2713,14 +2710,11 @@ public class GameManager : MonoBehaviour
 		if(thisObstacle.isLarge == true)
 		{
 			thisObstacle.transform.Translate(0.125f, 0.125f, 0.0f);
-			GameObject aroundGo = theMap[i + 1, j];
-			GameTile aroundTile = aroundGo.GetComponent<GameTile>();
+			GameTile aroundTile = theMap[i + 1, j].GetComponent<GameTile>();
 			aroundTile.myObstacle = thisObstacle.gameObject;
-			GameObject aroundGo2 = theMap[i, j + 1];
-			GameTile aroundTile2 = aroundGo2.GetComponent<GameTile>();
+			GameTile aroundTile2 = theMap[i, j + 1].GetComponent<GameTile>();
 			aroundTile2.myObstacle = thisObstacle.gameObject;
-			GameObject aroundGo3 = theMap[i + 1, j + 1];
-			GameTile aroundTile3 = aroundGo3.GetComponent<GameTile>();
+			GameTile aroundTile3 = theMap[i + 1, j + 1].GetComponent<GameTile>();
 			aroundTile3.myObstacle = thisObstacle.gameObject;
 		}
 
@@ -2961,8 +2955,7 @@ public class GameManager : MonoBehaviour
 		// Check left
 		if((i + 1 == this.Dest_i && j == this.Dest_j) || (i + 1 == this.Spawn_i && j == this.Spawn_j && this.def.numRoadTiles == 1))
 		{
-			GameObject currGO = theMap[i, j];
-			GameTile tile = currGO.GetComponent<GameTile>();
+			GameTile tile = theMap[i, j].GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eLeft;
@@ -2973,8 +2966,7 @@ public class GameManager : MonoBehaviour
 		// Check right
 		if((i - 1 == this.Dest_i && j == this.Dest_j) || (i - 1 == this.Spawn_i && j == this.Spawn_j && this.def.numRoadTiles == 1))
 		{
-			GameObject currGO = theMap[i, j];
-			GameTile tile = currGO.GetComponent<GameTile>();
+			GameTile tile = theMap[i, j].GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eRight;
@@ -2985,8 +2977,7 @@ public class GameManager : MonoBehaviour
 		// Check down
 		if((i == this.Dest_i && j == this.Dest_j - 1) || (i == this.Spawn_i && j == this.Spawn_j - 1 && this.def.numRoadTiles == 1))
 		{
-			GameObject currGO = theMap[i, j];
-			GameTile tile = currGO.GetComponent<GameTile>();
+			GameTile tile = theMap[i, j].GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eDown;
@@ -2997,8 +2988,7 @@ public class GameManager : MonoBehaviour
 		// Check up
 		if((i == this.Dest_i && j == this.Dest_j + 1) || (i == this.Spawn_i && j == this.Spawn_j + 1 && this.def.numRoadTiles == 1))
 		{
-			GameObject currGO = theMap[i, j];
-			GameTile tile = currGO.GetComponent<GameTile>();
+			GameTile tile = theMap[i, j].GetComponent<GameTile>();
 			if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 			{
 				this.def.roadDirections[this.def.numRoadTiles - 1] = GameTile.Direction.eUp;
@@ -3086,8 +3076,7 @@ public class GameManager : MonoBehaviour
 			}
 			else
 			{
-				GameObject currGO = theMap[i, j];
-				GameTile tile = currGO.GetComponent<GameTile>();
+				GameTile tile = theMap[i, j].GetComponent<GameTile>();
 				if(tile.myRoadTile == null && tile.myObstacle == null && tile.myTower == null)
 				{
 					bool ok = false;
@@ -3777,19 +3766,16 @@ public class GameManager : MonoBehaviour
 		{
 			return defaultPos;
 		}
-		GameObject aGameTileObj = theMap[i, j];
-		return aGameTileObj.transform.position;
+		return theMap[i, j].transform.position;
 	}
 
 	public GameTile GetGameTile(int i, int j)
 	{
 		if(i < 0 || i >= this.mapW || j < 0 || j >= this.mapH)
 		{
-			GameObject aGameTileObj = theMap[0, 0];
-			return aGameTileObj.GetComponent<GameTile>();;
+			return theMap[0, 0].GetComponent<GameTile>();
 		}
-		GameObject aGameTileObj2 = theMap[i, j];
-		return aGameTileObj2.GetComponent<GameTile>();;
+		return theMap[i, j].GetComponent<GameTile>();
 	}
 
 	// Instantiate based on type
@@ -4024,8 +4010,7 @@ public class GameManager : MonoBehaviour
 				i = UnityEngine.Random.Range(0, this.mapW);
 				j = UnityEngine.Random.Range(0, this.mapH);
 				
-				GameObject obj = theMap[i, j];
-				GameTile tileBrain = obj.GetComponent<GameTile>();
+				GameTile tileBrain = theMap[i, j].GetComponent<GameTile>();
 
 				if(tileBrain.isDest == true || tileBrain.isSpawn == true || tileBrain.IsImpassable() == true)
 				{

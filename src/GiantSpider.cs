@@ -6,10 +6,6 @@ using UnityEngine;
 
 public class GiantSpider : MonoBehaviour
 {
-	public GiantSpider()
-	{
-	}
-	
 	private void Start()
 	{
 	}
@@ -25,10 +21,10 @@ public class GiantSpider : MonoBehaviour
 	
 	private void OnTriggerEnter(Collider other)
 	{
-		Creep component = other.GetComponent<Creep>();
-		if (component)
+		Creep creep = other.GetComponent<Creep>();
+		if (creep)
 		{
-			component.SetMaxSlow();
+			creep.SetMaxSlow();
 		}
 	}
 }

@@ -8,10 +8,6 @@ public class GiantUFO : MonoBehaviour
 {
 	public AudioSource mySoundLoop;
 
-	public GiantUFO()
-	{
-	}
-	
 	private void Start()
 	{
 		if (SoundManager.IsSFXEnabled())
@@ -31,10 +27,10 @@ public class GiantUFO : MonoBehaviour
 	
 	private void OnTriggerEnter(Collider other)
 	{
-		Creep component = other.GetComponent<Creep>();
-		if (component)
+		Creep creep = other.GetComponent<Creep>();
+		if (creep)
 		{
-			component.ApplyUFODamage();
+			creep.ApplyUFODamage();
 		}
 	}
 }

@@ -11,16 +11,11 @@ public class OilTower : MonoBehaviour
 
 	private static GameManager gameManager;
 
-	public OilTower()
-	{
-	}
-
 	private void Awake()
 	{
 		if (!gameManager)
 		{
-			GameObject gameObject = GameObject.Find("_Managers/GameManager");
-			OilTower.gameManager = gameObject.GetComponent<GameManager>();
+			OilTower.gameManager = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 		}
 		if (!gameTilesGroup)
 		{

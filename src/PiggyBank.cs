@@ -16,14 +16,9 @@ public class PiggyBank : MonoBehaviour
 
 	private GameManager gameManager;
 
-	public PiggyBank()
-	{
-	}
-
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("GameManager");
-		this.gameManager = gameObject.GetComponent<GameManager>();
+		this.gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 	}
 
 	private void Update()
@@ -54,15 +49,15 @@ public class PiggyBank : MonoBehaviour
 			// coins fitted in full, so +numCoins is accurate.
 			if (this.currentCoins == this.maxCoins)
 			{
-				GameObject gameObject = this.gameManager.fullfloaterPool.Get();
-				gameObject.transform.position = base.transform.position;
+				GameObject fullFloaterObj = this.gameManager.fullfloaterPool.Get();
+				fullFloaterObj.transform.position = base.transform.position;
 				// Raises the floater slightly above the bank and shifts it along negative z.
-				gameObject.transform.Translate(0f, 0.15f, -0.15f);
-				Floater component = gameObject.GetComponent<Floater>();
-				component.myText.text = "FULL";
-				component.myText.Commit();
+				fullFloaterObj.transform.Translate(0f, 0.15f, -0.15f);
+				Floater fullFloater = fullFloaterObj.GetComponent<Floater>();
+				fullFloater.myText.text = "FULL";
+				fullFloater.myText.Commit();
 				// PoolPostInit is sent only after the text is set and committed.
-				gameObject.SendMessage("PoolPostInit");
+				fullFloaterObj.SendMessage("PoolPostInit");
 			}
 			else
 			{

@@ -92,10 +92,6 @@ public class Projectile : MonoBehaviour
 
 	public GameObjectPool myPool;
 	
-	public Projectile()
-	{
-	}
-
 	/// <summary>
 	/// A null owningPool leaves myPool empty, so the shot is destroyed rather than returned when it
 	/// ends.
@@ -109,8 +105,7 @@ public class Projectile : MonoBehaviour
 		// reference.
 		if (!gameManager)
 		{
-			GameObject gameObject = GameObject.Find("_Managers/GameManager");
-			Projectile.gameManager = gameObject.GetComponent<GameManager>();
+			Projectile.gameManager = GameObject.Find("_Managers/GameManager").GetComponent<GameManager>();
 		}
 		this.damageMult = 1f;
 		this.mySpriteAnim2.gameObject.SetActiveRecursively(false);
@@ -150,9 +145,9 @@ public class Projectile : MonoBehaviour
 		{
 			return;
 		}
-		Creep component = this.targetObj.GetComponent<Creep>();
+		Creep targetCreep = this.targetObj.GetComponent<Creep>();
 		// Creeps are aimed at by sprite centre, and other targets by transform position.
-		Vector3 targetPos = (!component) ? this.targetObj.transform.position : component.GetSpriteCenter();
+		Vector3 targetPos = (!targetCreep) ? this.targetObj.transform.position : targetCreep.GetSpriteCenter();
 		Vector3 toTarget = targetPos - base.transform.position;
 		// Flattened to the 2D plane, so only the in-plane angle counts.
 		toTarget.z = 0f;
@@ -237,8 +232,8 @@ public class Projectile : MonoBehaviour
 		}
 		if (!this.doesNotTrackTarget)
 		{
-			Creep component = this.targetObj.GetComponent<Creep>();
-			Vector3 targetPos = (!component) ? this.targetObj.transform.position : component.GetSpriteCenter();
+			Creep targetCreep = this.targetObj.GetComponent<Creep>();
+			Vector3 targetPos = (!targetCreep) ? this.targetObj.transform.position : targetCreep.GetSpriteCenter();
 			Vector3 toTarget = targetPos - base.transform.position;
 			// Stops 0.125 short of the target centre without overshooting. With a distance of 0.3
 			// and a step of 0.5, it moves 0.175. Inside that margin the step turns negative.
@@ -289,15 +284,15 @@ public class Projectile : MonoBehaviour
 		Creep creep = null;
 		// Scans every object tagged Creep on each call, so a creep without that tag is never
 		// chosen.
-		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Creep"))
+		foreach (GameObject creepObj in GameObject.FindGameObjectsWithTag("Creep"))
 		{
-			Creep component = gameObject.GetComponent<Creep>();
-			if (!component)
+			Creep creepComp = creepObj.GetComponent<Creep>();
+			if (!creepComp)
 			{
 				continue;
 			}
-			float creepRadius = Mathf.Abs(component.transform.localScale.x * 0.125f);
-			Vector3 toCreep = component.GetSpriteCenter() - base.transform.position;
+			float creepRadius = Mathf.Abs(creepComp.transform.localScale.x * 0.125f);
+			Vector3 toCreep = creepComp.GetSpriteCenter() - base.transform.position;
 			toCreep.z = 0f;
 			// The same edge-distance rule as for doodads, measured from the creep's sprite centre.
 			if (toCreep.magnitude - creepRadius > this.acquireRange)
@@ -306,11 +301,11 @@ public class Projectile : MonoBehaviour
 			}
 			if (!creep)
 			{
-				creep = component;
+				creep = creepComp;
 			}
-			else if (component.ID < creep.ID)
+			else if (creepComp.ID < creep.ID)
 			{
-				creep = component;
+				creep = creepComp;
 			}
 		}
 		// When nothing qualifies, targetObj is left as it was.

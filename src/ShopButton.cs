@@ -7,10 +7,6 @@ public class ShopButton : MonoBehaviour
 {
 	public GameObject messageTarget;
     
-	public ShopButton()
-	{
-	}
-	
 	private void Start()
 	{
 	}

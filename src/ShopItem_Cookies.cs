@@ -19,14 +19,9 @@ public class ShopItem_Cookies : MonoBehaviour
 
 	private float buttonBlockerTimeLeft;
 
-	public ShopItem_Cookies()
-	{
-	}
-
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("_Shop");
-		this.shop = gameObject.GetComponent<MotherBrain_Shop>();
+		this.shop = GameObject.Find("_Shop").GetComponent<MotherBrain_Shop>();
 		this.InitPriceText();
 	}
 	
@@ -66,8 +61,7 @@ public class ShopItem_Cookies : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-		MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+		MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
 		mb_LevelSelect.UpdateGoldSparksText();
 	}
 

@@ -31,14 +31,9 @@ public class ShopItem_Customize : MonoBehaviour
 
     public tk2dTextMesh costText;
     
-    public ShopItem_Customize()
-    {
-    }
-    
     private void Start()
     {
-        GameObject gameObject = GameObject.Find("_Shop");
-        this.shop = gameObject.GetComponent<MotherBrain_Shop>();
+        this.shop = GameObject.Find("_Shop").GetComponent<MotherBrain_Shop>();
         bool hasSkinType = Creeps1FileIO.GetSkinOwned(this.customSkin);
         if (hasSkinType)
         {
@@ -91,8 +86,7 @@ public class ShopItem_Customize : MonoBehaviour
             Creeps1FileIO.AddToCookies(-this.costInGoldSparks);
             Creeps1FileIO.SetSkinOwned(this.customSkin, true);
             
-            GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-            MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+            MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
             mb_LevelSelect.UpdateGoldSparksText();
             
             this.LockedSprite.SetActive(false);
@@ -119,8 +113,7 @@ public class ShopItem_Customize : MonoBehaviour
         {
             // When the balance is short, the level-select screen offers more currency and is
             // passed the full cost.
-            GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-			MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+			MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
 			mb_LevelSelect.ShowGetMoreGoldSparksDialog(this.costInGoldSparks);
         }
     }

@@ -6,10 +6,6 @@ using UnityEngine;
 
 public class ShopItem_FreeCookies : MonoBehaviour
 {
-	public ShopItem_FreeCookies()
-	{
-	}
-	
 	private void Start()
 	{
 	}
@@ -20,8 +16,7 @@ public class ShopItem_FreeCookies : MonoBehaviour
     
 	private void WatchRewardedVideo()
 	{
-		bool videoUnavailable = !HZIncentivizedAd.isAvailable("default");
-		if (videoUnavailable)
+		if (!HZIncentivizedAd.isAvailable("default"))
 		{
 			AndroidMessage.Create("Not Available", "Video not available, try again later!");
 			// Starts a fetch so that a later tap may find a video ready.

@@ -29,17 +29,12 @@ public class ShopItem_Hats : MonoBehaviour
 
     public tk2dTextMesh costText;
     
-    public ShopItem_Hats()
-    {
-    }
-    
     /// <summary>
     /// An owned hat shows the equip controls, and an unowned one shows its price with the lock.
     /// </summary>
     private void Start()
     {
-        GameObject gameObject = GameObject.Find("_Shop");
-        this.shop = gameObject.GetComponent<MotherBrain_Shop>();
+        this.shop = GameObject.Find("_Shop").GetComponent<MotherBrain_Shop>();
         bool hasHatType = Creeps1FileIO.GetHatOwned(this.hatType);
         if (hasHatType)
         {
@@ -93,8 +88,7 @@ public class ShopItem_Hats : MonoBehaviour
             Creeps1FileIO.AddToCookies(-this.costInCookies);
             Creeps1FileIO.SetHatOwned(this.hatType, true);
             
-            GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-            MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+            MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
             // Refreshes the level-select currency display after the deduction.
             mb_LevelSelect.UpdateGoldSparksText();
             
@@ -121,8 +115,7 @@ public class ShopItem_Hats : MonoBehaviour
         {
             // When the balance is short, the level-select screen offers more currency and is
             // passed the full cost.
-            GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-			MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+			MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
 			mb_LevelSelect.ShowGetMoreGoldSparksDialog(this.costInCookies);
         }
     }

@@ -29,17 +29,12 @@ public class ShopItem_Pets : MonoBehaviour
 
     public tk2dTextMesh costText;
     
-    public ShopItem_Pets()
-    {
-    }
-    
     /// <summary>
     /// An owned pet shows the equip controls, and an unowned one shows its price with the lock.
     /// </summary>
     private void Start()
     {
-        GameObject gameObject = GameObject.Find("_Shop");
-        this.shop = gameObject.GetComponent<MotherBrain_Shop>();
+        this.shop = GameObject.Find("_Shop").GetComponent<MotherBrain_Shop>();
         bool hasPetType = Creeps1FileIO.GetPetOwned(this.petType);
         if (hasPetType)
         {
@@ -93,8 +88,7 @@ public class ShopItem_Pets : MonoBehaviour
             Creeps1FileIO.AddToCookies(-this.costInCookies);
             Creeps1FileIO.SetPetOwned(this.petType, true);
             
-            GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-            MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+            MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
             // Refreshes the level-select currency display after the deduction.
             mb_LevelSelect.UpdateGoldSparksText();
             
@@ -121,8 +115,7 @@ public class ShopItem_Pets : MonoBehaviour
         {
             // When the balance is short, the level-select screen offers more currency and is
             // passed the full cost.
-            GameObject gameObject = GameObject.Find("_MotherBrain_LevelSelect");
-			MotherBrain_LevelSelect mb_LevelSelect = gameObject.GetComponent<MotherBrain_LevelSelect>();
+			MotherBrain_LevelSelect mb_LevelSelect = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
 			mb_LevelSelect.ShowGetMoreGoldSparksDialog(this.costInCookies);
         }
     }

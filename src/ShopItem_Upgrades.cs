@@ -19,14 +19,9 @@ public class ShopItem_Upgrades : MonoBehaviour
 
 	public tk2dTextMesh costText;
 
-	public ShopItem_Upgrades()
-	{
-	}
-
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("_Shop");
-		this.shop = gameObject.GetComponent<MotherBrain_Shop>();
+		this.shop = GameObject.Find("_Shop").GetComponent<MotherBrain_Shop>();
 		// An upgrade already owned from saved data never shows its price.
 		bool isOwned = Creeps1FileIO.GetUpgradeOwned(this.upgradeType);
 		if (isOwned)

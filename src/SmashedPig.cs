@@ -1,25 +1,20 @@
 /*
- * Each instance's Awake adds one to the game manager's built count at tower index 5. The manager
- * is looked up once and shared through a static field.
+ * Each instance's Awake adds one to the game manager's built count at the piggy bank's tower
+ * index. The manager is looked up once and shared through a static field.
  */
 using UnityEngine;
 
 public class SmashedPig : MonoBehaviour
 {
-	private const int SmashedPigTowerIndex = 5;
+	private const int SmashedPigTowerIndex = (int)TowerType.PiggyBank;
 
 	private static GameManager gameManager;
-
-	public SmashedPig()
-	{
-	}
 
 	private void Awake()
 	{
 		if (!gameManager)
 		{
-			GameObject gameObject = GameObject.Find("GameManager");
-			SmashedPig.gameManager = gameObject.GetComponent<GameManager>();
+			SmashedPig.gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		}
 		SmashedPig.gameManager.numTowersBuilt[SmashedPigTowerIndex]++;
 	}

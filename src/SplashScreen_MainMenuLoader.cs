@@ -12,10 +12,6 @@ public class SplashScreen_MainMenuLoader : MonoBehaviour
 
 	private AsyncOperation op;
 
-	public SplashScreen_MainMenuLoader()
-	{
-	}
-
 	private void Awake()
 	{
         FlurryAgent.SetAPIKey("YOUR_FLURRY_API_KEY");
