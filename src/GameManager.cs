@@ -654,8 +654,8 @@ public class GameManager : MonoBehaviour
 			float health = br.ReadSingle();
 			
 			GameObject repopDoodad = this.AddRemoveDoodad(x, y, type, health);
-			bool isTargetedByGoToStart = br.ReadBoolean();
-			if(isTargetedByGoToStart)
+			bool isCurrentTarget = br.ReadBoolean();
+			if(isCurrentTarget)
 			{
 				this.currentDoodadTarget = repopDoodad;
 				
@@ -728,8 +728,8 @@ public class GameManager : MonoBehaviour
 			repop.stunTimeRemaining = repopStunTimeRemaining;
 			repop.stun2TimeRemaining = repopStun2TimeRemaining;
 			
-			bool isTargetedByGoToStart = br.ReadBoolean();
-			if(isTargetedByGoToStart)
+			bool isCurrentTarget = br.ReadBoolean();
+			if(isCurrentTarget)
 			{
 				this.currentDoodadTarget = repop.gameObject;
 				
@@ -811,8 +811,8 @@ public class GameManager : MonoBehaviour
 		this.CalculatePathing();
 
 		// Load the projectiles
-		int numProjectilesToSave = br.ReadInt32();
-		for(int i = 0; i < numProjectilesToSave; i++)
+		int numProjectilesToLoad = br.ReadInt32();
+		for(int i = 0; i < numProjectilesToLoad; i++)
 		{
 			TowerType towerType = (TowerType)br.ReadInt32();
 			int towerLevel = br.ReadInt32();
@@ -2614,11 +2614,11 @@ public class GameManager : MonoBehaviour
 		}
 		
 		
-		DOODAD newDoodadType = this.ConvertNewDoodadTypeToOldDoodadType(eDoodadType);
+		DOODAD oldDoodadType = this.ConvertNewDoodadTypeToOldDoodadType(eDoodadType);
 		
 		if(this.def.levelID == 30)
 		{
-			this.def.doodadArray[i, j] = newDoodadType;
+			this.def.doodadArray[i, j] = oldDoodadType;
 		}
 	
 		GameObject prefab = null;
@@ -3418,8 +3418,8 @@ public class GameManager : MonoBehaviour
 		}
 
 		// Clear targets for flashlight towers
-		GameObject[] tStuff = GameObject.FindGameObjectsWithTag("Tower");
-		foreach(GameObject towerGO in tStuff)
+		GameObject[] towerArray = GameObject.FindGameObjectsWithTag("Tower");
+		foreach(GameObject towerGO in towerArray)
 		{
 			TowerBrain tower = towerGO.GetComponent<TowerBrain>();
 			if(tower.myTurret)

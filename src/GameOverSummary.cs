@@ -328,12 +328,12 @@ public class GameOverSummary : MonoBehaviour
 
 		// Find the dialogs shown for earned bonuses
 		GameObject common = GameObject.Find("_GameCommonManager");
-		GameCommonManager temp = common.GetComponent<GameCommonManager>();
+		GameCommonManager commonManager = common.GetComponent<GameCommonManager>();
 
 		// was a star awarded?
 		if( gsBeforeCount != gsAfterCount )
 		{
-			temp.starBonusCookieDialog.SetActive(true);
+			commonManager.starBonusCookieDialog.SetActive(true);
 		}
 		
 		// did you win the level?
@@ -346,7 +346,7 @@ public class GameOverSummary : MonoBehaviour
 
 			if ( ( Savedbadge_previousAchievement & BADGE_FLAGS_YOU_WON ) == 0 )
 			{
-				temp.winBonusCookieDialog.SetActive(true);
+				commonManager.winBonusCookieDialog.SetActive(true);
 			}
 		}
 

@@ -56,14 +56,13 @@ public class GetMoreGoldSparksDialog : MonoBehaviour
 
 	void GoToSparkShop()
 	{
-		GameObject temp = GameObject.Find("_MotherBrain_LevelSelect");
-		MotherBrain_LevelSelect list = temp.GetComponent<MotherBrain_LevelSelect>();
+		MotherBrain_LevelSelect motherBrain = GameObject.Find("_MotherBrain_LevelSelect").GetComponent<MotherBrain_LevelSelect>();
 
 		// Close the dialog that this dialog relies on
-		list.levelPackDialogGroup.BroadcastMessage("BuyLevelPackDialog_Hide",SendMessageOptions.DontRequireReceiver );
+		motherBrain.levelPackDialogGroup.BroadcastMessage("BuyLevelPackDialog_Hide",SendMessageOptions.DontRequireReceiver );
 
-		list.OnOpenShop();
-		list.OnShopShowTab_Cookies();
+		motherBrain.OnOpenShop();
+		motherBrain.OnShopShowTab_Cookies();
 
 		this.gameObject.SetActive(false);
 	}

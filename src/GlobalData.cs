@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.IO;
-using time = System.DateTime;
 
 
 public enum HatType

@@ -55,8 +55,7 @@ public class LevelSelectAnchor : MonoBehaviour {
 	}
 
 	public int CalcClosestDisplayIndex() {
-		int numLevels = 12;
-		float squareWidth = 0.125f * (int)(numLevels+2);
+		float squareWidth = GameTile.Z_SCALE * (GameTile.PREVIEW_TILECOUNT_WIDTH+2);
 		// Each level takes squareWidth = 0.125 * 14 = 1.75 units, and the half-width offset picks
 		// the nearest slot: x = 0 gives 0.5, so index 0; x = -0.875 gives 1.0, so index 1; x =
 		// -2.625 gives 2.0, so index 2.
@@ -244,7 +243,7 @@ public class LevelSelectAnchor : MonoBehaviour {
 		// fields left above it are never read.
 		uint levelFlags = Creeps1FileIO.GetBadgeFlagsForLevel(levelID);
 		
-		float xPosOffset = 0f;
+		float yPosOffset = 0f;
 		float zPosOffset = 0f;
 		
 		switch (difficulty) {
@@ -256,16 +255,15 @@ public class LevelSelectAnchor : MonoBehaviour {
 			// Example: a stored value of (DIFFICULTY_NORMAL | YOU_WON) << 10 becomes bits 1 and 7
 			// after this shift, giving badgeNormal on the left and badgeWin on the right.
 			levelFlags >>= 10;
-			// Each harder row is moved a further 0.15 down on y, since this offset is applied to y
-			// below, and 0.01 nearer in z.
-			xPosOffset = -0.15f;
+			// Each harder row is moved a further 0.15 down on y and 0.01 nearer in z.
+			yPosOffset = -0.15f;
 			zPosOffset = -0.01f;
 			break;
 		case Difficulty.hard:
 		default:
 			groupName = "BadgeGroup_Hard";
 			levelFlags >>= 20;
-			xPosOffset = -0.30f;
+			yPosOffset = -0.30f;
 			zPosOffset = -0.02f;
 			break;
 		}
@@ -340,7 +338,7 @@ public class LevelSelectAnchor : MonoBehaviour {
 		// The right row centres on 1.05 - 0.09 = 0.96.
 		badgeGroupRight.transform.Translate(1.05f + rightStartX - 0.09f, 0.83f, 0f);
 		
-		badgesGroup.transform.Translate(0f, xPosOffset, -0.7f + zPosOffset);
+		badgesGroup.transform.Translate(0f, yPosOffset, -0.7f + zPosOffset);
 	}
 	
 	/// <summary>

@@ -692,21 +692,21 @@ public class MotherBrain_LevelSelect : MonoBehaviour {
 		}
 
 		
-		rui_instantbutton3 z = levelGroup.AddComponent<rui_instantbutton3>();
-		z.targetObject = levelGroup;
+		rui_instantbutton3 button = levelGroup.AddComponent<rui_instantbutton3>();
+		button.targetObject = levelGroup;
 
-		z.releaseMessageName = "OnDragEnd";
+		button.releaseMessageName = "OnDragEnd";
 
-		z.allowInputEvenIfMovedTooFar = true;
+		button.allowInputEvenIfMovedTooFar = true;
 
-		z.targetScale = 1.05f;
+		button.targetScale = 1.05f;
 
 		LevelSelectScroller lScroller = levelGroup.AddComponent<LevelSelectScroller>();
 
 		
-		z.pressMessageName = "OnDragStart";
+		button.pressMessageName = "OnDragStart";
 
-		z.holdMessageName = "OnDrag";
+		button.holdMessageName = "OnDrag";
 
 			levelGroup.layer = 13;
 

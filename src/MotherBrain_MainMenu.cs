@@ -311,12 +311,12 @@ public class MotherBrain_MainMenu : MonoBehaviour
 		{
 			// The save file's first four bytes are read as the level ID, and both streams are
 			// closed before the scene change.
-			FileStream fileStream1 		= new FileStream (Application.persistentDataPath + "/gip_u.txt", FileMode.Open);
-			BinaryReader reader1 		= new BinaryReader (fileStream1);
-			int levelID					= reader1.ReadInt32();
+			FileStream fileStream 		= new FileStream (Application.persistentDataPath + "/gip_u.txt", FileMode.Open);
+			BinaryReader reader 		= new BinaryReader (fileStream);
+			int levelID					= reader.ReadInt32();
 			
-			reader1.Close();
-			fileStream1.Close();	
+			reader.Close();
+			fileStream.Close();	
 			
 			
 			// The scene name and the resume flag are set before LoadingScreenScene opens, because

@@ -15,8 +15,8 @@ public class NotificationDialogBehavior : MonoBehaviour {
 		// With no time left, an object that starts active hides itself on its first Update.
 		fSecondsToShow = 0.0f;
 		
-		GameObject textTransform = gameObject.transform.FindChild("Text").gameObject;
-		myText = textTransform.GetComponent<tk2dTextMesh>();
+		GameObject textObject = gameObject.transform.FindChild("Text").gameObject;
+		myText = textObject.GetComponent<tk2dTextMesh>();
 	}
 	
 	void Start () {

@@ -419,13 +419,13 @@ public class TowerTurret : MonoBehaviour {
 								GameTile gtComp2 = gtObj2.GetComponent<GameTile>();
 								
 								// ID / mapW is the tower's row, the same value as dest_j above.
-								int my_i2 = gtComp2.ID / gameManager.mapW;
+								int my_j2 = gtComp2.ID / gameManager.mapW;
 								
 								// The y of the creep's row center: parentTile_j × 0.25 - mapHeight
 								// × 0.125 + 0.125. With mapHeight 8 and row 3 that is 0.75 - 1.0 +
 								// 0.125 = -0.125.
 								float creepTargetPos = creepComp2.parentTile_j * 0.25f - gameManager.def.mapHeight * 0.5f * 0.25f + 0.125f;
-								if(creepComp2.parentTile_j == my_i2)
+								if(creepComp2.parentTile_j == my_j2)
 								{
 									// if we're right on the same horizontal, then offset the projectile by np.abs the creep's vertical position and tile center
 									if(Mathf.Abs(creepComp2.transform.position.y - creepTargetPos) < 0.05f)
@@ -557,12 +557,12 @@ public class TowerTurret : MonoBehaviour {
 						GameObject gtObj2 = transform.parent.parent.gameObject;
 						GameTile gtComp2 = gtObj2.GetComponent<GameTile>();
 						
-						int my_i2 = gtComp2.ID / gameManager.mapW;
+						int my_j2 = gtComp2.ID / gameManager.mapW;
 
 						float creepTargetPos = blastCreepComp.parentTile_j * 0.25f - gameManager.def.mapHeight * 0.5f * 0.25f + 0.125f;
 						// The same row rule as for non-tracking projectiles: a creep within 0.05
 						// of its row center is blasted along a purely horizontal direction.
-						if(blastCreepComp.parentTile_j == my_i2)
+						if(blastCreepComp.parentTile_j == my_j2)
 						{
 							// if we're right on the same horizontal, then offset the projectile by np.abs the creep's vertical position and tile center
 							if(Mathf.Abs(blastCreepComp.transform.position.y - creepTargetPos) < 0.05f)
