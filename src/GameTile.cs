@@ -1,7 +1,7 @@
 /*
  * One cell of the map. It keeps what stands on it (road piece, obstacle, tower, open menus), its
  * blocked sides and its distance from the bed for the creeps' path finding. A tap (OnRelease) goes
- * to GameManager.TilePressed, or closes the menu that is open. The tower jobs live here: build
+ * to GameManager.TilePressed, or closes the menu that is open. The tower actions live here: build
  * (paid or pre-placed), upgrade, sell and rebuild from a saved game.
  */
 using UnityEngine;

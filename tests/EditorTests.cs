@@ -1,4 +1,4 @@
-// Issue 9's jobs: editor modes, play the edited level, save, load.
+// Level editor: editor modes, play the edited level, save, load.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

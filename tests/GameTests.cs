@@ -1,4 +1,4 @@
-// Issue 4's jobs, each from the main menu's Play through the level select: start a level, waves, the win,
+// Playing a level, each from the main menu's Play through the level select: start a level, waves, the win,
 // build, shoot and kill, upgrade and sell, target an obstacle, open-path level, speed, sparks.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 8: help pages, player stats and customer support codes, from the main menu's Help button.
+// Help pages, player stats and customer support codes, from the main menu's Help button.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 3: level data and the level select screen, from the main menu's Play on.
+// Level data and the level select screen, from the main menu's Play on.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 2's jobs: launch, main menu state, play, SFX, leaderboard and achievements, dialogs, cheats.
+// Launch, main menu state, play, SFX, leaderboard and achievements, dialogs, cheats.
 using UnityEngine;
 using Xunit;
 

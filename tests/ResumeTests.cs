@@ -1,4 +1,4 @@
-// Issue 6's jobs: pause, pause menu, resume, leaving the app, quit after a game, tutorials, stats.
+// Pause, pause menu, resume, leaving the app, quit after a game, tutorials, stats.
 using System.IO;
 using System.Linq;
 using UnityEngine;

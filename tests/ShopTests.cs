@@ -1,4 +1,4 @@
-// Issue 7's jobs: open the shop, buy with cookies, equip, in-app purchases, restore, free cookies, get more gold sparks.
+// Open the shop, buy with cookies, equip, in-app purchases, restore, free cookies, get more gold sparks.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 5's jobs: battery, piggy bank, power towers, beam/pulse/blast, presents and sweaters, doorbuster
+// Battery, piggy bank, power towers, beam/pulse/blast, presents and sweaters, doorbuster
 // level, crossbow / pot o' gold / jack-o'-blaster / punching glove.
 using System;
 using System.Collections.Generic;

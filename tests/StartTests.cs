@@ -1,4 +1,4 @@
-// Issue 12: the start's typed commands reach what a player taps, drags and does with the device.
+// The start's typed commands reach what a player taps, drags and does with the device.
 using System;
 using System.IO;
 using System.Linq;
